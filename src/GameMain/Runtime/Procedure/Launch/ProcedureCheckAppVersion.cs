@@ -1,0 +1,18 @@
+using Framework.Runtime.Procedure;
+
+namespace GameMain.Runtime.Procedure.Launch
+{
+    /// <summary>
+    /// Passes straight through to table loading 10200.
+    /// </summary>
+    public class ProcedureCheckAppVersion : ProcedureBase
+    {
+        
+        public override int Id { get { return 10001; } }
+        protected override void OnEnter(object userData)
+        {
+            base.OnEnter(userData);
+            GameEntry.Procedure.Change(10200);
+        }
+    }
+}

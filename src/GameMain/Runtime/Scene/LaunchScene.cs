@@ -1,0 +1,19 @@
+using Framework.Runtime.Scene;
+using GameMain.Runtime.Constant;
+using GameMain.Runtime.Procedure.Launch;
+
+namespace GameMain.Runtime.Scene
+{
+    /// <summary>
+    /// Entry scene; starts the procedure chain at the launch procedure 10000.
+    /// </summary>
+    public class LaunchScene : SceneBase
+    {
+        public override int Id { get { return 10000; } }
+        protected override void OnEnter(object userData)
+        {
+            base.OnEnter(userData);
+            GameEntry.Procedure.Start(10000);
+        }
+    }
+}

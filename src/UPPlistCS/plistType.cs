@@ -1,0 +1,11 @@
+namespace UPPlistCS
+{
+    /// <summary>
+    /// Auto is the first value (0) and so the default.
+    /// </summary>
+    public enum plistType {
+        Auto,
+        Binary,
+        Xml
+    };
+}
