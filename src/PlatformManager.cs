@@ -2,6 +2,8 @@ using System;
 using GardeTix;
 using UnityEngine;
 
+namespace GameMain.Runtime;
+
 /// <summary>
 /// Process-wide bridge between game code and the native side. On Android it holds the main activity
 /// object, and every native query below goes through it.

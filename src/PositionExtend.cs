@@ -1,3 +1,4 @@
+using GameMain.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections.Generic;
 
-public static partial class Utility
+namespace Utility
 {
     /// <summary>
     /// 程序集相关的实用函数。

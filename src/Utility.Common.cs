@@ -1,6 +1,6 @@
 using System;
 
-public static partial class Utility
+namespace Utility
 {
     /// <summary>
     /// 常用的实用函数。
@@ -53,6 +53,14 @@ public static partial class Utility
                 return GetNumber(number, Thousand) + "K";
             else
                 return number.ToString();
+        }
+
+        /// <summary>
+        /// Whole counts (coins, item counts) format as decimals, so they stay exact.
+        /// </summary>
+        public static string FormatNumber(ulong number)
+        {
+            return FormatNumber((decimal)number);
         }
 
         public static string FormatNumber(double number)

@@ -1,6 +1,6 @@
 using System;
 
-public static partial class Utility
+namespace Utility
 {
     /// <summary>
     /// 加密解密相关的实用函数。

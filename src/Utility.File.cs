@@ -4,7 +4,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 
-public static partial class Utility
+namespace Utility
 {
     /// <summary>
     /// 文件相关的实用函数。

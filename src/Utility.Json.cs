@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Converters;
 
-public static partial class Utility
+namespace Utility
 {
     /// <summary>
     /// Json 相关的实用函数。

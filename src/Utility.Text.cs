@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-public static partial class Utility
+namespace Utility
 {
     /// <summary>
     /// 文本相关的实用函数。

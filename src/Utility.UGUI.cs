@@ -1,7 +1,7 @@
 using uui = UnityEngine.UI;
 using UnityEngine;
 
-public static partial class Utility
+namespace Utility
 {
     /// <summary>
     /// UGUI相关实用接口封装
@@ -91,7 +91,7 @@ public static partial class Utility
             }
         }
 
-        public static void SetImage(uui.Image image, Sprite sprite, bool nativeSize)
+        public static void SetImage(uui.Image image, Sprite sprite, bool nativeSize = false)
         {
             if (image == null)
             {
@@ -238,7 +238,7 @@ public static partial class Utility
         /// 加载指定的UI图片
         /// </summary>
         /// <param name="atlasPathDotSpriteName">Image图集路径.图片名称</param>
-        public static void LoadImageInAtlas(uui.Image img, string atlasPathDotSpriteName, bool nativeSize)
+        public static void LoadImageInAtlas(uui.Image img, string atlasPathDotSpriteName, bool nativeSize = false)
         {
             //解析atlasPath.spriteName字符串
             string[] arr = atlasPathDotSpriteName.Split('.');

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;
 
-public static partial class Utility
+namespace Utility
 {
     public class UnityAPI
     {

@@ -1,4 +1,3 @@
-using MiniJSON;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

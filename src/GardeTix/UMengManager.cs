@@ -1,3 +1,4 @@
+using GameMain.Runtime;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using Utility = UnityGameFramework.Runtime.Utility;
-using UnityGameFramework.Runtime;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Framework.Runtime.Modules;

@@ -3,7 +3,6 @@ using Framework.Runtime.Modules;
 using GameMain.Runtime.Table;
 using System.Collections.Generic;
 using UnityEngine;
-using Utility = UnityGameFramework.Runtime.Utility;
 
 namespace GameMain.Runtime
 {
@@ -62,7 +61,7 @@ namespace GameMain.Runtime
                 if (!this.dic_taskLogicData.ContainsKey(data.Id))
                 {
                     //创建对应的逻辑任务
-                    TaskLogicData task = taskLogicModel.GetTask((ETaskConditionType.DayTaskStart + (byte)taskData.Type));
+                    TaskLogicData task = taskLogicModel.GetTask((ETaskConditionType.EveryDayTaskBegin + (byte)taskData.Type));
                     if (task == null)
                     {
                         continue;

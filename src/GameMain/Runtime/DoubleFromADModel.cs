@@ -1,6 +1,5 @@
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using Utility = UnityGameFramework.Runtime.Utility;
 
 namespace GameMain.Runtime
 {

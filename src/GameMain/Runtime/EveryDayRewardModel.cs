@@ -3,7 +3,6 @@ using Framework.Runtime.Modules;
 using GameMain.Runtime.Modules.Custom;
 using System;
 using System.Collections.Generic;
-using Utility = UnityGameFramework.Runtime.Utility;
 
 namespace GameMain.Runtime
 {

@@ -89,7 +89,7 @@ namespace GameMain.Runtime
         /// </summary>
         public string GetCoinProduceSpeedStr()
         {
-            return UnityGameFramework.Runtime.Utility.Common.FormatNumber((decimal)CoinProduceSpeed);
+            return Utility.Common.FormatNumber((decimal)CoinProduceSpeed);
         }
 
         public void SetCurrentRole(RoleData roleData) {

@@ -1,6 +1,5 @@
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using GameEntry = GameMain.Runtime.GameEntry;
 using GameMain.Runtime.Modules.Custom;
 using GameMain.Runtime.Modules.Control.Guide;
 using System.Collections.Generic;

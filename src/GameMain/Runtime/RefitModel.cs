@@ -65,8 +65,8 @@ namespace GameMain.Runtime
             List<RefitData> list = new List<RefitData>();
             foreach (var kv in m_data)
             {
-                // Relies on enum order: every status from Main upward counts as unlocked.
-                if (kv.Value.RefitStatus >= ERefitStatus.Main)
+                // Relies on enum order: every status from Equip upward counts as unlocked.
+                if (kv.Value.RefitStatus >= ERefitStatus.Equip)
                 {
                     list.Add(kv.Value);
                 }

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using UnityGameFramework.Runtime;
 using Newtonsoft.Json.Linq;
 using GameMain.Runtime.Table;
 

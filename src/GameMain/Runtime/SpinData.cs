@@ -1,6 +1,4 @@
-using Utility = UnityGameFramework.Runtime.Utility;
 using UnityEngine;
-using UnityGameFramework.Runtime;
 using System;
 using Framework.Runtime.Modules;
 using Newtonsoft.Json.Linq;

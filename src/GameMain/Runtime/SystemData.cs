@@ -5,7 +5,6 @@ using Framework.Runtime.Modules;
 using GameMain.Runtime.Table;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityGameFramework.Runtime;
 
 namespace GameMain.Runtime
 {

@@ -3,7 +3,6 @@ using Framework.Runtime;
 using Framework.Runtime.Modules;
 using GameMain.Runtime.Modules.Custom;
 using Newtonsoft.Json.Linq;
-using UnityGameFramework.Runtime;
 namespace GameMain.Runtime
 {
     /// <summary>

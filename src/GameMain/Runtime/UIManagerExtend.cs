@@ -154,7 +154,7 @@ namespace GameMain.Runtime
             manager.OpenWindow(UIInfo.UIDialogOkAndCancelWindow, showParam);
         }
 
-        public static void WarnWithOkOnlyWithoutClose(this UIManager manager, int title, int content, System.Action okAction) {
+        public static void WarnWithOkOnlyWithoutClose(this UIManager manager, int title, int content, System.Action okAction = null) {
             UI.UIDialogOkAndCancelWindow.ShowParam showParam = UI.UIDialogOkAndCancelWindow.GetParam();
             showParam.rightAction = okAction;
             // A title id of 0 leaves the title unset, with no language lookup.

@@ -141,7 +141,7 @@ namespace UnityEngine.UI
             // With EnglishSize at 0 or less the font size is never touched.
             if (EnglishSize > 0)
             {
-                if (GameEntry.Localization.Language == Language.English)
+                if (GameEntry.Localization.Language == Framework.Runtime.Localization.LanguageType.English)
                 {
                     m_Text.fontSize = EnglishSize;
                 }

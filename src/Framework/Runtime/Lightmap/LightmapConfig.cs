@@ -1,3 +1,4 @@
+using GameMain.Runtime.Common.LightMap;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;

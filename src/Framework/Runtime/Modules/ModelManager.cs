@@ -98,7 +98,7 @@ namespace Framework.Runtime.Modules
             model.ReloadData(showLoading);
         }
         
-        public void InitModelData(EModuleType moduleType , string jsonStr)
+        public void InitModelData(EModuleType moduleType , string jsonStr = null)
         {
             ModelBase model = GetModel(moduleType);
             if (model == null)

@@ -1,4 +1,3 @@
-using Framework.Runtime.Debug;
 
 namespace Framework.Runtime.Procedure {
     /// <summary>

@@ -47,7 +47,7 @@ namespace Framework.Runtime.Sound
         /// <param name="param">播放声音参数</param>
         /// <param name="userData">用户数据</param>
         /// <returns>声音ID</returns>
-        public int PlaySound(string assetPath, string groupName, PlaySoundParams param, object userData)
+        public int PlaySound(string assetPath, string groupName, PlaySoundParams param, object userData = null)
         {
             // The ID is reserved and the entry is stored before loading starts, so Stop, Pause and
             // Resume work on a sound whose clip has not arrived yet.
@@ -219,8 +219,8 @@ namespace Framework.Runtime.Sound
             loadSound.SetIsLoadFinish(true);
 
             //播放声音
-            int soundId = m_SoundManager.PlaySound(audioClip, loadSound);
-            // The callback receives the ID returned by the playback manager for this clip.
+            object soundId = m_SoundManager.PlaySound(audioClip, loadSound);
+            // The callback receives what the playback manager made for this clip.
             if (loadSound.SoundParams.Callback != null)
             {
                 loadSound.SoundParams.Callback(soundId);

@@ -96,7 +96,7 @@ namespace Framework.Runtime.UI
         /// A window with InstanceIndependence is refused while one is showing or still loading;
         /// other instance types may open several copies.
         /// </summary>
-        public void OpenWindow(UIPathData pathData, object userData, System.Action callback)
+        public void OpenWindow(UIPathData pathData, object userData, System.Action callback = null)
         {
             if (pathData.InstanceType == InstanceType.InstanceIndependence)
             {
@@ -203,7 +203,7 @@ namespace Framework.Runtime.UI
             return false;
         }
 
-        public void HandleLayerFunction(LayerType layerType, LayerFunctionType functionType, object userData)
+        public void HandleLayerFunction(LayerType layerType, LayerFunctionType functionType, object userData = null)
         {
             UILayer layer = GetLayer(layerType);
             if (layer == null)

@@ -1,11 +1,7 @@
-using Framework.Runtime.Extension.Fsm;
-using Framework.Runtime.ResourceSys;
 using Framework.Runtime.Scene;
 using GameMain.Runtime.Modules.Control.Game;
 using GameMain.Runtime.Procedure.Hall;
 using GameMain.Runtime.Procedure.Launch;
-using GameMain.Runtime.UI.Window.Common;
-using GameMain.Runtime.UI.Window.Main;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,5 +1,4 @@
 using Framework.Runtime.Scene;
-using GameMain.Runtime.Constant;
 using GameMain.Runtime.Procedure.Launch;
 
 namespace GameMain.Runtime.Scene

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Framework.Runtime;
-using GameMain.Runtime.Audio;
 using GameMain.Runtime.Modules.Control;
 using GameMain.Runtime.Modules.Control.Game;
-using GameMain.Runtime.Modules.Data;
-using GameMain.Runtime.Modules.Model;
 using GameMain.Runtime.Procedure;
 using Framework.Runtime.Scene;
 using Framework.Runtime.UI;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Framework.Runtime;
 using Framework.Runtime.Sound;
 using UnityEngine;
 using UnityEngine.Audio;

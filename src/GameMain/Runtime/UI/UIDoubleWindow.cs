@@ -1,3 +1,4 @@
+using Framework.Runtime;
 using Framework.Runtime.UI;
 using GameMain.Runtime.Modules.Control.Main;
 using System;

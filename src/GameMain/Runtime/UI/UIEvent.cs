@@ -1,4 +1,4 @@
-namespace GameMain.Runtime.UI
+namespace GameMain.Runtime
 {
     /// <summary>
     /// UI event codes count up from 80000; every member after None is implicit, so inserting one

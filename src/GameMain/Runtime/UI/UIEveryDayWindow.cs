@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Framework.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
-using Modules.Custom;
+using GameMain.Runtime.Modules.Custom;
 
 namespace GameMain.Runtime.UI
 {

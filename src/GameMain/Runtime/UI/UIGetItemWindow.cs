@@ -37,7 +37,7 @@ namespace GameMain.Runtime.UI
             {
                 return;
             }
-            var count = Common.FormatNumber((decimal)data.info.ItemCount);
+            var count = Utility.Common.FormatNumber((decimal)data.info.ItemCount);
             // The description's language id is 406000 plus the item id. For example, item 5 uses
             // 406005, with the formatted count as its argument.
             string desString = GameEntry.Table.Language.GetString(406000 + displayData.Id, count);

@@ -1,3 +1,4 @@
+using Framework.Runtime;
 using Framework.Runtime.UI;
 using GardeTix;
 using System;

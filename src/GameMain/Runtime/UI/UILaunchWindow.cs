@@ -1,5 +1,3 @@
-using DataTable;
-using DataTableExtend.Runtime;
 using Framework.Runtime;
 using Framework.Runtime.UI;
 using System.Collections.Generic;

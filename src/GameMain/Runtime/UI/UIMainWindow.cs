@@ -798,7 +798,7 @@ namespace GameMain.Runtime.UI
             int doubleSpeedTime = m_AccountModel.GetDoubleSpeedTime();
             if (doubleSpeedTime > 0)
             {
-                UGUIAPI.SetText(m_N2OText, Common.FormatTime((uint)doubleSpeedTime));
+                UGUIAPI.SetText(m_N2OText, Utility.Common.FormatTime((uint)doubleSpeedTime));
             }
             else
             {

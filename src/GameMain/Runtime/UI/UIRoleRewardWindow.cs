@@ -2,7 +2,6 @@ using GameMain.Runtime.Modules.Control.Main;
 using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.UI;
-using Script.GameLogic;
 using GameMain.Runtime;
 
 namespace GameMain.Runtime.UI

@@ -22,7 +22,7 @@ namespace GameMain.Runtime.UI
 
             public EMoneyType MoneyType { get; private set; }
             
-            public void Init(Transform source , string content, EMoneyType moneyType)
+            public void Init(Transform source , string content, EMoneyType moneyType = EMoneyType.None)
             {
                 m_Source = source;
                 m_Content = content;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Framework.Runtime;
-using GameMain.Runtime.Model;
 using UnityEngine;
 using Utility;
 using System;

@@ -19,7 +19,7 @@ namespace GameMain.Runtime.UI
             public string Content { get; private set; }
             public int ItemId { get; private set; }
 
-            public void Init(EToastType eType, string content, int itemId)
+            public void Init(EToastType eType, string content, int itemId = 0)
             {
                 this.ToastType = eType;
                 this.Content = content;

@@ -256,7 +256,7 @@ namespace Framework.Runtime.Resource.Bundle
                 return;
             }
             behaviour = GameEntry.Coroutine.GetCoroutine(this);
-            if (AssetType == typeof(Scene))
+            if (AssetType == typeof(UnityEngine.SceneManagement.Scene))
             {
                 behaviour.StartCoroutine(LoadSceneAsync(bundleInfo.AssetBundle));
             }

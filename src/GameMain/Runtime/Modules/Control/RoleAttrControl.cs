@@ -3,7 +3,6 @@ using Framework.Runtime.Modules;
 using GameMain.Runtime.Modules.Control.Part;
 using GameMain.Runtime.Modules.Control.Refit;
 using GameMain.Runtime.Modules.Control.Skill;
-using GameMain.Runtime.UI.View;
 using Utility;
 
 namespace GameMain.Runtime.Modules.Control

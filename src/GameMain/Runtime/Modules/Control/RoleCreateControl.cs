@@ -1,6 +1,5 @@
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using Framework.Runtime.Modules.DataModule;
 using GameMain.Runtime.Modules.Control.Part;
 using GameMain.Runtime.Modules.Control.Refit;
 using GameMain.Runtime.Modules.Control.Skill;

@@ -1,5 +1,4 @@
 using Framework.Runtime;
-using Framework.Runtime.Extension.Fsm;
 using Framework.Runtime.Procedure;
 using GameMain.Runtime.Modules.Control.Game;
 

@@ -1,4 +1,3 @@
-using Framework.Runtime.Extension.Fsm;
 using Framework.Runtime.Procedure;
 using GameMain.Runtime.Modules.Control.Game;
 

@@ -1,6 +1,5 @@
 using Framework.Runtime;
 using Framework.Runtime.Procedure;
-using GameMain.Runtime.UI.Window.Common;
 
 namespace GameMain.Runtime.Procedure.Launch
 {

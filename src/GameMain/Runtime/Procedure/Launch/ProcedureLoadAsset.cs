@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Framework.Runtime.Procedure;
 using Framework.Runtime.UI;
-using GameMain.Runtime.UI.Window.Common;
 
 namespace GameMain.Runtime.Procedure.Launch
 {

@@ -1,11 +1,8 @@
-using Framework.Runtime.Extension.Fsm;
 using Framework.Runtime.Procedure;
-using Framework.Runtime.ResourceSys;
 using GameMain.Runtime.Modules.Control.Account;
 using GameMain.Runtime.Modules.Control.Guide;
 using GameMain.Runtime.Modules.Control.Skill;
 using GameMain.Runtime.Modules.Control.Game;
-using GameMain.Runtime.Modules.Control.Game.Equip;
 using GameMain.Runtime.Modules.Control.SDK;
 using GameMain.Runtime.Scene;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using DataTable;
-using DataTableExtend.Runtime;
 using EasingCore;
 using FancyScrollView;
 using Framework.Runtime;

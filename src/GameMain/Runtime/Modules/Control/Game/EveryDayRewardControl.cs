@@ -1,9 +1,7 @@
 using System;
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using GameMain.Runtime.Custom;
 using GameMain.Runtime.Modules.Custom;
-using GameMain.Runtime.Utility;
 using UnityEngine;
 
 namespace GameMain.Runtime.Modules.Control.Game;

@@ -1,7 +1,5 @@
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using GameMain.Runtime.Modules.Common;
-using GameMain.Runtime.Utility;
 using Utility;
 
 namespace GameMain.Runtime.Modules.Control.Game;

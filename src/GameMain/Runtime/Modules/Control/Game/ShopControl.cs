@@ -179,7 +179,7 @@ namespace GameMain.Runtime.Modules.Control.Game
             var itemInfosOfShop = shopModel.GetItemInfos(table.Id);
             if (itemInfosOfShop != null && itemInfosOfShop.Count > 0)
             {
-                goods += GameMain.Runtime.Utility.Common.FormatNumber(itemInfosOfShop[0].ItemCount);
+                goods += Utility.Common.FormatNumber(itemInfosOfShop[0].ItemCount);
             }
             buyTipText = buyTipText.Replace("[Count]", table.Count.ToString()).Replace("[Goods]", goods);
             UIManagerExtend.WarnWithOkAndCancel(GameEntry.UI, string.Empty, buyTipText, funcOk);

@@ -32,7 +32,7 @@ namespace GameMain.Runtime.Modules.Control.Guide
             }
             foreach(var gd in guideDatas)
             {
-                var str = GameMain.Runtime.Utility.JsonUtils.ToJson(gd);
+                var str = Utility.JsonUtils.ToJson(gd);
                 GameEntry.Model.UpdateModelData(EModuleType.Guide, str);
             }
             foreach (var gd in guideDatas)

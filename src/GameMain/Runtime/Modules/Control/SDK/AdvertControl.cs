@@ -1,7 +1,6 @@
 using System;
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using GameMain.Runtime.UI.View;
 using GardeTix;
 using UnityEngine;
 using Utility;

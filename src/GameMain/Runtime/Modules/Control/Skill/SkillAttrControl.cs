@@ -1,6 +1,5 @@
 using Framework.Runtime;
 using Framework.Runtime.Modules;
-using Framework.Runtime.Modules.DataModule;
 
 namespace GameMain.Runtime.Modules.Control.Skill
 {

@@ -1,0 +1,9 @@
+namespace Framework.Runtime
+{
+    public enum EResourceMode
+    {
+        Editor,
+        AssetBundle,
+        StreamingAssets,
+    }
+}

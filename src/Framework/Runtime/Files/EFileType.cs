@@ -1,0 +1,12 @@
+namespace Framework.Runtime.Files
+{
+    public enum EFileType
+    {
+        None,
+        Log,
+        Image,
+        Voice,
+        DBData,
+        Bundle,
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+
+namespace Framework.Runtime
+{
+    /// <summary>
+    /// The untyped face of an Fsm, so the FSM manager can tick and list machines of any owner.
+    /// </summary>
+    public abstract class FsmBase
+    {
+        protected FsmBase(Type ownerType, string name)
+        {
+            OwnerType = ownerType;
+            Name = name ?? string.Empty;
+        }
+
+        public Type OwnerType { get; private set; }
+
+        public string Name { get; private set; }
+
+        public abstract int FsmStateCount { get; }
+
+        public abstract bool IsRunning { get; }
+
+        public abstract bool IsDestroyed { get; }
+
+        public abstract int CurrentStateId { get; }
+
+        public abstract float CurrentStateTime { get; }
+
+        public abstract string CurrentStateName { get; }
+
+        public abstract void Update(float elapseSeconds, float realElapseSeconds);
+
+        public abstract void Shutdown();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Framework.Runtime
+{
+    public class GameException : Exception
+    {
+        public GameException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Framework.Runtime.Logger
+{
+    public enum LoggerLevel
+    {
+        Debug,
+        Info,
+        Warn,
+        Error,
+        Fatal,
+    }
+}

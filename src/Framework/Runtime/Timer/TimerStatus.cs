@@ -1,0 +1,9 @@
+namespace Framework.Runtime.Timer
+{
+    public enum TimerStatus
+    {
+        Free,
+        Work,
+        Close,
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameMain.Runtime
+{
+    public enum EGiftType
+    {
+        None,
+        LimitTime,
+    }
+}

@@ -1,0 +1,351 @@
+// Stand-in for the Unity engine: audio (no sound; sources keep their state and log what played).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public AudioClip()
+        {
+        }
+
+        // Placeholder clips last one second.
+        public float length { get; internal set; } = 1f;
+
+        public int samples
+        {
+            get { return (int)(length * frequency); }
+        }
+
+        public int channels { get; internal set; } = 2;
+
+        public int frequency { get; internal set; } = 44100;
+
+        public bool LoadAudioData()
+        {
+            return true;
+        }
+
+        public bool UnloadAudioData()
+        {
+            return true;
+        }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            AudioClip c = new AudioClip();
+            c.name = name;
+            c.channels = channels;
+            c.frequency = frequency;
+            c.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
+            return c;
+        }
+    }
+
+    public enum AudioRolloffMode
+    {
+        Logarithmic = 0,
+        Linear = 1,
+        Custom = 2
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        // Host-side: the names of the clips played, in order ("name" or "name (loop)").
+        public static readonly List<string> PlayLog = new List<string>();
+
+        bool m_Playing;
+        bool m_Paused;
+        double m_StartRealtime;
+        float m_PausedAt;
+        bool m_PlayedOnAwake;
+
+        internal static void ResetState()
+        {
+            lock (PlayLog)
+            {
+                PlayLog.Clear();
+            }
+        }
+
+        public AudioClip clip { get; set; }
+
+        public float volume { get; set; } = 1f;
+
+        public float pitch { get; set; } = 1f;
+
+        public bool loop { get; set; }
+
+        public bool mute { get; set; }
+
+        public bool playOnAwake { get; set; } = true;
+
+        public float panStereo { get; set; }
+
+        public float spatialBlend { get; set; }
+
+        public float dopplerLevel { get; set; } = 1f;
+
+        public float minDistance { get; set; } = 1f;
+
+        public float maxDistance { get; set; } = 500f;
+
+        public int priority { get; set; } = 128;
+
+        public float reverbZoneMix { get; set; } = 1f;
+
+        public float spread { get; set; }
+
+        public AudioRolloffMode rolloffMode { get; set; }
+
+        public bool bypassEffects { get; set; }
+
+        public bool ignoreListenerPause { get; set; }
+
+        public bool ignoreListenerVolume { get; set; }
+
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
+
+        float Elapsed()
+        {
+            if (m_Paused)
+            {
+                return m_PausedAt;
+            }
+            return (float)((Time.realtimeSinceStartupAsDouble - m_StartRealtime) * Math.Abs(pitch));
+        }
+
+        // Playing until a non-looping clip has run its length (simulated real time, scaled by pitch).
+        public bool isPlaying
+        {
+            get
+            {
+                if (!m_Playing || m_Paused || clip == null)
+                {
+                    return false;
+                }
+                if (!loop && Elapsed() >= clip.length)
+                {
+                    m_Playing = false;
+                    return false;
+                }
+                return true;
+            }
+        }
+
+        public float time
+        {
+            get
+            {
+                if (!m_Playing || clip == null)
+                {
+                    return 0f;
+                }
+                float e = Elapsed();
+                return loop && clip.length > 0f ? e % clip.length : Math.Min(e, clip.length);
+            }
+            set
+            {
+                float t = Math.Max(0f, value);
+                if (m_Paused)
+                {
+                    m_PausedAt = t;
+                }
+                else
+                {
+                    m_StartRealtime = Time.realtimeSinceStartupAsDouble - t / Math.Max(Math.Abs(pitch), 1e-6f);
+                }
+            }
+        }
+
+        public int timeSamples
+        {
+            get { return clip != null ? (int)(time * clip.frequency) : 0; }
+            set { time = clip != null && clip.frequency > 0 ? (float)value / clip.frequency : 0f; }
+        }
+
+        public void Play()
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            m_Playing = true;
+            m_Paused = false;
+            m_StartRealtime = Time.realtimeSinceStartupAsDouble;
+            lock (PlayLog)
+            {
+                PlayLog.Add(loop ? clip.name + " (loop)" : clip.name);
+            }
+        }
+
+        public void Play(ulong delay)
+        {
+            Play();
+        }
+
+        public void PlayDelayed(float delay)
+        {
+            Play();
+            m_StartRealtime += delay;
+        }
+
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            if (oneShot != null)
+            {
+                lock (PlayLog)
+                {
+                    PlayLog.Add(oneShot.name);
+                }
+            }
+        }
+
+        public void PlayOneShot(AudioClip oneShot, float volumeScale)
+        {
+            PlayOneShot(oneShot);
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+            m_Paused = false;
+        }
+
+        public void Pause()
+        {
+            if (m_Playing && !m_Paused)
+            {
+                m_PausedAt = Elapsed();
+                m_Paused = true;
+            }
+        }
+
+        public void UnPause()
+        {
+            if (m_Playing && m_Paused)
+            {
+                m_Paused = false;
+                m_StartRealtime = Time.realtimeSinceStartupAsDouble - m_PausedAt / Math.Max(Math.Abs(pitch), 1e-6f);
+            }
+        }
+
+        internal override void EngineOnEnable()
+        {
+            if (playOnAwake && !m_PlayedOnAwake && clip != null)
+            {
+                m_PlayedOnAwake = true;
+                Play();
+            }
+        }
+
+        internal override void EngineOnDisable()
+        {
+            if (m_Playing)
+            {
+                Pause();
+            }
+        }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            if (clip != null)
+            {
+                lock (PlayLog)
+                {
+                    PlayLog.Add(clip.name);
+                }
+            }
+        }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+
+        public static bool pause { get; set; }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object
+    {
+        internal string m_Path;
+
+        public AudioMixer audioMixer { get; internal set; }
+    }
+
+    public class AudioMixerSnapshot : Object
+    {
+        public AudioMixer audioMixer { get; internal set; }
+
+        public void TransitionTo(float timeToReach)
+        {
+        }
+    }
+
+    public class AudioMixer : Object
+    {
+        readonly List<AudioMixerGroup> m_Groups = new List<AudioMixerGroup>();
+        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+
+        public AudioMixerGroup outputAudioMixerGroup { get; set; }
+
+        // The mixer asset itself is not written here, so a group path asked for is a group of the mixer:
+        // the same path always gives the same group.
+        public AudioMixerGroup[] FindMatchingGroups(string subPath)
+        {
+            if (subPath == null)
+            {
+                return Array.Empty<AudioMixerGroup>();
+            }
+            string last = subPath.TrimEnd('/');
+            int slash = last.LastIndexOf('/');
+            string leaf = slash >= 0 ? last.Substring(slash + 1) : last;
+            var found = new List<AudioMixerGroup>();
+            foreach (AudioMixerGroup g in m_Groups)
+            {
+                if (g.m_Path == last || g.m_Path.EndsWith("/" + last, StringComparison.Ordinal))
+                {
+                    found.Add(g);
+                }
+            }
+            if (found.Count == 0 && leaf.Length > 0)
+            {
+                AudioMixerGroup g = new AudioMixerGroup();
+                g.name = leaf;
+                g.m_Path = last;
+                g.audioMixer = this;
+                m_Groups.Add(g);
+                found.Add(g);
+            }
+            return found.ToArray();
+        }
+
+        public AudioMixerSnapshot FindSnapshot(string name)
+        {
+            AudioMixerSnapshot s = new AudioMixerSnapshot();
+            s.name = name;
+            s.audioMixer = this;
+            return s;
+        }
+
+        public bool SetFloat(string name, float value)
+        {
+            m_Floats[name] = value;
+            return true;
+        }
+
+        public bool GetFloat(string name, out float value)
+        {
+            return m_Floats.TryGetValue(name, out value);
+        }
+
+        public bool ClearFloat(string name)
+        {
+            return m_Floats.Remove(name);
+        }
+    }
+}

@@ -1,0 +1,749 @@
+// Stand-in for the Unity engine: UnityWebRequest (real HTTP fetches and file reads) and AssetBundle (no engine
+// bundles exist here, so loading one gives null).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine.Networking;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        AssetBundle()
+        {
+        }
+
+        public bool isStreamedSceneAssetBundle
+        {
+            get { return false; }
+        }
+
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
+        {
+            return LoadFromMemoryAsync(binary, 0);
+        }
+
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc)
+        {
+            AssetBundleCreateRequest r = new AssetBundleCreateRequest();
+            r.Queue();
+            return r;
+        }
+
+        public static AssetBundle LoadFromMemory(byte[] binary)
+        {
+            return null;
+        }
+
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
+        {
+            AssetBundleCreateRequest r = new AssetBundleCreateRequest();
+            r.Queue();
+            return r;
+        }
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            return null;
+        }
+
+        public static AssetBundle[] GetAllLoadedAssetBundles()
+        {
+            return Array.Empty<AssetBundle>();
+        }
+
+        public static void UnloadAllAssetBundles(bool unloadAllObjects)
+        {
+        }
+
+        public bool Contains(string name)
+        {
+            return false;
+        }
+
+        public string[] GetAllAssetNames()
+        {
+            return Array.Empty<string>();
+        }
+
+        public string[] GetAllScenePaths()
+        {
+            return Array.Empty<string>();
+        }
+
+        public Object LoadAsset(string name)
+        {
+            return null;
+        }
+
+        public Object LoadAsset(string name, Type type)
+        {
+            return null;
+        }
+
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            return null;
+        }
+
+        public AssetBundleRequest LoadAssetAsync(string name)
+        {
+            return LoadAssetAsync(name, typeof(Object));
+        }
+
+        public AssetBundleRequest LoadAssetAsync<T>(string name)
+        {
+            return LoadAssetAsync(name, typeof(T));
+        }
+
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            AssetBundleRequest r = new AssetBundleRequest();
+            r.Queue();
+            return r;
+        }
+
+        public AssetBundleRequest LoadAllAssetsAsync()
+        {
+            AssetBundleRequest r = new AssetBundleRequest();
+            r.Queue();
+            return r;
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            m_Destroyed = true;
+        }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        public AssetBundle assetBundle
+        {
+            get { return null; }
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_Asset = null;
+
+        public Object asset
+        {
+            get { return m_Asset; }
+        }
+    }
+
+    public class AssetBundleRequest : ResourceRequest
+    {
+        public Object[] allAssets
+        {
+            get { return asset != null ? new[] { asset } : Array.Empty<Object>(); }
+        }
+    }
+
+    public class AssetBundleManifest : Object
+    {
+        readonly Dictionary<string, string[]> m_Dependencies = new Dictionary<string, string[]>();
+
+        public string[] GetAllAssetBundles()
+        {
+            return new List<string>(m_Dependencies.Keys).ToArray();
+        }
+
+        public string[] GetAllAssetBundlesWithVariant()
+        {
+            return Array.Empty<string>();
+        }
+
+        public string[] GetDirectDependencies(string assetBundleName)
+        {
+            string[] d;
+            return assetBundleName != null && m_Dependencies.TryGetValue(assetBundleName, out d) ? (string[])d.Clone() : Array.Empty<string>();
+        }
+
+        public string[] GetAllDependencies(string assetBundleName)
+        {
+            var all = new List<string>();
+            var stack = new Stack<string>(GetDirectDependencies(assetBundleName));
+            while (stack.Count > 0)
+            {
+                string n = stack.Pop();
+                if (all.Contains(n))
+                {
+                    continue;
+                }
+                all.Add(n);
+                foreach (string d in GetDirectDependencies(n))
+                {
+                    stack.Push(d);
+                }
+            }
+            return all.ToArray();
+        }
+
+        public Hash128 GetAssetBundleHash(string assetBundleName)
+        {
+            return new Hash128();
+        }
+    }
+
+    public struct Hash128
+    {
+        public bool isValid
+        {
+            get { return false; }
+        }
+
+        public override string ToString()
+        {
+            return "00000000000000000000000000000000";
+        }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+
+        internal override bool Poll()
+        {
+            return webRequest.Poll();
+        }
+    }
+
+    public class DownloadHandler : IDisposable
+    {
+        internal byte[] m_Data;
+
+        public byte[] data
+        {
+            get { return m_Data; }
+        }
+
+        public string text
+        {
+            get
+            {
+                if (m_Data == null)
+                {
+                    return null;
+                }
+                int start = m_Data.Length >= 3 && m_Data[0] == 0xEF && m_Data[1] == 0xBB && m_Data[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Data, start, m_Data.Length - start);
+            }
+        }
+
+        public bool isDone { get; internal set; }
+
+        public virtual void Dispose()
+        {
+        }
+    }
+
+    public class DownloadHandlerBuffer : DownloadHandler
+    {
+    }
+
+    public class DownloadHandlerFile : DownloadHandler
+    {
+        internal readonly string m_Path;
+
+        public DownloadHandlerFile(string path)
+        {
+            m_Path = path;
+        }
+
+        public bool removeFileOnAbort { get; set; }
+    }
+
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        public DownloadHandlerTexture()
+        {
+        }
+
+        public DownloadHandlerTexture(bool readable)
+        {
+        }
+
+        public Texture2D texture
+        {
+            get
+            {
+                Texture2D t = new Texture2D(2, 2);
+                if (m_Data != null)
+                {
+                    t.LoadImage(m_Data);
+                }
+                return t;
+            }
+        }
+
+        public static Texture2D GetContent(UnityWebRequest www)
+        {
+            return ((DownloadHandlerTexture)www.downloadHandler).texture;
+        }
+    }
+
+    public sealed class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        public DownloadHandlerAssetBundle(string url, uint crc)
+        {
+        }
+
+        // There are no engine bundles in this build.
+        public AssetBundle assetBundle
+        {
+            get { return null; }
+        }
+
+        public static AssetBundle GetContent(UnityWebRequest www)
+        {
+            return null;
+        }
+    }
+
+    public class UploadHandler : IDisposable
+    {
+        internal byte[] m_Data;
+
+        public byte[] data
+        {
+            get { return m_Data; }
+        }
+
+        public string contentType { get; set; }
+
+        public virtual void Dispose()
+        {
+        }
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data)
+        {
+            m_Data = data;
+        }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result
+        {
+            InProgress = 0,
+            Success = 1,
+            ConnectionError = 2,
+            ProtocolError = 3,
+            DataProcessingError = 4
+        }
+
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbHEAD = "HEAD";
+        public const string kHttpVerbPOST = "POST";
+        public const string kHttpVerbPUT = "PUT";
+        public const string kHttpVerbDELETE = "DELETE";
+
+        static readonly HttpClient s_Client = new HttpClient();
+
+        readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
+        Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
+        Task m_Task;
+        UnityWebRequestAsyncOperation m_Operation;
+        bool m_Disposed;
+        volatile bool m_Aborted;
+        // Written by the worker task, read on the main thread once it has finished.
+        byte[] m_Result;
+        string m_Error;
+        long m_ResponseCode;
+        Result m_Outcome = Result.InProgress;
+
+        public UnityWebRequest()
+        {
+            method = kHttpVerbGET;
+        }
+
+        public UnityWebRequest(string url) : this()
+        {
+            this.url = url;
+        }
+
+        public UnityWebRequest(string url, string method) : this(url)
+        {
+            this.method = method;
+        }
+
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
+        {
+            this.downloadHandler = downloadHandler;
+            this.uploadHandler = uploadHandler;
+        }
+
+        public string url { get; set; }
+
+        public Uri uri
+        {
+            get { return new Uri(url); }
+            set { url = value.ToString(); }
+        }
+
+        public string method { get; set; }
+
+        public int timeout { get; set; }
+
+        public int redirectLimit { get; set; } = 32;
+
+        public bool chunkedTransfer { get; set; }
+
+        public bool useHttpContinue { get; set; } = true;
+
+        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
+
+        public bool disposeUploadHandlerOnDispose { get; set; } = true;
+
+        public DownloadHandler downloadHandler { get; set; }
+
+        public UploadHandler uploadHandler { get; set; }
+
+        public bool isDone { get; private set; }
+
+        public long responseCode
+        {
+            get { return m_ResponseCode; }
+        }
+
+        public string error
+        {
+            get { return isDone ? m_Error : null; }
+        }
+
+        public Result result
+        {
+            get { return m_Outcome; }
+        }
+
+        public bool isNetworkError
+        {
+            get { return m_Outcome == Result.ConnectionError; }
+        }
+
+        public bool isHttpError
+        {
+            get { return m_Outcome == Result.ProtocolError; }
+        }
+
+        public float downloadProgress
+        {
+            get { return isDone ? 1f : 0f; }
+        }
+
+        public float uploadProgress
+        {
+            get { return isDone ? 1f : 0f; }
+        }
+
+        public ulong downloadedBytes
+        {
+            get { return isDone && m_Result != null ? (ulong)m_Result.Length : 0UL; }
+        }
+
+        public bool isModifiable
+        {
+            get { return m_Operation == null; }
+        }
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+        }
+
+        public static UnityWebRequest Get(Uri uri)
+        {
+            return Get(uri.ToString());
+        }
+
+        public static UnityWebRequest Head(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbHEAD);
+        }
+
+        public static UnityWebRequest Delete(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbDELETE);
+        }
+
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            UnityWebRequest r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(),
+                                                    new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? string.Empty)));
+            r.uploadHandler.contentType = "application/x-www-form-urlencoded";
+            return r;
+        }
+
+        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
+        {
+            var parts = new List<string>();
+            foreach (var kv in formFields ?? new Dictionary<string, string>())
+            {
+                parts.Add(Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value ?? string.Empty));
+            }
+            return Post(uri, string.Join("&", parts));
+        }
+
+        public static UnityWebRequest Put(string uri, byte[] bodyData)
+        {
+            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
+        }
+
+        public static UnityWebRequest Put(string uri, string bodyData)
+        {
+            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? string.Empty));
+        }
+
+        public static UnityWebRequest GetAssetBundle(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerAssetBundle(uri, 0), null);
+        }
+
+        public static UnityWebRequest GetAssetBundle(string uri, uint crc)
+        {
+            return GetAssetBundle(uri);
+        }
+
+        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc)
+        {
+            return GetAssetBundle(uri);
+        }
+
+        public static string EscapeURL(string s)
+        {
+            return Uri.EscapeDataString(s ?? string.Empty);
+        }
+
+        public static string UnEscapeURL(string s)
+        {
+            return Uri.UnescapeDataString(s ?? string.Empty);
+        }
+
+        public void SetRequestHeader(string name, string value)
+        {
+            m_RequestHeaders[name] = value;
+        }
+
+        public string GetRequestHeader(string name)
+        {
+            string v;
+            return m_RequestHeaders.TryGetValue(name, out v) ? v : null;
+        }
+
+        public string GetResponseHeader(string name)
+        {
+            foreach (var kv in m_ResponseHeaders)
+            {
+                if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return kv.Value;
+                }
+            }
+            return null;
+        }
+
+        public Dictionary<string, string> GetResponseHeaders()
+        {
+            return new Dictionary<string, string>(m_ResponseHeaders);
+        }
+
+        // Starts the fetch on a worker task; the loop marks it done in the first frame after it finished.
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            if (m_Operation != null)
+            {
+                throw new InvalidOperationException("UnityWebRequest has already been sent");
+            }
+            m_Operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            string target = url ?? string.Empty;
+            if (IsLocal(target))
+            {
+                ReadLocal(target);
+                m_Task = Task.CompletedTask;
+            }
+            else
+            {
+                m_Task = Task.Run(FetchAsync);
+            }
+            m_Operation.Queue();
+            return m_Operation;
+        }
+
+        public UnityWebRequestAsyncOperation Send()
+        {
+            return SendWebRequest();
+        }
+
+        public void Abort()
+        {
+            m_Aborted = true;
+        }
+
+        static bool IsLocal(string target)
+        {
+            return !target.StartsWith("http://", StringComparison.OrdinalIgnoreCase) &&
+                   !target.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
+        }
+
+        void ReadLocal(string target)
+        {
+            string path = target;
+            if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            {
+                path = new Uri(path).LocalPath;
+            }
+            else if (path.StartsWith("jar:", StringComparison.OrdinalIgnoreCase))
+            {
+                m_Error = "Cannot connect to destination host";
+                m_Outcome = Result.ConnectionError;
+                return;
+            }
+            try
+            {
+                if (method == kHttpVerbPUT && uploadHandler != null)
+                {
+                    File.WriteAllBytes(path, uploadHandler.data ?? Array.Empty<byte>());
+                    m_Result = Array.Empty<byte>();
+                }
+                else
+                {
+                    m_Result = File.ReadAllBytes(path);
+                }
+                m_Outcome = Result.Success;
+            }
+            catch (Exception)
+            {
+                m_Error = "Cannot connect to destination host";
+                m_Outcome = Result.ConnectionError;
+            }
+        }
+
+        async Task FetchAsync()
+        {
+            try
+            {
+                using (var req = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), url))
+                {
+                    if (uploadHandler != null && uploadHandler.data != null)
+                    {
+                        req.Content = new ByteArrayContent(uploadHandler.data);
+                        if (!string.IsNullOrEmpty(uploadHandler.contentType))
+                        {
+                            req.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
+                        }
+                    }
+                    foreach (var kv in m_RequestHeaders)
+                    {
+                        if (!req.Headers.TryAddWithoutValidation(kv.Key, kv.Value) && req.Content != null)
+                        {
+                            req.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
+                        }
+                    }
+                    using (var cts = new System.Threading.CancellationTokenSource())
+                    {
+                        if (timeout > 0)
+                        {
+                            cts.CancelAfter(TimeSpan.FromSeconds(timeout));
+                        }
+                        using (HttpResponseMessage resp = await s_Client.SendAsync(req, cts.Token).ConfigureAwait(false))
+                        {
+                            m_ResponseCode = (long)resp.StatusCode;
+                            var headers = new Dictionary<string, string>();
+                            foreach (var h in resp.Headers)
+                            {
+                                headers[h.Key] = string.Join(", ", h.Value);
+                            }
+                            foreach (var h in resp.Content.Headers)
+                            {
+                                headers[h.Key] = string.Join(", ", h.Value);
+                            }
+                            m_ResponseHeaders = headers;
+                            m_Result = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                            if (m_ResponseCode >= 400)
+                            {
+                                m_Error = "HTTP/1.1 " + m_ResponseCode + " " + resp.ReasonPhrase;
+                                m_Outcome = Result.ProtocolError;
+                            }
+                            else
+                            {
+                                m_Outcome = Result.Success;
+                            }
+                        }
+                    }
+                }
+            }
+            catch (OperationCanceledException)
+            {
+                m_Error = m_Aborted ? "Request aborted" : "Request timeout";
+                m_Outcome = Result.ConnectionError;
+            }
+            catch (Exception e)
+            {
+                m_Error = e is HttpRequestException ? "Cannot connect to destination host" : e.Message;
+                m_Outcome = Result.ConnectionError;
+            }
+        }
+
+        internal bool Poll()
+        {
+            if (m_Aborted && !m_Task.IsCompleted)
+            {
+                m_Error = "Request aborted";
+                m_Outcome = Result.ConnectionError;
+            }
+            else if (!m_Task.IsCompleted)
+            {
+                return false;
+            }
+            if (downloadHandler != null && m_Outcome != Result.ConnectionError)
+            {
+                downloadHandler.m_Data = m_Result;
+                downloadHandler.isDone = true;
+                DownloadHandlerFile file = downloadHandler as DownloadHandlerFile;
+                if (file != null && m_Result != null)
+                {
+                    try
+                    {
+                        File.WriteAllBytes(file.m_Path, m_Result);
+                    }
+                    catch (IOException e)
+                    {
+                        m_Error = e.Message;
+                        m_Outcome = Result.DataProcessingError;
+                    }
+                }
+            }
+            isDone = true;
+            return true;
+        }
+
+        public void Dispose()
+        {
+            if (m_Disposed)
+            {
+                return;
+            }
+            m_Disposed = true;
+            if (disposeDownloadHandlerOnDispose && downloadHandler != null)
+            {
+                downloadHandler.Dispose();
+            }
+            if (disposeUploadHandlerOnDispose && uploadHandler != null)
+            {
+                uploadHandler.Dispose();
+            }
+        }
+    }
+}
