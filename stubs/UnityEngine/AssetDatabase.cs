@@ -13,8 +13,6 @@ namespace UnityEditor
         static readonly object s_Lock = new object();
         static string s_ProjectFolder;
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>(StringComparer.Ordinal);
-        static readonly Dictionary<Object, string> s_Paths = new Dictionary<Object, string>(ReferenceEqualityComparer.Instance);
-
         static readonly HashSet<string> s_TextExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt", ".md"
@@ -41,7 +39,6 @@ namespace UnityEditor
                 {
                     s_ProjectFolder = string.IsNullOrEmpty(value) ? null : Path.GetFullPath(value);
                     s_Cache.Clear();
-                    s_Paths.Clear();
                 }
             }
         }
@@ -66,7 +63,6 @@ namespace UnityEditor
             lock (s_Lock)
             {
                 s_Cache.Clear();
-                s_Paths.Clear();
             }
         }
 
@@ -157,6 +153,27 @@ namespace UnityEditor
             }
             string file = Resolve(assetPath);
 
+            if (ext == ".fbx" || ext == ".obj" || ext == ".dae" || ext == ".blend")
+            {
+                // A model is art: an empty object of that name stands for it.
+                if (!type.IsAssignableFrom(typeof(GameObject)))
+                {
+                    return null;
+                }
+                string key = "model|" + (file ?? assetPath.ToLowerInvariant());
+                lock (s_Lock)
+                {
+                    Object cached;
+                    if (s_Cache.TryGetValue(key, out cached) && cached != null)
+                    {
+                        return cached;
+                    }
+                }
+                GameObject model = new GameObject(Path.GetFileNameWithoutExtension(file ?? assetPath), false);
+                model.m_IsAsset = true;
+                Remember(key, model);
+                return model;
+            }
             if (ext == ".prefab" || type == typeof(GameObject))
             {
                 if (!type.IsAssignableFrom(typeof(GameObject)) && !typeof(Component).IsAssignableFrom(type) && !type.IsInterface)
@@ -206,7 +223,7 @@ namespace UnityEditor
             GameObject go = PrefabLoader.Load(file, assetPath);
             if (go != null)
             {
-                Remember(key, go, assetPath);
+                Remember(key, go);
             }
             return go;
         }
@@ -228,16 +245,15 @@ namespace UnityEditor
             }
             TextAsset t = new TextAsset(File.ReadAllBytes(file));
             t.name = Path.GetFileNameWithoutExtension(file);
-            Remember(key, t, file);
+            Remember(key, t);
             return t;
         }
 
-        static void Remember(string key, Object asset, string path)
+        static void Remember(string key, Object asset)
         {
             lock (s_Lock)
             {
                 s_Cache[key] = asset;
-                s_Paths[asset] = path;
             }
         }
 
@@ -313,7 +329,7 @@ namespace UnityEditor
             Object asset = CreateBlank(type, name, file);
             if (asset != null)
             {
-                Remember(key, asset, assetPath);
+                Remember(key, asset);
             }
             return asset;
         }
@@ -386,39 +402,5 @@ namespace UnityEditor
             }
         }
 
-        public static string GetAssetPath(Object assetObject)
-        {
-            if (assetObject == null)
-            {
-                return string.Empty;
-            }
-            lock (s_Lock)
-            {
-                string p;
-                if (s_Paths.TryGetValue(assetObject, out p))
-                {
-                    return p;
-                }
-            }
-            GameObject go = assetObject as GameObject;
-            if (go == null && assetObject is Component)
-            {
-                go = ((Component)assetObject).gameObject;
-            }
-            if (go != null && go.m_IsAsset && !ReferenceEquals(go.transform.root.gameObject, go))
-            {
-                return GetAssetPath(go.transform.root.gameObject);
-            }
-            return string.Empty;
-        }
-
-        public static bool IsValidFolder(string path)
-        {
-            return Directory.Exists(Path.Combine(ProjectFolder, path ?? string.Empty));
-        }
-
-        public static void Refresh()
-        {
-        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEvent and UnityAction (runtime listeners; no persistent calls).
+// Stand-in for the Unity engine: UnityEvent and UnityAction (run-time listeners, and persistent calls set in a
+// prefab as {"m_PersistentCalls": [{"m_Target": path, "m_MethodName": name, "m_ObjectArgument": path}]}).
 using System;
 using System.Collections.Generic;
 
@@ -82,23 +83,59 @@ namespace UnityEngine.Events
             Listeners.Clear();
         }
 
+        // A call saved with the event: a method by name on a target object, with an optional object argument.
+        [Serializable]
+        public class PersistentCall
+        {
+            public Object m_Target;
+            public string m_MethodName;
+            public Object m_ObjectArgument;
+        }
+
+        [SerializeField]
+        internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         public int GetPersistentEventCount()
         {
-            return 0;
+            return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count;
         }
 
-        public string GetPersistentMethodName(int index)
+        // Calls each persistent call whose target still lives: the method takes the object argument,
+        // the event's own arguments, or nothing.
+        internal void InvokePersistent(params object[] args)
         {
-            return string.Empty;
-        }
-
-        public Object GetPersistentTarget(int index)
-        {
-            return null;
-        }
-
-        public void SetPersistentListenerState(int index, UnityEventCallState state)
-        {
+            if (m_PersistentCalls == null)
+            {
+                return;
+            }
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call == null || call.m_Target == null || string.IsNullOrEmpty(call.m_MethodName))
+                {
+                    continue;
+                }
+                foreach (System.Reflection.MethodInfo m in call.m_Target.GetType().GetMethods())
+                {
+                    if (m.Name != call.m_MethodName)
+                    {
+                        continue;
+                    }
+                    int n = m.GetParameters().Length;
+                    if (n == 1 && call.m_ObjectArgument != null)
+                    {
+                        m.Invoke(call.m_Target, new object[] { call.m_ObjectArgument });
+                    }
+                    else if (n == args.Length)
+                    {
+                        m.Invoke(call.m_Target, args);
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                    break;
+                }
+            }
         }
 
         // Host-side: how many run-time listeners are attached.
@@ -127,6 +164,7 @@ namespace UnityEngine.Events
             {
                 ((UnityAction)d)();
             }
+            InvokePersistent();
         }
     }
 
@@ -149,6 +187,7 @@ namespace UnityEngine.Events
             {
                 ((UnityAction<T0>)d)(arg0);
             }
+            InvokePersistent(arg0);
         }
     }
 
@@ -171,6 +210,7 @@ namespace UnityEngine.Events
             {
                 ((UnityAction<T0, T1>)d)(arg0, arg1);
             }
+            InvokePersistent(arg0, arg1);
         }
     }
 
@@ -193,6 +233,7 @@ namespace UnityEngine.Events
             {
                 ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
             }
+            InvokePersistent(arg0, arg1, arg2);
         }
     }
 }

@@ -250,47 +250,6 @@ namespace UnityEngine.Networking
     {
     }
 
-    public class DownloadHandlerFile : DownloadHandler
-    {
-        internal readonly string m_Path;
-
-        public DownloadHandlerFile(string path)
-        {
-            m_Path = path;
-        }
-
-        public bool removeFileOnAbort { get; set; }
-    }
-
-    public sealed class DownloadHandlerTexture : DownloadHandler
-    {
-        public DownloadHandlerTexture()
-        {
-        }
-
-        public DownloadHandlerTexture(bool readable)
-        {
-        }
-
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(2, 2);
-                if (m_Data != null)
-                {
-                    t.LoadImage(m_Data);
-                }
-                return t;
-            }
-        }
-
-        public static Texture2D GetContent(UnityWebRequest www)
-        {
-            return ((DownloadHandlerTexture)www.downloadHandler).texture;
-        }
-    }
-
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
     {
         public DownloadHandlerAssetBundle(string url, uint crc)
@@ -309,30 +268,6 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UploadHandler : IDisposable
-    {
-        internal byte[] m_Data;
-
-        public byte[] data
-        {
-            get { return m_Data; }
-        }
-
-        public string contentType { get; set; }
-
-        public virtual void Dispose()
-        {
-        }
-    }
-
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            m_Data = data;
-        }
-    }
-
     public class UnityWebRequest : IDisposable
     {
         public enum Result
@@ -345,10 +280,6 @@ namespace UnityEngine.Networking
         }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
 
         static readonly HttpClient s_Client = new HttpClient();
 
@@ -379,10 +310,9 @@ namespace UnityEngine.Networking
             this.method = method;
         }
 
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler) : this(url, method)
         {
             this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
         }
 
         public string url { get; set; }
@@ -405,11 +335,7 @@ namespace UnityEngine.Networking
 
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
 
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
-
         public DownloadHandler downloadHandler { get; set; }
-
-        public UploadHandler uploadHandler { get; set; }
 
         public bool isDone { get; private set; }
 
@@ -443,11 +369,6 @@ namespace UnityEngine.Networking
             get { return isDone ? 1f : 0f; }
         }
 
-        public float uploadProgress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
         public ulong downloadedBytes
         {
             get { return isDone && m_Result != null ? (ulong)m_Result.Length : 0UL; }
@@ -460,7 +381,7 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer());
         }
 
         public static UnityWebRequest Get(Uri uri)
@@ -468,47 +389,9 @@ namespace UnityEngine.Networking
             return Get(uri.ToString());
         }
 
-        public static UnityWebRequest Head(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbHEAD);
-        }
-
-        public static UnityWebRequest Delete(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbDELETE);
-        }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            UnityWebRequest r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(),
-                                                    new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? string.Empty)));
-            r.uploadHandler.contentType = "application/x-www-form-urlencoded";
-            return r;
-        }
-
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var parts = new List<string>();
-            foreach (var kv in formFields ?? new Dictionary<string, string>())
-            {
-                parts.Add(Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value ?? string.Empty));
-            }
-            return Post(uri, string.Join("&", parts));
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? string.Empty));
-        }
-
         public static UnityWebRequest GetAssetBundle(string uri)
         {
-            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerAssetBundle(uri, 0), null);
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerAssetBundle(uri, 0));
         }
 
         public static UnityWebRequest GetAssetBundle(string uri, uint crc)
@@ -612,15 +495,7 @@ namespace UnityEngine.Networking
             }
             try
             {
-                if (method == kHttpVerbPUT && uploadHandler != null)
-                {
-                    File.WriteAllBytes(path, uploadHandler.data ?? Array.Empty<byte>());
-                    m_Result = Array.Empty<byte>();
-                }
-                else
-                {
-                    m_Result = File.ReadAllBytes(path);
-                }
+                m_Result = File.ReadAllBytes(path);
                 m_Outcome = Result.Success;
             }
             catch (Exception)
@@ -636,20 +511,9 @@ namespace UnityEngine.Networking
             {
                 using (var req = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), url))
                 {
-                    if (uploadHandler != null && uploadHandler.data != null)
-                    {
-                        req.Content = new ByteArrayContent(uploadHandler.data);
-                        if (!string.IsNullOrEmpty(uploadHandler.contentType))
-                        {
-                            req.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
-                        }
-                    }
                     foreach (var kv in m_RequestHeaders)
                     {
-                        if (!req.Headers.TryAddWithoutValidation(kv.Key, kv.Value) && req.Content != null)
-                        {
-                            req.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
-                        }
+                        req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
                     }
                     using (var cts = new System.Threading.CancellationTokenSource())
                     {
@@ -711,19 +575,6 @@ namespace UnityEngine.Networking
             {
                 downloadHandler.m_Data = m_Result;
                 downloadHandler.isDone = true;
-                DownloadHandlerFile file = downloadHandler as DownloadHandlerFile;
-                if (file != null && m_Result != null)
-                {
-                    try
-                    {
-                        File.WriteAllBytes(file.m_Path, m_Result);
-                    }
-                    catch (IOException e)
-                    {
-                        m_Error = e.Message;
-                        m_Outcome = Result.DataProcessingError;
-                    }
-                }
             }
             isDone = true;
             return true;
@@ -739,10 +590,6 @@ namespace UnityEngine.Networking
             if (disposeDownloadHandlerOnDispose && downloadHandler != null)
             {
                 downloadHandler.Dispose();
-            }
-            if (disposeUploadHandlerOnDispose && uploadHandler != null)
-            {
-                uploadHandler.Dispose();
             }
         }
     }

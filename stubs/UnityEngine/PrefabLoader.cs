@@ -288,7 +288,7 @@ namespace UnityEngine
                 FieldInfo f = Serializer.FindField(type, p.Name);
                 if (f != null)
                 {
-                    if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType) || f.IsInitOnly)
+                    if (f.IsInitOnly)
                     {
                         continue;
                     }

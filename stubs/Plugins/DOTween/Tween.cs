@@ -26,6 +26,9 @@ namespace DG.Tweening
         // Called when the last loop ends, or on Complete.
         public TweenCallback onComplete;
 
+        // Slack for float sums of frame times, so a 2 s tween ends on the frame that reaches 2 s.
+        private const float Epsilon = 1e-4f;
+
         internal float duration;
         internal float delay;
         internal int loops = 1;            // -1 repeats forever
@@ -148,7 +151,7 @@ namespace DG.Tweening
             if (m_DelayLeft > 0)
             {
                 m_DelayLeft -= deltaTime;
-                if (m_DelayLeft > 0)
+                if (m_DelayLeft > Epsilon)
                 {
                     return;
                 }
@@ -175,7 +178,7 @@ namespace DG.Tweening
             }
 
             m_Elapsed += deltaTime;
-            if (loops >= 0 && m_Elapsed >= duration * Math.Max(loops, 1))
+            if (loops >= 0 && m_Elapsed >= duration * Math.Max(loops, 1) - Epsilon)
             {
                 Finish();
                 return;

@@ -91,6 +91,12 @@ namespace FancyScrollView
             {
                 cellInterval = Stride / size;
             }
+            // Kept within the content, which may have shrunk.
+            float max = Stride > 0 ? Math.Max(0f, ContentSize - size) / Stride : 0f;
+            if (Scroller.Position > max || Scroller.Position < 0)
+            {
+                Scroller.Position = Math.Clamp(Scroller.Position, 0f, max);
+            }
             Place(Scroller.Position, true);
         }
 

@@ -63,6 +63,7 @@ namespace GameMain.Runtime.Base
             }
 
             GameEntry.Scene.Initialize(Scenes);
+            GameEntry.Scene.Start(m_EntranceScene.Id);
         }
     }
 }
