@@ -207,7 +207,7 @@ namespace Framework.Runtime.Timer
                     LinkedListNode<TimerBase> nextNode = timerNode.Next;
                     timeLinkedList.Remove(timerNode);
                     AddTimer(tempTimer);
-                    timerNode = timerNode.Next;
+                    timerNode = nextNode;
                 }
             }
         }
