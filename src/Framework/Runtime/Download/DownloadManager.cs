@@ -169,8 +169,8 @@ namespace Framework.Runtime.Download
 
         private void AddTask(DownloadInfo downloadInfo)
         {
-            // Dictionary.Add throws ArgumentException when this URL is already a key.
-            workMap.Add(downloadInfo.WebUrl, downloadInfo);
+            // A retry comes back here with its URL still a key, so the entry is set, not added.
+            workMap[downloadInfo.WebUrl] = downloadInfo;
 
             // Scan from the tail for the last entry whose priority is at least the new one, and
             // insert after it. Example: 5,3,3,1 plus a new 3 gives 5,3,3,3,1. If no entry
@@ -189,7 +189,7 @@ namespace Framework.Runtime.Download
 
         private void RemoveTask(DownloadInfo downloadInfo)
         {
-            workMap.Remove(downloadInfo.SavePath);
+            workMap.Remove(downloadInfo.WebUrl);
             ReferencePool.Release(downloadInfo);
         }
     }

@@ -29,13 +29,14 @@ namespace Framework.Runtime.Download
         public string StackTrace { get; private set; }
 
         /// <summary>
-        /// This only binds the info and clears IsClose. No request is issued here.
+        /// Binds the info, clears IsClose and starts the request.
         /// </summary>
         public void Download(DownloadInfo info)
         {
             IsClose = false;
 
             DownloadData = info;
+            BeginRequest();
         }
 
         /// <summary>
@@ -143,7 +144,7 @@ namespace Framework.Runtime.Download
                 Message = Utility.TextAPI.Format("StatusCode:{0}", httpResponse.StatusCode);
                 return;
             }
-            if (!IsClose)
+            if (IsClose)
             {
                 IsFinish = true;
                 return;
@@ -164,9 +165,9 @@ namespace Framework.Runtime.Download
                 File.Delete(DownloadData.SavePath);
             }
             //把流信息写到文件中
-            var buffer = new byte[stream.Length];
-            stream.Read(buffer, 0, buffer.Length);
-            File.WriteAllBytes(DownloadData.SavePath, buffer);
+            var buffer = new MemoryStream();
+            stream.CopyTo(buffer);
+            File.WriteAllBytes(DownloadData.SavePath, buffer.ToArray());
             stream.Close();
 
             IsFinish = true;

@@ -221,7 +221,7 @@ namespace Framework.Runtime.Files
                 // Reads the whole file on the calling thread.
                 byte[] LocalFileBytes = File.ReadAllBytes(localPath);             //读本地文件  
                 texture = new Texture2D(0, 0);
-                texture.LoadRawTextureData(LocalFileBytes);
+                texture.LoadImage(LocalFileBytes);
                 fileReference = ReferencePool.Acquire<FileReference>();
                 fileReference.Init(localPath, texture);
                 this.fileCaches.Add(localPath, fileReference);

@@ -43,10 +43,8 @@ namespace Framework.Runtime.Modules
         public override void Shutdown()
         {
             base.Shutdown();
-            foreach (var model in modelMap)
-            {
-                model.Value.DeInit();
-            }
+            // The models are dropped without DeInit, which would clear their saved records: the
+            // save must outlive the session.
             modelMap.Clear();
         }
 

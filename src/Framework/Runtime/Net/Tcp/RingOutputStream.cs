@@ -49,7 +49,7 @@ namespace Framework.Runtime.Net.Tcp
 
             Crypt.crypt_make(ref blockTemp, blockTemp.Length, wPacketIndex, true);
 
-            System.Buffer.BlockCopy(Buffer, nBodyPos, blockTemp, 0, nHeaderLen);
+            System.Buffer.BlockCopy(blockTemp, 0, Buffer, nBodyPos, nHeaderLen);
         }        
 
         /// <summary>

@@ -221,7 +221,8 @@ namespace Framework.Runtime.Net.Tcp
                 readLength = m_Socket.EndReceive(asyncResult);
             }catch(Exception ex)
             {
-                if (m_Socket.Connected)
+                // After Close the socket is gone, which ends the receive loop.
+                if (m_Socket != null && m_Socket.Connected)
                 {
                     BeginRecevice();
                 }
@@ -373,6 +374,7 @@ namespace Framework.Runtime.Net.Tcp
                 byte[] packetData = new byte[nSize];
                 m_RecvStream.Read(packetData, nSize);
                 m_RecvStream.Delete(nSize);
+                Crypt.crypt_make(ref packetData, nSize, wIndex, false);
 
                 p = TcpConfig.g_PacketFactoryManager.CreatePacket(nPacketID);
                 if (p == null)

@@ -41,6 +41,14 @@ namespace Framework.Runtime.Net.Tcp
             Client.Connect(hostIP, port);
         }
 
+        public void SendPacket(Packet packet)
+        {
+            if(Client != null)
+            {
+                Client.SendPacket(packet);
+            }
+        }
+
         public void Close()
         {
             if(Client != null)

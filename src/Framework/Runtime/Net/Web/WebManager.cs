@@ -130,8 +130,8 @@ namespace Framework.Runtime.Net.Web {
                         if (packetNode.Value.Packet.Current >= packetNode.Value.Packet.MaxConnect) {
                             GameEntry.Logger.Error("[HTTP Error]:{0}\n{1}",
                                 packetNode.Value.Message, packetNode.Value.StackTrace);
-                            CloseLoading(packetNode.Value.Packet);
                             packetNode.Value.Packet.Finish(packetNode.Value.RecvData);
+                            CloseLoading(packetNode.Value.Packet);
                         }
                         else {
                             // A retry goes back into the priority queue and keeps its own failure

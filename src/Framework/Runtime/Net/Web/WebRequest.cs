@@ -79,8 +79,8 @@ namespace Framework.Runtime.Net.Web {
 
             // KeepAlive is off, so each request uses a fresh connection.
             httpRequest.KeepAlive = false;
-            httpRequest.Timeout = Packet.TimeOut;
-            httpRequest.ReadWriteTimeout = Packet.TimeOut;
+            httpRequest.Timeout = Packet.TimeOut * 1000;
+            httpRequest.ReadWriteTimeout = Packet.TimeOut * 1000;
             httpRequest.Method = Packet.Method;
             httpRequest.ContentType = "application/x-www-form-urlencoded";
             // Methods other than GET and POST start no request and stay in Wait, so they are never

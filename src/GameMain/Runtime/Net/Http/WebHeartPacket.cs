@@ -13,9 +13,20 @@ namespace GameMain.Runtime.Net.Http
         {
         }
 
-        public void Init(string sendMsg, object userData)
+        /// <summary>
+        /// The address is the caller's; the message is posted as the form body, once, with a
+        /// TimeOut in seconds.
+        /// </summary>
+        public void Init(string webUrl, string sendMsg, object userData)
         {
             GameEntry.Logger.Debug(sendMsg);
+            WebUrl = webUrl;
+            Method = "POST";
+            SendMsg = sendMsg;
+            UserData = userData;
+            TimeOut = 10;
+            MaxConnect = 1;
+            IsHerat = true;
         }
 
         public override void Finish(string data)

@@ -8,9 +8,20 @@ namespace GameMain.Runtime.Net.Http
         {
         }
 
-        public void Init(string sendMsg, bool showLoading, object userData)
+        /// <summary>
+        /// The address is the caller's; the message is posted as the form body and tried up to
+        /// three times, each with a TimeOut in seconds.
+        /// </summary>
+        public void Init(string webUrl, string sendMsg, bool showLoading, object userData)
         { 
             GameEntry.Logger.Debug(sendMsg);
+            WebUrl = webUrl;
+            Method = "POST";
+            SendMsg = sendMsg;
+            ShowLoading = showLoading;
+            UserData = userData;
+            TimeOut = 10;
+            MaxConnect = 3;
         }
 
         public override void Finish(string data)

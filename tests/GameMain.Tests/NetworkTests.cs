@@ -1,0 +1,419 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Framework.Runtime;
+using Framework.Runtime.Files;
+using Framework.Runtime.Net.Tcp;
+using Framework.Runtime.Net.Web;
+using GameMain.Runtime;
+using GameMain.Runtime.Net.Http;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace GameMain.Tests
+{
+    /// <summary>
+    /// The framework's download, file cache, web and TCP calls against servers the tests start on
+    /// 127.0.0.1.
+    /// </summary>
+    public class NetworkTests : GameFixture
+    {
+        // A PNG header of a 3x2 picture: the signature and the IHDR chunk's size fields.
+        private static readonly byte[] Png =
+        {
+            0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52,
+            0, 0, 0, 3, 0, 0, 0, 2, 8, 6, 0, 0, 0,
+        };
+
+        [Fact]
+        public void ADownloadSavesTheUrlToItsPathEachTimeItIsAsked()
+        {
+            byte[] body = Encoding.UTF8.GetBytes("downloaded");
+            using (var server = new HttpServer(c => Reply(c, 200, body)))
+            {
+                Directory.CreateDirectory(Application.persistentDataPath);
+                string path = Path.Combine(Application.persistentDataPath, "a.txt");
+                var results = new List<string>();
+                GameEntry.Download.AddDownload(server.Url + "a", path, "first", (ok, ud) => results.Add(ok + " " + ud));
+                RunFrames(() => results.Count == 1);
+                // The same URL again, once the first is done, is fetched again.
+                GameEntry.Download.AddDownload(server.Url + "a", path, "second", (ok, ud) => results.Add(ok + " " + ud));
+                RunFrames(() => results.Count == 2);
+
+                Assert.Equal(new[] { "True first", "True second" }, results);
+                Assert.Equal(body, File.ReadAllBytes(path));
+            }
+        }
+
+        [Fact]
+        public void AFailedDownloadCallsBackFalseAfterItsRetries()
+        {
+            int hits = 0;
+            using (var server = new HttpServer(c => { Interlocked.Increment(ref hits); Reply(c, 404, null); }))
+            {
+                string path = Path.Combine(Application.persistentDataPath, "missing.txt");
+                bool? result = null;
+                GameEntry.Download.AddDownload(server.Url + "missing", path, null, (ok, ud) => result = ok);
+                RunFrames(() => result != null);
+
+                Assert.False(result);
+                Assert.Equal(3, hits);
+                Assert.False(File.Exists(path));
+            }
+        }
+
+        [Fact]
+        public void AnImageIsCachedLoadedAsATextureAndDeleted()
+        {
+            using (var server = new HttpServer(c => Reply(c, 200, Png)))
+            {
+                string url = server.Url + "pic.png";
+                string local = FilePath.ImageSavePath + Utility.FileAPI.GetMD5WithString(url);
+                GameEntry.File.Initialize();
+                bool? saved = null;
+                GameEntry.File.DownloadFile(EFileType.Image, url, null, (ok, ud) => saved = ok);
+                RunFrames(() => saved != null);
+                Texture2D texture = null;
+                GameEntry.File.LoadFile(EFileType.Image, url, null, (asset, ud) => texture = asset as Texture2D);
+
+                Assert.True(saved);
+                Assert.Equal(Png, File.ReadAllBytes(local));
+                Assert.Equal(3, texture.width);
+                Assert.Equal(2, texture.height);
+
+                GameEntry.File.ReleaseFile(EFileType.Image, url);
+                GameEntry.File.DeleteFile(EFileType.Image, url);
+                Assert.False(File.Exists(local));
+                // With its files gone, clearing the cache removes the folder.
+                GameEntry.File.DeleteCacheFile();
+                Assert.False(Directory.Exists(FilePath.ImageSavePath));
+            }
+        }
+
+        [Fact]
+        public void AWebPacketIsRetriedAndCallsBackWithTheReply()
+        {
+            int flaky = 0;
+            using (var server = new HttpServer(c =>
+            {
+                // Slower than a few milliseconds, well inside the packets' TimeOut of 5 seconds.
+                Thread.Sleep(300);
+                bool fail = c.Request.Url.AbsolutePath == "/down" || Interlocked.Increment(ref flaky) < 3;
+                Reply(c, fail ? 500 : 200, Encoding.UTF8.GetBytes("pong"));
+            }))
+            {
+                var web = NewWebManager();
+                var replies = new Dictionary<string, string>();
+                web.Send(new TestPacket(server.Url + "flaky", 0, 3, (data, ud) => replies.Add((string)ud, data)));
+                web.Send(new TestPacket(server.Url + "down", 0, 2, (data, ud) => replies.Add((string)ud, data)));
+                RunFrames(() => replies.Count == 2, web);
+
+                Assert.Equal("pong", replies[server.Url + "flaky"]);
+                Assert.Null(replies[server.Url + "down"]);
+                Assert.Equal(3, flaky);
+            }
+        }
+
+        [Fact]
+        public void AtMostFiveWebPacketsRunAtOnceHighestPriorityFirst()
+        {
+            var gate = new ManualResetEventSlim();
+            var arrived = new List<string>();
+            using (var server = new HttpServer(c =>
+            {
+                lock (arrived)
+                {
+                    arrived.Add(c.Request.Url.AbsolutePath.TrimStart('/'));
+                }
+                gate.Wait(5000);
+                Reply(c, 200, Encoding.UTF8.GetBytes("ok"));
+            }))
+            {
+                var web = NewWebManager();
+                int answered = 0;
+                foreach (int priority in new[] { 0, 300, 100, 600, 200, 500, 400 })
+                {
+                    web.Send(new TestPacket(server.Url + priority, priority, 1, (data, ud) => answered++));
+                }
+                RunFrames(() => arrived.Count >= 5, web);
+                RunFrames(() => false, web, 0.3f);
+
+                lock (arrived)
+                {
+                    Assert.Equal(new[] { "200", "300", "400", "500", "600" }, arrived.OrderBy(p => p));
+                    Assert.Equal(5, arrived.Count);
+                }
+                gate.Set();
+                RunFrames(() => answered == 7, web);
+                Assert.Equal(7, answered);
+            }
+        }
+
+        [Fact]
+        public void TheHeartbeatReplyFiresItsMessagesAndFatalCodes()
+        {
+            string posted = null;
+            using (var server = new HttpServer(c =>
+            {
+                posted = c.Request.HttpMethod + " " + new StreamReader(c.Request.InputStream).ReadToEnd();
+                string reply = c.Request.Url.AbsolutePath == "/heart"
+                    ? "{\"a\":{\"ErrorID\":0,\"MessageID\":7,\"Message\":{\"Coin\":5}},\"b\":{\"ErrorID\":25}}"
+                    : "not json";
+                Reply(c, 200, Encoding.UTF8.GetBytes(reply));
+            }))
+            {
+                var fired = new List<string>();
+                GameEntry.Event.Subscribe(NetEvent.HTTPMSG, (s, e) =>
+                {
+                    var args = (EventData<EHttpMsgId, JObject>)e;
+                    fired.Add("msg " + (int)args.DataT + " " + args.DataK["Coin"]);
+                });
+                GameEntry.Event.Subscribe(NetEvent.HTTPFatal, (s, e) =>
+                {
+                    var args = (EventData<int, object>)e;
+                    fired.Add("fatal " + args.DataT + " " + args.DataK);
+                });
+                GameEntry.Event.Subscribe(NetEvent.HTTPRecvHeart, (s, e) => fired.Add("heart"));
+                GameEntry.Event.Subscribe(NetEvent.HTTPError, (s, e) => fired.Add("error " + ((EventData<string>)e).Data));
+                var web = NewWebManager();
+
+                var heart = ReferencePool.Acquire<WebHeartPacket>();
+                heart.Init(server.Url + "heart", "id=1", "player");
+                web.Send(heart);
+                RunFrames(() => fired.Contains("heart"), web);
+                Assert.Equal("POST id=1", posted);
+                Assert.Equal(new[] { "msg 7 5", "fatal 25 player", "heart" }, fired);
+
+                var packet = ReferencePool.Acquire<WebPacket>();
+                packet.Init(server.Url + "data", "id=2", false, null);
+                web.Send(packet);
+                RunFrames(() => fired.Count == 4, web);
+                Assert.Equal("POST id=2", posted);
+                Assert.Equal("error 消息包错误", fired[3]);
+            }
+        }
+
+        [Fact]
+        public void ATcpPacketGoesOutEncryptedAndItsReplyIsDecoded()
+        {
+            Crypt.initData();
+            TcpConfig.g_PacketFactoryManager.AddFactory(new EchoFactory());
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            byte[] wire = null;
+            var server = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    byte[] header = ReadExactly(stream, TcpConfig.PACKET_HEADER_SIZE);
+                    byte[] body = ReadExactly(stream, BitConverter.ToInt32(header, 4));
+                    wire = body;
+                    // The packet goes back as it came, so the client must decrypt it to read it.
+                    stream.Write(header, 0, header.Length);
+                    stream.Write(body, 0, body.Length);
+                    stream.ReadByte();
+                }
+            }) { IsBackground = true };
+            server.Start();
+
+            var tcp = new TCPManager();
+            var owner = new TcpOwner();
+            tcp.Initialize(owner);
+            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            RunFrames(() => owner.Connected, tcp);
+            var sent = new EchoPacket { Number = 123456, Text = "hello", Value = 2.5f };
+            tcp.SendPacket(sent);
+            RunFrames(() => EchoPacket.LastRead != null, tcp);
+            tcp.Close();
+            server.Join(5000);
+            listener.Stop();
+
+            var plain = new RingOutputStream();
+            plain.Init(64);
+            sent.Write(plain);
+            byte[] plainBody = new byte[plain.ValidLength];
+            plain.Read(plainBody, plainBody.Length);
+            Assert.Equal(plainBody.Length, wire.Length);
+            Assert.NotEqual(plainBody, wire);
+            Assert.Equal(new object[] { 123456, "hello", 2.5f }, new object[] { EchoPacket.LastRead.Number, EchoPacket.LastRead.Text, EchoPacket.LastRead.Value });
+            Assert.Equal(0, owner.Failures);
+        }
+
+        private static WebManager NewWebManager()
+        {
+            var web = new WebManager();
+            web.Initialize(new TestWebOwner());
+            return web;
+        }
+
+        /// <summary>
+        /// Runs frames of the game and of the given module until done, or for at most the given
+        /// seconds of real time.
+        /// </summary>
+        private static void RunFrames(Func<bool> done, GameModule module = null, float seconds = 5f)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < seconds)
+            {
+                if (module != null)
+                {
+                    module.Update(0.02f, 0.02f);
+                }
+                GameEntry.Update(0.02f, 0.02f);
+                Thread.Sleep(5);
+            }
+        }
+
+        private static void Reply(HttpListenerContext context, int status, byte[] body)
+        {
+            context.Response.StatusCode = status;
+            if (body != null)
+            {
+                context.Response.ContentLength64 = body.Length;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+            }
+            context.Response.Close();
+        }
+
+        private static byte[] ReadExactly(Stream stream, int count)
+        {
+            byte[] buffer = new byte[count];
+            stream.ReadExactly(buffer, 0, count);
+            return buffer;
+        }
+
+        /// <summary>
+        /// An HTTP server on a free port of 127.0.0.1; each request is answered on its own thread.
+        /// </summary>
+        private sealed class HttpServer : IDisposable
+        {
+            private readonly HttpListener m_Listener = new HttpListener();
+            private readonly Action<HttpListenerContext> m_Handler;
+
+            public HttpServer(Action<HttpListenerContext> handler)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+                probe.Stop();
+                m_Handler = handler;
+                m_Listener.Prefixes.Add(Url);
+                m_Listener.Start();
+                new Thread(Serve) { IsBackground = true }.Start();
+            }
+
+            public string Url { get; }
+
+            public void Dispose()
+            {
+                m_Listener.Close();
+            }
+
+            private void Serve()
+            {
+                while (true)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = m_Listener.GetContext();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                    new Thread(() => m_Handler(context)) { IsBackground = true }.Start();
+                }
+            }
+        }
+
+        private class TestPacket : Framework.Runtime.Net.Web.Packet
+        {
+            public TestPacket(string webUrl, int priority, int maxConnect, Action<string, object> callback)
+            {
+                WebUrl = webUrl;
+                Method = "GET";
+                Priority = priority;
+                MaxConnect = maxConnect;
+                TimeOut = 5;
+                UserData = webUrl;
+                Callback = callback;
+            }
+        }
+
+        private class TestWebOwner : IWebManager
+        {
+            public void SendModuleDataMsg(EModuleType moduleType, string dataType, bool showLoading)
+            {
+            }
+        }
+
+        private class TcpOwner : ITCPManager
+        {
+            public volatile bool Connected;
+            public int Failures;
+
+            public void OnConnected()
+            {
+                Connected = true;
+            }
+
+            public void OnFailed(int errorCode)
+            {
+                Failures++;
+            }
+        }
+
+        private class EchoPacket : Framework.Runtime.Net.Tcp.Packet
+        {
+            public static volatile EchoPacket LastRead;
+
+            public int Number;
+            public string Text;
+            public float Value;
+
+            public override ushort GetPacketID()
+            {
+                return 101;
+            }
+
+            public override bool Write(RingOutputStream oStream)
+            {
+                oStream.AddInt32(Number);
+                oStream.AddString(Text);
+                oStream.AddFloat(Value);
+                return true;
+            }
+
+            public override bool Read(RingInputStream iStream)
+            {
+                Number = iStream.GetInt32();
+                Text = iStream.GetString();
+                Value = iStream.GetFloat();
+                LastRead = this;
+                return true;
+            }
+        }
+
+        private class EchoFactory : PacketFactory
+        {
+            public override ushort GetPacketID()
+            {
+                return 101;
+            }
+
+            public override Framework.Runtime.Net.Tcp.Packet CreatePacket()
+            {
+                return new EchoPacket();
+            }
+        }
+    }
+}
