@@ -243,7 +243,8 @@ namespace GameMain.Tests
             plain.Read(plainBody, plainBody.Length);
             Assert.Equal(plainBody.Length, wire.Length);
             Assert.NotEqual(plainBody, wire);
-            Assert.Equal(new object[] { 123456, "hello", 2.5f }, new object[] { EchoPacket.LastRead.Number, EchoPacket.LastRead.Text, EchoPacket.LastRead.Value });
+            var reply = EchoPacket.LastRead;
+            Assert.Equal((123456, "hello", 2.5f), (reply.Number, reply.Text, reply.Value));
             Assert.Equal(0, owner.Failures);
         }
 

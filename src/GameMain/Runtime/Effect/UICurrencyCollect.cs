@@ -5,8 +5,8 @@ using UnityEngine;
 namespace GameMain.Runtime.Effect
 {
     /// <summary>
-    /// The flying-currency effect: bursts a number of currency icons around its position, flies
-    /// them to the target, then removes itself.
+    /// The flying-currency effect: bursts currency icons (one per unit of the amount, up to
+    /// m_MaxItemCount) around its position, flies them to the target, then removes itself.
     /// </summary>
     public class UICurrencyCollect : MonoBehaviour
     {
@@ -14,10 +14,11 @@ namespace GameMain.Runtime.Effect
         [SerializeField] private float m_BoombRadius = 100f;
         [SerializeField] private float m_BoombTime = 0.3f;
         [SerializeField] private float m_FlyTime = 0.6f;
+        [SerializeField] private int m_MaxItemCount = 10;
 
         public void BoombToCollectCurrency(int count, Vector3 toPos)
         {
-            StartCoroutine(Collect(Mathf.Max(1, count), toPos));
+            StartCoroutine(Collect(Mathf.Clamp(count, 1, m_MaxItemCount), toPos));
         }
 
         private IEnumerator Collect(int count, Vector3 toPos)

@@ -14,8 +14,8 @@ namespace GameMain.Runtime.Net.Http
         }
 
         /// <summary>
-        /// The address is the caller's; the message is posted as the form body, once, with a
-        /// TimeOut in seconds.
+        /// The address is the caller's; the message is posted as the form body with a TimeOut in
+        /// seconds. A heartbeat finishes on its first answer, so it is never retried.
         /// </summary>
         public void Init(string webUrl, string sendMsg, object userData)
         {
@@ -25,7 +25,6 @@ namespace GameMain.Runtime.Net.Http
             SendMsg = sendMsg;
             UserData = userData;
             TimeOut = 10;
-            MaxConnect = 1;
             IsHerat = true;
         }
 
