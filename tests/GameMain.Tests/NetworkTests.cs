@@ -98,6 +98,23 @@ namespace GameMain.Tests
         }
 
         [Fact]
+        public void ATextFileIsFetchedOnAMissAndLoadedFromTheCacheAsText()
+        {
+            using (var server = new HttpServer(c => Reply(c, 200, Encoding.UTF8.GetBytes("cached text"))))
+            {
+                string url = server.Url + "data.txt";
+                GameEntry.File.Initialize();
+                object fetched = null, cached = null;
+                GameEntry.File.LoadFile(EFileType.DBData, url, null, (asset, ud) => fetched = asset);
+                RunFrames(() => fetched != null);
+                GameEntry.File.LoadFile(EFileType.DBData, url, null, (asset, ud) => cached = asset);
+
+                Assert.Equal("cached text", fetched);
+                Assert.Equal("cached text", cached);
+            }
+        }
+
+        [Fact]
         public void AWebPacketIsRetriedAndCallsBackWithTheReply()
         {
             int flaky = 0;
@@ -203,7 +220,6 @@ namespace GameMain.Tests
         [Fact]
         public void ATcpPacketGoesOutEncryptedAndItsReplyIsDecoded()
         {
-            Crypt.initData();
             TcpConfig.g_PacketFactoryManager.AddFactory(new EchoFactory());
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -231,7 +247,7 @@ namespace GameMain.Tests
             RunFrames(() => owner.Connected, tcp);
             var sent = new EchoPacket { Number = 123456, Text = "hello", Value = 2.5f };
             tcp.SendPacket(sent);
-            RunFrames(() => EchoPacket.LastRead != null, tcp);
+            RunFrames(() => EchoPacket.LastExecuted != null, tcp);
             tcp.Close();
             server.Join(5000);
             listener.Stop();
@@ -243,7 +259,7 @@ namespace GameMain.Tests
             plain.Read(plainBody, plainBody.Length);
             Assert.Equal(plainBody.Length, wire.Length);
             Assert.NotEqual(plainBody, wire);
-            var reply = EchoPacket.LastRead;
+            var reply = EchoPacket.LastExecuted;
             Assert.Equal((123456, "hello", 2.5f), (reply.Number, reply.Text, reply.Value));
             Assert.Equal(0, owner.Failures);
         }
@@ -375,7 +391,7 @@ namespace GameMain.Tests
 
         private class EchoPacket : Framework.Runtime.Net.Tcp.Packet
         {
-            public static volatile EchoPacket LastRead;
+            public static volatile EchoPacket LastExecuted;
 
             public int Number;
             public string Text;
@@ -399,8 +415,13 @@ namespace GameMain.Tests
                 Number = iStream.GetInt32();
                 Text = iStream.GetString();
                 Value = iStream.GetFloat();
-                LastRead = this;
                 return true;
+            }
+
+            public override int Execute()
+            {
+                LastExecuted = this;
+                return 0;
             }
         }
 

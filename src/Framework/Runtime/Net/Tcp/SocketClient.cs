@@ -54,6 +54,8 @@ namespace Framework.Runtime.Net.Tcp
             m_HostPort = port;
             m_Status = NetStatus.DNSQuery;
             m_ErrorCode = ErrorCode.None;
+            // Each connection starts the packet cipher afresh.
+            Crypt.initData();
         }
 
         public void SendPacket(Packet packet)
@@ -85,6 +87,15 @@ namespace Framework.Runtime.Net.Tcp
                 case NetStatus.Network:
                     OnNetwork();
                     break;
+            }
+
+            // Received packets run on the caller's thread, in the order they arrived.
+            lock (m_RecvPacket)
+            {
+                while (m_RecvPacket.Count > 0)
+                {
+                    m_RecvPacket.Dequeue().Execute();
+                }
             }
 
             PrintLog();
