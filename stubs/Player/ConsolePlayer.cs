@@ -92,16 +92,22 @@ namespace Player
                 return "several match " + name + ": " + string.Join(", ", paths);
             }
 
-            string path;
-            if (buttons.Count == 1)
+            string path = buttons.Count == 1 ? PathOf(buttons[0].transform) : PathOf(toggles[0].transform);
+            // As in Unity, an exception in a click handler is logged and the game goes on.
+            try
             {
-                path = PathOf(buttons[0].transform);
-                buttons[0].onClick.Invoke();
+                if (buttons.Count == 1)
+                {
+                    buttons[0].onClick.Invoke();
+                }
+                else
+                {
+                    toggles[0].isOn = !toggles[0].isOn;
+                }
             }
-            else
+            catch (Exception e)
             {
-                path = PathOf(toggles[0].transform);
-                toggles[0].isOn = !toggles[0].isOn;
+                UnityEngine.Debug.LogException(e);
             }
 
             EngineLoop.Step();
@@ -113,6 +119,15 @@ namespace Player
             if (!selectable.gameObject.activeInHierarchy || !selectable.enabled || !selectable.interactable)
             {
                 return false;
+            }
+
+            // A canvas group that hides or blocks its children takes no touches.
+            foreach (var group in selectable.GetComponentsInParent<CanvasGroup>())
+            {
+                if (!group.interactable || !group.blocksRaycasts)
+                {
+                    return false;
+                }
             }
 
             string path = PathOf(selectable.transform);
@@ -161,15 +176,44 @@ namespace Player
             return null;
         }
 
+        /// <summary>
+        /// Object names from the root down; among siblings of one name, each gets its place as
+        /// "Name[k]", so cloned rows can be told apart.
+        /// </summary>
         private static string PathOf(Transform transform, Transform root = null)
         {
             var names = new List<string>();
             for (var node = transform; node != null && node != root; node = node.parent)
             {
-                names.Insert(0, node.name.Replace("(Clone)", string.Empty));
+                names.Insert(0, NameOf(node));
             }
 
             return string.Join("/", names);
+        }
+
+        private static string NameOf(Transform node)
+        {
+            string name = node.name.Replace("(Clone)", string.Empty);
+            if (node.parent == null)
+            {
+                return name;
+            }
+
+            int index = 0, count = 0;
+            for (int i = 0; i < node.parent.childCount; i++)
+            {
+                var sibling = node.parent.GetChild(i);
+                if (sibling.name.Replace("(Clone)", string.Empty) == name)
+                {
+                    if (sibling == node)
+                    {
+                        index = count;
+                    }
+                    count++;
+                }
+            }
+
+            return count > 1 ? name + "[" + index + "]" : name;
         }
 
         private static string SortKey(Transform transform)
