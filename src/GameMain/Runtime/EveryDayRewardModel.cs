@@ -86,6 +86,7 @@ namespace GameMain.Runtime
             if (lastRewardData != null && !lastRewardData.Rewarded)
             {
                 lastRewardData.Reward();
+                SaveData(lastRewardData);
                 int today = GetToday();
                 if (dic_rewardItems.ContainsKey(today))
                 {
