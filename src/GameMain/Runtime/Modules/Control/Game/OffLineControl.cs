@@ -113,13 +113,18 @@ public class OffLineControl : ControlBase
         if (bPuase)
         {
             // Going to background saves the leave time and schedules reminders; coming back clears
-            // every pending notification.
-            offLineModel.SetOffLineTime(DateTime.Now);
+            // every pending notification and, after time away, opens the welcome-back window.
+            offLineModel.SaveData();
             RegistOffLineNotifaction();
         }
         else
         {
             PlatformManager.GetInstance().ClearAllNotifaction();
+            if (!GetReward)
+            {
+                timeSinceLastTime = (long)(offLineModel.GetOffLineSpan().Ticks / TimeSpan.TicksPerSecond);
+                Check();
+            }
         }
     }
 
