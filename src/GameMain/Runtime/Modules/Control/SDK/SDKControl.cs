@@ -113,7 +113,7 @@ namespace GameMain.Runtime.Modules.Control.SDK
                 return;
             }
             GameEntry.Logger.Info("网络不可用!!!");
-            GameEntry.UI.WarnWithOkOnlyWithoutClose(ELanguage.NoNetworkMsg, ELanguage.FriendlyTip, null);
+            GameEntry.UI.WarnWithOkOnlyWithoutClose(ELanguage.FriendlyTip, ELanguage.NoNetworkMsg, null);
         }
 
         /// <summary>
