@@ -27,11 +27,11 @@ namespace GameMain.Runtime.Procedure.Hall
         {
             base.OnExecute(elapseSeconds, realElapseSeconds);
             // Leaves as soon as GetReward is false, opening the gift window first only when at
-            // least one limited-time gift exists.
+            // least one limited-time gift exists and the window is not already up.
             if (!everyDayRewardControl.GetReward)
             {
                 List<GiftData> list = GameEntry.Model.GetModel<GiftModel>().GetLimitTimeGift();
-                if (list.Count>0)
+                if (list.Count>0 && !GameEntry.UI.IsUIShow(UIInfo.UIGiftShowWindow))
                 {
                     GameEntry.UI.OpenWindow(UIInfo.UIGiftShowWindow);
                 }
