@@ -174,7 +174,7 @@ namespace Framework.Runtime.UI.Layer
             var cur = addedUIs.First;
             while (cur != null)
             {
-                if (cur.Value.pathData.Name == window.pathData.Name)
+                if (cur.Value.window == window.baseWindow)
                 {
                     var tempNext = cur.Next;
                     addedUIs.Remove(cur.Value);
