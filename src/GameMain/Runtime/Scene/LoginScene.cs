@@ -37,6 +37,7 @@ namespace GameMain.Runtime.Scene
             {
                 GameEntry.UI.HandleLayerFunction(LayerType.VIEWLayer, LayerFunctionType.CloseAllUI);
                 GameEntry.UI.HandleLayerFunction(LayerType.VIEWGroupLayer, LayerFunctionType.CloseAllUI);
+                GameEntry.UI.HandleLayerFunction(LayerType.AnimationLayer, LayerFunctionType.CloseAllUI);
                 GameEntry.UI.HandleLayerFunction(LayerType.POPLayer, LayerFunctionType.CloseAllUI);
                 GameEntry.UI.HandleLayerFunction(LayerType.POPGroupLayer, LayerFunctionType.CloseAllUI);
                 GameEntry.UI.HandleLayerFunction(LayerType.TIPLayer, LayerFunctionType.CloseAllUI);
