@@ -15,9 +15,9 @@ namespace GameMain.Runtime.Procedure.Hall
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
-            // Control is fetched and entered only on the first entry; later entries reuse it
-            // without calling Enter again.
-            if (null ==everyDayRewardControl)
+            // Control is fetched and entered only on the first entry of each game; later entries
+            // reuse it without calling Enter again. A cleared game drops its controls.
+            if (everyDayRewardControl != GameEntry.Control.GetControl<EveryDayRewardControl>())
             {
                 everyDayRewardControl = GameEntry.Control.GetControl<EveryDayRewardControl>();
                 everyDayRewardControl.Enter();

@@ -17,14 +17,21 @@ namespace GameMain.Runtime.Procedure.Hall
         private bool firstLaunch = true;
 
         /// <summary>
-        /// Ensures the offline-reward chain 10401 is started only once; later entries go straight
-        /// through.
+        /// Ensures the offline-reward chain 10401 is started only once per game; later entries go
+        /// straight through, and a cleared game (prestige or reset) runs it again.
         /// </summary>
         private bool bOffLineRewardCheched = false;
 
         private GuideModel m_GuideModel = null;
 
         public override int Id { get { return 10400; } }
+
+        protected override void OnInit()
+        {
+            base.OnInit();
+            GameEntry.Event.Subscribe(UIEvent.ResetGame, OnResetGame);
+        }
+
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
@@ -70,6 +77,10 @@ namespace GameMain.Runtime.Procedure.Hall
             }
         }
 
+        private void OnResetGame(object sender, Framework.Runtime.GameEventArgs eventArgs)
+        {
+            bOffLineRewardCheched = false;
+        }
        
         /// <summary>
         /// Reports new users once, and for existing users once per calendar day, storing
