@@ -220,8 +220,9 @@ namespace Framework.Runtime.Sound
 
             //播放声音
             object soundId = m_SoundManager.PlaySound(audioClip, loadSound);
-            // The callback receives what the playback manager made for this clip.
-            if (loadSound.SoundParams.Callback != null)
+            // The callback receives what the playback manager made for this clip. A sound that
+            // found no free agent comes back null, its record already released.
+            if (soundId != null && loadSound.SoundParams.Callback != null)
             {
                 loadSound.SoundParams.Callback(soundId);
             }
