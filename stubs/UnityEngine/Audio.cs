@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: audio (no sound; sources keep their state and log what played).
+// Stand-in for the Unity engine: audio (no sound; sources keep their state, log what played and print it as
+// "[Sound] name volume v").
 using System;
 using System.Collections.Generic;
 
@@ -174,10 +175,7 @@ namespace UnityEngine
             m_Playing = true;
             m_Paused = false;
             m_StartRealtime = Time.realtimeSinceStartupAsDouble;
-            lock (PlayLog)
-            {
-                PlayLog.Add(loop ? clip.name + " (loop)" : clip.name);
-            }
+            Played(loop ? clip.name + " (loop)" : clip.name, mute ? 0f : volume);
         }
 
         public void Play(ulong delay)
@@ -195,10 +193,7 @@ namespace UnityEngine
         {
             if (oneShot != null)
             {
-                lock (PlayLog)
-                {
-                    PlayLog.Add(oneShot.name);
-                }
+                Played(oneShot.name, mute ? 0f : volume);
             }
         }
 
@@ -252,11 +247,17 @@ namespace UnityEngine
         {
             if (clip != null)
             {
-                lock (PlayLog)
-                {
-                    PlayLog.Add(clip.name);
-                }
+                Played(clip.name, 1f);
             }
+        }
+
+        static void Played(string entry, float volume)
+        {
+            lock (PlayLog)
+            {
+                PlayLog.Add(entry);
+            }
+            Console.Out.WriteLine("[Sound] " + entry + " volume " + volume.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 
