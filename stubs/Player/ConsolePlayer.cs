@@ -53,6 +53,8 @@ namespace Player
                     return string.Format(CultureInfo.InvariantCulture, "ran {0} s", seconds);
                 case "click":
                     return Click(arg);
+                case "set":
+                    return Set(arg);
                 case "screen":
                     return Screen();
                 case "pause":
@@ -112,6 +114,48 @@ namespace Player
 
             EngineLoop.Step();
             return "clicked " + path;
+        }
+
+        /// <summary>
+        /// Drags the active slider, or picks the option of the active dropdown, whose object path
+        /// ends with NAME.
+        /// </summary>
+        private string Set(string arg)
+        {
+            int space = arg.LastIndexOf(' ');
+            float value;
+            if (space < 1 || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                return "usage: set NAME VALUE";
+            }
+
+            string name = arg.Substring(0, space).Trim();
+            var sliders = UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => IsTarget(s, name)).ToList();
+            var dropdowns = UnityEngine.Object.FindObjectsOfType<Dropdown>().Where(d => IsTarget(d, name)).ToList();
+            if (sliders.Count + dropdowns.Count != 1)
+            {
+                return (sliders.Count + dropdowns.Count == 0 ? "nothing to set named " : "several match ") + name;
+            }
+
+            string path = sliders.Count == 1 ? PathOf(sliders[0].transform) : PathOf(dropdowns[0].transform);
+            try
+            {
+                if (sliders.Count == 1)
+                {
+                    sliders[0].value = value;
+                }
+                else
+                {
+                    dropdowns[0].value = (int)value;
+                }
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogException(e);
+            }
+
+            EngineLoop.Step();
+            return "set " + path + " to " + value.ToString(CultureInfo.InvariantCulture);
         }
 
         private static bool IsTarget(Selectable selectable, string name)

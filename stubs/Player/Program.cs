@@ -1,5 +1,5 @@
 // Stand-in for the Unity player (the host): `dotnet run --project stubs/Player [commands-file]`.
-// Commands: run SECONDS, click NAME, screen, pause, resume, quit (one per line; stdin by default).
+// Commands: run SECONDS, click NAME, set NAME VALUE, screen, pause, resume, quit (one per line; stdin by default).
 using System;
 using System.IO;
 using UnityEngine;
