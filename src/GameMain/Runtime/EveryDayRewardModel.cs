@@ -50,6 +50,8 @@ namespace GameMain.Runtime
         {
             base.OnInitData(jsonStr);
             list_unRewardData = new List<EveryDayRewardData>(2);
+            // A cleared game (prestige, reset) starts with no last record.
+            lastRewardData = null;
             foreach(EveryDayRewardData erdata in this.m_data.Values)
             {
                 if (!erdata.Rewarded)
