@@ -54,8 +54,8 @@ namespace GameMain.Runtime.Base
         }
 
         /// <summary>
-        /// Turns the Beautify effect on the main camera on or off; the event data is the enabled
-        /// flag.
+        /// Turns the Beautify effect on the main camera on or off; the event data is the close
+        /// flag (true turns it off).
         /// </summary>
         private void OnCameraBloom(object sender, Framework.Runtime.GameEventArgs eventArgs)
         {
@@ -65,7 +65,7 @@ namespace GameMain.Runtime.Base
             var bloomEffect = Camera.main.GetComponent<BeautifyEffect.Beautify>();
             if (bloomEffect != null)
             {
-                Utility.UnityAPI.SetEnabled(bloomEffect, args.Data);
+                Utility.UnityAPI.SetEnabled(bloomEffect, !args.Data);
             }
         }
 
