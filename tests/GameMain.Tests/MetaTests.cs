@@ -260,6 +260,19 @@ namespace GameMain.Tests
         }
 
         [Fact]
+        public void SwitchingTheRobotLoadsItsModel()
+        {
+            var player = Play();
+            GameEntry.Control.GetControl<GameMain.Runtime.Modules.Control.RoleCreateControl>().Create(2);
+            Account.RefreshCurrentRole(GameEntry.Model.GetModel<RoleModel>().Get(2));
+            GameEntry.Event.Fire(this, UIEvent.RefreshRole);
+            player.Execute("run 0.1");
+
+            Assert.NotNull(player.Root.transform.Find(GameEntry.Table.Role[2].ModelPath + "(Clone)"));
+            Assert.Null(player.Root.transform.Find(GameEntry.Table.Role[1].ModelPath + "(Clone)"));
+        }
+
+        [Fact]
         public void TheDeviceProfileAndTheQualityTestWindowSetTheScreen()
         {
             var player = Play();

@@ -5,22 +5,36 @@ namespace GameMain.Runtime.Human
 {
     /// <summary>
     /// Loads the current robot's model (Role table ModelPath under AssetDefine.GundamPath) when
-    /// the login procedure asks for it, puts a HumanAnimatorController on it, and reports back
-    /// with EventID.LoadHumanMeshFinish.
+    /// the login procedure asks for it, and again when the player switches or unlocks a robot;
+    /// puts a HumanAnimatorController on it, and reports back with EventID.LoadHumanMeshFinish.
     /// </summary>
     public class HumanMeshLoader : MonoBehaviour
     {
         private GameObject m_Human;
         private string m_AssetPath;
+        private int m_RoleId;
 
         private void OnEnable()
         {
             GameEntry.Event.Subscribe(EventID.LoadHumanMesh, OnLoadHumanMesh);
+            GameEntry.Event.Subscribe(UIEvent.RefreshRole, OnCurrentRoleChange);
+            GameEntry.Event.Subscribe(UIEvent.RoleUnlockSuccess, OnCurrentRoleChange);
         }
 
         private void OnDisable()
         {
             GameEntry.Event.Unsubscribe(EventID.LoadHumanMesh, OnLoadHumanMesh);
+            GameEntry.Event.Unsubscribe(UIEvent.RefreshRole, OnCurrentRoleChange);
+            GameEntry.Event.Unsubscribe(UIEvent.RoleUnlockSuccess, OnCurrentRoleChange);
+        }
+
+        private void OnCurrentRoleChange(object sender, GameEventArgs eventArgs)
+        {
+            var role = GameEntry.Model.GetModel<GameModel>().CurrentRole;
+            if (role != null && role.Id != m_RoleId)
+            {
+                OnLoadHumanMesh(sender, eventArgs);
+            }
         }
 
         private void OnLoadHumanMesh(object sender, GameEventArgs eventArgs)
@@ -53,6 +67,7 @@ namespace GameMain.Runtime.Human
             }
 
             int roleId = (int)userData;
+            m_RoleId = roleId;
             m_Human = Instantiate(prefab, transform);
             m_AssetPath = string.Format(AssetDefine.GundamPath, GameEntry.Table.Role[roleId].ModelPath);
             m_Human.GetOrAddComponent<HumanAnimatorController>().Init(roleId, 1);
