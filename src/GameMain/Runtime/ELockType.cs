@@ -8,9 +8,9 @@ namespace GameMain.Runtime
     {
         None,
         UnLock,
+        Lock,
         NoUsed,
         Expect,
-        Lock,
         Focus,
     }
 }
