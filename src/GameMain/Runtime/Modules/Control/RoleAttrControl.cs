@@ -205,7 +205,7 @@ namespace GameMain.Runtime.Modules.Control
             }
 
  
-            var currentDiamond = m_AccountModel.GetCurrentCoin();
+            var currentDiamond = m_AccountModel.GetCurrentDiamond();
             if (currentDiamond < needCount)
             {
                 GameEntry.Event.Fire(this, UIEvent.LogicError, LogicError.DiamondNotEnough);
