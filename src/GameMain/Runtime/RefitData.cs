@@ -152,6 +152,7 @@ namespace GameMain.Runtime
             {
                 RefitStatus = ERefitStatus.Unload;
                 GameEntry.Event.FireNow(this, UIEvent.RefitStatus, Id);
+                GameEntry.Event.Fire(this, EventID.UpdateCoinProduceSpeed);
             }
 
             GameEntry.Event.FireNow(this, UIEvent.RefitBuyCount, Id);
