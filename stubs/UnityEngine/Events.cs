@@ -8,26 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-
-    public enum PersistentListenerMode
-    {
-        EventDefined = 0,
-        Void = 1,
-        Object = 2,
-        Int = 3,
-        Float = 4,
-        String = 5,
-        Bool = 6
-    }
-
-    public enum UnityEventCallState
-    {
-        Off = 0,
-        EditorAndRuntime = 1,
-        RuntimeOnly = 2
-    }
 
     // Listeners added at run time are not serialized, so Instantiate gives a copy with none (as in Unity).
     [Serializable]
@@ -78,11 +58,6 @@ namespace UnityEngine.Events
             return m_Listeners == null || m_Listeners.Count == 0 ? Array.Empty<Delegate>() : m_Listeners.ToArray();
         }
 
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
         // A call saved with the event: a method by name on a target object, with an optional object argument.
         [Serializable]
         public class PersistentCall
@@ -94,11 +69,6 @@ namespace UnityEngine.Events
 
         [SerializeField]
         internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-
-        public int GetPersistentEventCount()
-        {
-            return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count;
-        }
 
         // Calls each persistent call whose target still lives: the method takes the object argument,
         // the event's own arguments, or nothing.
@@ -137,12 +107,6 @@ namespace UnityEngine.Events
                 }
             }
         }
-
-        // Host-side: how many run-time listeners are attached.
-        public int ListenerCount
-        {
-            get { return m_Listeners == null ? 0 : m_Listeners.Count; }
-        }
     }
 
     [Serializable]
@@ -151,11 +115,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            Remove(call);
         }
 
         public void Invoke()
@@ -188,52 +147,6 @@ namespace UnityEngine.Events
                 ((UnityAction<T0>)d)(arg0);
             }
             InvokePersistent(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            Remove(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (Delegate d in Snapshot())
-            {
-                ((UnityAction<T0, T1>)d)(arg0, arg1);
-            }
-            InvokePersistent(arg0, arg1);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call)
-        {
-            Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1, T2> call)
-        {
-            Remove(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            foreach (Delegate d in Snapshot())
-            {
-                ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
-            }
-            InvokePersistent(arg0, arg1, arg2);
         }
     }
 }
