@@ -23,17 +23,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            if (components != null)
-            {
-                foreach (Type t in components)
-                {
-                    AddComponent(t);
-                }
-            }
-        }
-
         internal GameObject(string name, bool inWorld)
         {
             this.name = name;
@@ -91,13 +80,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
-        public SceneManagement.Scene scene
-        {
-            get { return SceneManagement.SceneManager.GetActiveScene(); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value || m_Destroyed)
@@ -142,41 +124,10 @@ namespace UnityEngine
             return Components.Find(this, type) as Component;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (c.GetType().Name == type || c.GetType().FullName == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             Components.Collect(this, typeof(T), list);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            Components.Collect(this, typeof(T), results);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            Components.Collect(this, type, list);
             return list.ToArray();
         }
 
@@ -188,16 +139,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)Components.FindInChildren(this, typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return Components.FindInChildren(this, type, false) as Component;
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return Components.FindInChildren(this, type, includeInactive) as Component;
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -212,39 +153,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            Components.CollectInChildren(this, typeof(T), includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            Components.CollectInChildren(this, type, includeInactive, list);
-            return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)Components.FindInParent(this, typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return Components.FindInParent(this, type, false) as Component;
-        }
-
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
@@ -253,29 +161,6 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            Lifecycle.SendToObject(this, methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in m_Transform.GetComponentsInChildren<Transform>(false))
-            {
-                Lifecycle.SendToObject(t.gameObject, methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            }
-        }
 
         // ---- static finds ----
 
@@ -317,60 +202,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
-            {
-                if (go.m_Tag == tag && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
-            {
-                if (go.m_Tag == tag && go.activeInHierarchy)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            return go;
-        }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
     }
 
     public class Component : Object
@@ -412,12 +243,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return m_GameObject.CompareTag(tag);
@@ -428,34 +253,9 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return m_GameObject.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_GameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            m_GameObject.GetComponents(results);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -463,84 +263,14 @@ namespace UnityEngine
             return m_GameObject.GetComponentInChildren<T>(false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return m_GameObject.GetComponentInChildren(type);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return m_GameObject.GetComponentInChildren(type, includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return m_GameObject.GetComponentsInChildren<T>(false);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            m_GameObject.GetComponentsInChildren(false, results);
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            m_GameObject.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInParent<T>(includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return m_GameObject.GetComponentInParent(type);
-        }
-
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            m_GameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_GameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, parameter, options);
         }
 
         // Engine-side hooks for the stand-in's own components (called whatever the subclass declares).

@@ -151,23 +151,6 @@ namespace UnityEngine
             }
         }
 
-        internal static object FindInParent(GameObject go, Type type, bool includeInactive)
-        {
-            for (Transform t = go.m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                object found = Find(t.m_GameObject, type);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
         internal static void CollectInParent<T>(GameObject go, Type type, bool includeInactive, List<T> results)
         {
             for (Transform t = go.m_Transform; t != null; t = t.m_Parent)
@@ -255,11 +238,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool HasMessage(Object target, string name)
-        {
-            return FindMessage(target.GetType(), name, 0) != null;
-        }
-
         // Calls a message by name; an exception is logged as Unity does and the loop goes on.
         internal static void Send(Object target, string name)
         {
@@ -305,36 +283,6 @@ namespace UnityEngine
             catch (ArgumentException e)
             {
                 Debug.LogException(e);
-            }
-        }
-
-        internal static void SendToObject(GameObject go, string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Component c in go.m_Components.ToArray())
-            {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb == null || mb.m_Destroyed)
-                {
-                    continue;
-                }
-                MethodInfo m = FindMessage(mb.GetType(), methodName, 1);
-                if (m != null)
-                {
-                    received = true;
-                    Call(mb, m, new[] { value });
-                    continue;
-                }
-                m = FindMessage(mb.GetType(), methodName, 0);
-                if (m != null)
-                {
-                    received = true;
-                    Call(mb, m, null);
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
 

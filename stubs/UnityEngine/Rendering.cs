@@ -8,50 +8,16 @@ namespace UnityEngine
     public enum FogMode
     {
         Linear = 1,
-        Exponential = 2,
         ExponentialSquared = 3
     }
 
     public enum LightmapsMode
     {
-        NonDirectional = 0,
-        CombinedDirectional = 1
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        DXT1 = 10,
-        DXT5 = 12,
-        ETC_RGB4 = 34,
-        ETC2_RGBA8 = 47,
-        ASTC_4x4 = 48
-    }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
-    }
-
-    public enum SpriteMeshType
-    {
-        FullRect = 0,
-        Tight = 1
+        RGBA32 = 4
     }
 
     public class Texture : Object
@@ -70,12 +36,6 @@ namespace UnityEngine
             get { return m_Height; }
             set { m_Height = value; }
         }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
-        public TextureWrapMode wrapMode { get; set; }
-
-        public int anisoLevel { get; set; } = 1;
     }
 
     public sealed class Texture2D : Texture
@@ -89,57 +49,11 @@ namespace UnityEngine
             format = TextureFormat.RGBA32;
         }
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-        {
-            m_Width = width;
-            m_Height = height;
-            format = textureFormat;
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
-            : this(width, height, textureFormat, mipChain)
-        {
-        }
-
         internal Texture2D() : this(0, 0)
         {
         }
 
         public TextureFormat format { get; private set; }
-
-        public int mipmapCount
-        {
-            get { return 1; }
-        }
-
-        public bool isReadable
-        {
-            get { return true; }
-        }
-
-        public static Texture2D whiteTexture
-        {
-            get { return new Texture2D(4, 4) { name = "UnityWhite" }; }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get { return new Texture2D(4, 4) { name = "UnityBlack" }; }
-        }
-
-        public void LoadRawTextureData(byte[] data)
-        {
-            m_Data = data ?? Array.Empty<byte>();
-        }
-
-        public void LoadRawTextureData(IntPtr data, int size)
-        {
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            return m_Data;
-        }
 
         // Keeps the bytes; the size is read from a PNG or JPEG header when there is one.
         public bool LoadImage(byte[] data)
@@ -185,87 +99,6 @@ namespace UnityEngine
             m_Height = 8;
             return false;
         }
-
-        public byte[] EncodeToPNG()
-        {
-            return m_Data;
-        }
-
-        public byte[] EncodeToJPG()
-        {
-            return m_Data;
-        }
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            m_Width = width;
-            m_Height = height;
-            return true;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return Color.white;
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-        }
-
-        public Color[] GetPixels()
-        {
-            Color[] c = new Color[Math.Max(0, m_Width * m_Height)];
-            for (int i = 0; i < c.Length; i++)
-            {
-                c[i] = Color.white;
-            }
-            return c;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-        }
-
-        public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
-        {
-            // Side by side in one row, each a fraction of the width.
-            int n = textures != null ? textures.Length : 0;
-            Rect[] rects = new Rect[n];
-            int w = 0;
-            int h = 0;
-            foreach (Texture2D t in textures ?? Array.Empty<Texture2D>())
-            {
-                w += t != null ? t.width : 0;
-                h = Math.Max(h, t != null ? t.height : 0);
-            }
-            float x = 0f;
-            for (int i = 0; i < n; i++)
-            {
-                float tw = textures[i] != null ? textures[i].width : 0f;
-                rects[i] = new Rect(w > 0 ? x / w : 0f, 0f, w > 0 ? tw / w : 0f, 1f);
-                x += tw;
-            }
-            m_Width = Math.Min(w, maximumAtlasSize);
-            m_Height = Math.Min(h, maximumAtlasSize);
-            return rects;
-        }
-
-        public Rect[] PackTextures(Texture2D[] textures, int padding)
-        {
-            return PackTextures(textures, padding, 2048);
-        }
     }
 
     public sealed class Sprite : Object
@@ -278,21 +111,9 @@ namespace UnityEngine
 
         public Rect rect { get; internal set; } = new Rect(0f, 0f, 100f, 100f);
 
-        public Rect textureRect
-        {
-            get { return rect; }
-        }
-
         public Vector2 pivot { get; internal set; } = new Vector2(50f, 50f);
 
-        public Vector4 border { get; internal set; }
-
         public float pixelsPerUnit { get; internal set; } = 100f;
-
-        public Bounds bounds
-        {
-            get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); }
-        }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
@@ -310,18 +131,6 @@ namespace UnityEngine
             return s;
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
-        {
-            Sprite s = Create(texture, rect, pivot, pixelsPerUnit);
-            s.border = border;
-            return s;
-        }
-
         // A blank sprite of the given name (placeholder art).
         internal static Sprite Blank(string name)
         {
@@ -335,7 +144,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 
         internal Shader()
         {
@@ -359,66 +167,6 @@ namespace UnityEngine
                 }
                 return s;
             }
-        }
-
-        public static int PropertyToID(string name)
-        {
-            lock (s_Ids)
-            {
-                int id;
-                if (!s_Ids.TryGetValue(name, out id))
-                {
-                    id = s_Ids.Count + 1;
-                    s_Ids[name] = id;
-                }
-                return id;
-            }
-        }
-
-        internal static string NameOf(int id)
-        {
-            lock (s_Ids)
-            {
-                foreach (var kv in s_Ids)
-                {
-                    if (kv.Value == id)
-                    {
-                        return kv.Key;
-                    }
-                }
-            }
-            return "#" + id;
-        }
-
-        public bool isSupported
-        {
-            get { return true; }
-        }
-
-        public int renderQueue { get; set; } = 2000;
-
-        public static void SetGlobalFloat(string name, float value)
-        {
-        }
-
-        public static void SetGlobalColor(string name, Color value)
-        {
-        }
-
-        public static void SetGlobalVector(string name, Vector4 value)
-        {
-        }
-
-        public static void SetGlobalTexture(string name, Texture value)
-        {
-        }
-
-        public static void EnableKeyword(string keyword)
-        {
-        }
-
-        public static void DisableKeyword(string keyword)
-        {
         }
     }
 
@@ -459,109 +207,25 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public int renderQueue { get; set; } = 2000;
-
-        public string[] shaderKeywords
-        {
-            get { return new List<string>(m_Keywords).ToArray(); }
-            set { m_Keywords = new HashSet<string>(value ?? Array.Empty<string>()); }
-        }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public Texture mainTexture
         {
             get { return GetTexture("_MainTex"); }
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        public bool HasProperty(string name)
-        {
-            return m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name) || m_Vectors.ContainsKey(name) || m_Textures.ContainsKey(name);
-        }
-
-        public bool HasProperty(int id)
-        {
-            return HasProperty(Shader.NameOf(id));
-        }
-
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
-        public void SetColor(int id, Color value) { SetColor(Shader.NameOf(id), value); }
-
-        public Color GetColor(string name)
-        {
-            Color c;
-            return m_Colors.TryGetValue(name, out c) ? c : Color.white;
-        }
-
-        public Color GetColor(int id) { return GetColor(Shader.NameOf(id)); }
 
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public void SetFloat(int id, float value) { SetFloat(Shader.NameOf(id), value); }
-
-        public float GetFloat(string name)
-        {
-            float f;
-            return m_Floats.TryGetValue(name, out f) ? f : 0f;
-        }
-
-        public float GetFloat(int id) { return GetFloat(Shader.NameOf(id)); }
-
-        public void SetInt(string name, int value) { m_Floats[name] = value; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
 
         public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
-        public void SetVector(int id, Vector4 value) { SetVector(Shader.NameOf(id), value); }
-
-        public Vector4 GetVector(string name)
-        {
-            Vector4 v;
-            return m_Vectors.TryGetValue(name, out v) ? v : Vector4.zero;
-        }
-
-        public Vector4 GetVector(int id) { return GetVector(Shader.NameOf(id)); }
 
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-        public void SetTexture(int id, Texture value) { SetTexture(Shader.NameOf(id), value); }
 
         public Texture GetTexture(string name)
         {
             Texture t;
             return m_Textures.TryGetValue(name, out t) ? t : null;
         }
-
-        public Texture GetTexture(int id) { return GetTexture(Shader.NameOf(id)); }
-
-        public void SetTextureOffset(string name, Vector2 value) { m_Vectors[name + "_ST_Offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return GetVector(name + "_ST_Offset"); }
-
-        public void SetTextureScale(string name, Vector2 value) { m_Vectors[name + "_ST_Scale"] = value; }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            Vector4 v;
-            return m_Vectors.TryGetValue(name + "_ST_Scale", out v) ? (Vector2)v : Vector2.one;
-        }
-
-        public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
@@ -581,55 +245,11 @@ namespace UnityEngine
 
         public Vector3[] vertices { get; set; } = Array.Empty<Vector3>();
 
-        public Vector3[] normals { get; set; } = Array.Empty<Vector3>();
-
-        public Vector4[] tangents { get; set; } = Array.Empty<Vector4>();
-
         public Vector2[] uv { get; set; } = Array.Empty<Vector2>();
-
-        public Vector2[] uv2 { get; set; } = Array.Empty<Vector2>();
-
-        public Color[] colors { get; set; } = Array.Empty<Color>();
 
         public int[] triangles { get; set; } = Array.Empty<int>();
 
-        public Matrix4x4[] bindposes { get; set; } = Array.Empty<Matrix4x4>();
-
         public int subMeshCount { get; set; } = 1;
-
-        public int vertexCount
-        {
-            get { return vertices.Length; }
-        }
-
-        public Bounds bounds { get; set; }
-
-        public void Clear()
-        {
-            vertices = Array.Empty<Vector3>();
-            normals = Array.Empty<Vector3>();
-            uv = Array.Empty<Vector2>();
-            triangles = Array.Empty<int>();
-            subMeshCount = 1;
-        }
-
-        public void RecalculateNormals()
-        {
-        }
-
-        public void RecalculateBounds()
-        {
-        }
-
-        public void CombineMeshes(CombineInstance[] combine)
-        {
-            CombineMeshes(combine, true, true);
-        }
-
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
-        {
-            CombineMeshes(combine, mergeSubMeshes, true);
-        }
 
         // Appends the vertices and uvs of every input mesh; one sub mesh when merged, one per input otherwise.
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
@@ -676,26 +296,9 @@ namespace UnityEngine
         Material[] m_Materials = Array.Empty<Material>();
         bool m_MaterialsInstanced;
 
-        public bool enabled { get; set; } = true;
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
-
         public int lightmapIndex { get; set; } = -1;
 
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-
-        public int sortingOrder { get; set; }
-
-        public int sortingLayerID { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
-
-        public bool receiveShadows { get; set; } = true;
-
-        public Bounds bounds { get; set; }
 
         public Material sharedMaterial
         {
@@ -703,16 +306,6 @@ namespace UnityEngine
             set
             {
                 m_Materials = new[] { value };
-                m_MaterialsInstanced = false;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set
-            {
-                m_Materials = value != null ? (Material[])value.Clone() : Array.Empty<Material>();
                 m_MaterialsInstanced = false;
             }
         }
@@ -726,16 +319,6 @@ namespace UnityEngine
                 return m_Materials.Length > 0 ? m_Materials[0] : null;
             }
             set { sharedMaterial = value; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                InstanceMaterials();
-                return (Material[])m_Materials.Clone();
-            }
-            set { sharedMaterials = value; }
         }
 
         void InstanceMaterials()
@@ -766,21 +349,6 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
 
         public Transform[] bones { get; set; } = Array.Empty<Transform>();
-
-        public Transform rootBone { get; set; }
-
-        public bool updateWhenOffscreen { get; set; }
-    }
-
-    public sealed class MeshFilter : Component
-    {
-        public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh
-        {
-            get { return sharedMesh; }
-            set { sharedMesh = value; }
-        }
     }
 
     public sealed class LightmapData
@@ -801,18 +369,10 @@ namespace UnityEngine
             get { return s_Lightmaps; }
             set { s_Lightmaps = value ?? Array.Empty<LightmapData>(); }
         }
-
-        public static LightmapsMode lightmapsMode { get; set; } = LightmapsMode.CombinedDirectional;
-
-        public static LightProbes lightProbes { get; set; }
     }
 
     public sealed class LightProbes : Object
     {
-        public int count
-        {
-            get { return 0; }
-        }
     }
 
     public static class RenderSettings
@@ -826,8 +386,6 @@ namespace UnityEngine
         public static Color ambientEquatorColor { get; set; } = new Color(0.114f, 0.125f, 0.133f, 1f);
 
         public static Color ambientGroundColor { get; set; } = new Color(0.047f, 0.043f, 0.035f, 1f);
-
-        public static float ambientIntensity { get; set; } = 1f;
 
         public static Rendering.AmbientMode ambientMode { get; set; } = Rendering.AmbientMode.Skybox;
 
@@ -849,20 +407,6 @@ namespace UnityEngine
         public int lightmapIndex { get; set; } = -1;
 
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-
-        public static Terrain activeTerrain
-        {
-            get { return Object.FindObjectOfType<Terrain>(); }
-        }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
     }
 
     public sealed class Camera : Behaviour
@@ -890,21 +434,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current
-        {
-            get { return main; }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return s_Enabled.ToArray(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return s_Enabled.Count; }
-        }
-
         internal override void EngineOnEnable()
         {
             if (!s_Enabled.Contains(this))
@@ -929,33 +458,9 @@ namespace UnityEngine
 
         public bool orthographic { get; set; }
 
-        public float nearClipPlane { get; set; } = 0.3f;
-
-        public float farClipPlane { get; set; } = 1000f;
-
-        public float depth { get; set; }
-
-        public int cullingMask { get; set; } = -1;
-
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
         public float aspect
         {
             get { return (float)Screen.width / Screen.height; }
-        }
-
-        public int pixelWidth
-        {
-            get { return Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return Screen.height; }
         }
 
         // A perspective (or orthographic) ray from the camera through the screen point.
@@ -973,72 +478,12 @@ namespace UnityEngine
             Vector3 dir = t.forward + t.right * (nx * tan * aspect) + t.up * (ny * tan);
             return new Ray(t.position, dir);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 local = transform.InverseTransformPoint(position);
-            if (orthographic)
-            {
-                return new Vector3((local.x / (orthographicSize * aspect) + 1f) * 0.5f * Screen.width,
-                                   (local.y / orthographicSize + 1f) * 0.5f * Screen.height, local.z);
-            }
-            float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            float z = local.z != 0f ? local.z : 1e-5f;
-            return new Vector3((local.x / (z * tan * aspect) + 1f) * 0.5f * Screen.width,
-                               (local.y / (z * tan) + 1f) * 0.5f * Screen.height, local.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Ray r = ScreenPointToRay(position);
-            return r.GetPoint(position.z);
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-        }
-
-        public void Render()
-        {
-        }
     }
 
     public sealed class Font : Object
     {
         public Font()
         {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public int fontSize
-        {
-            get { return 14; }
-        }
-
-        public bool dynamic
-        {
-            get { return true; }
-        }
-
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size)
-        {
-            return new Font(fontname);
-        }
-
-        public static string[] GetOSInstalledFontNames()
-        {
-            return Array.Empty<string>();
         }
     }
 
@@ -1075,16 +520,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
-        }
-
-        public long dataSize
-        {
-            get { return m_Bytes.Length; }
-        }
-
         public override string ToString()
         {
             return text;
@@ -1097,28 +532,10 @@ namespace UnityEngine
 
     public sealed class AnimationClip : Motion
     {
-        public float length { get; set; } = 1f;
-
-        public float frameRate { get; set; } = 60f;
-
-        public WrapMode wrapMode { get; set; }
-
-        public bool legacy { get; set; }
-    }
-
-    public enum WrapMode
-    {
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
-        Clamp = 1
     }
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; internal set; } = Array.Empty<AnimationClip>();
     }
 
 }
@@ -1127,10 +544,7 @@ namespace UnityEngine.Rendering
 {
     public enum AmbientMode
     {
-        Skybox = 0,
-        Trilight = 1,
-        Flat = 3,
-        Custom = 4
+        Skybox = 0
     }
 
 }

@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_Parent;
@@ -30,19 +24,6 @@ namespace UnityEngine
         {
             get { return m_Parent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null)
-                {
-                    t = t.m_Parent;
-                }
-                return t;
-            }
         }
 
         public int childCount
@@ -167,23 +148,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (ReferenceEquals(t, p))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public int GetSiblingIndex()
         {
             if (m_Parent == null)
@@ -220,14 +184,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray())
-            {
-                c.SetParent(null, true);
-            }
         }
 
         public IEnumerator GetEnumerator()
@@ -307,12 +263,6 @@ namespace UnityEngine
             set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return m_Parent == null ? m_LocalEuler : rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
@@ -345,20 +295,10 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = localPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
             return m_Parent == null ? v : m_Parent.TransformPoint(v);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -366,108 +306,6 @@ namespace UnityEngine
             Vector3 v = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             v = Quaternion.Inverse(m_LocalRotation) * (v - localPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return rotation * Vector3.Scale(lossyScale, v);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 s = lossyScale;
-            Vector3 r = Quaternion.Inverse(rotation) * v;
-            return new Vector3(Div(r.x, s.x), Div(r.y, s.y), Div(r.z, s.z));
-        }
-
-        public void SetPositionAndRotation(Vector3 pos, Quaternion rot)
-        {
-            position = pos;
-            rotation = rot;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = m_LocalRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f)
-            {
-                rotation = Quaternion.LookRotation(dir, worldUp);
-            }
         }
 
         internal void CopyValuesFrom(Transform src)
@@ -493,19 +331,9 @@ namespace UnityEngine
     {
         public enum Edge
         {
-            Left = 0,
             Right = 1,
-            Top = 2,
-            Bottom = 3
+            Top = 2
         }
-
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
 
         internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -565,16 +393,6 @@ namespace UnityEngine
             set { m_AnchoredPosition = value; }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set
-            {
-                m_AnchoredPosition = new Vector2(value.x, value.y);
-                m_LocalPosition.z = value.z;
-            }
-        }
-
         public Vector2 sizeDelta
         {
             get { return m_SizeDelta; }
@@ -623,79 +441,6 @@ namespace UnityEngine
                 Vector2 size = Size();
                 return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            RectTransform p = m_Parent as RectTransform;
-            float parentSize = 0f;
-            if (p != null)
-            {
-                parentSize = i == 0 ? p.rect.width : p.rect.height;
-            }
-            Vector2 sd = m_SizeDelta;
-            float span = i == 0 ? m_AnchorMax.x - m_AnchorMin.x : m_AnchorMax.y - m_AnchorMin.y;
-            if (i == 0)
-            {
-                sd.x = size - parentSize * span;
-            }
-            else
-            {
-                sd.y = size - parentSize * span;
-            }
-            m_SizeDelta = sd;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 min = m_AnchorMin;
-            Vector2 max = m_AnchorMax;
-            Vector2 sd = m_SizeDelta;
-            Vector2 ap = m_AnchoredPosition;
-            if (axis == 0)
-            {
-                min.x = anchor;
-                max.x = anchor;
-                sd.x = size;
-                ap.x = end ? -inset - size * (1f - m_Pivot.x) : inset + size * m_Pivot.x;
-            }
-            else
-            {
-                min.y = anchor;
-                max.y = anchor;
-                sd.y = size;
-                ap.y = end ? -inset - size * (1f - m_Pivot.y) : inset + size * m_Pivot.y;
-            }
-            m_AnchorMin = min;
-            m_AnchorMax = max;
-            m_SizeDelta = sd;
-            m_AnchoredPosition = ap;
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-            }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
     }
 }
