@@ -29,34 +29,14 @@ namespace UnityEngine
             return Ask<T>(methodName + "(" + Args(args) + ")", methodName);
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Ask(methodName + "(" + Args(args) + ")");
-        }
-
         public T CallStatic<T>(string methodName, params object[] args)
         {
             return Ask<T>(methodName + "(" + Args(args) + ")", methodName);
         }
 
-        public T Get<T>(string fieldName)
-        {
-            return Ask<T>(fieldName, fieldName);
-        }
-
-        public void Set<T>(string fieldName, T val)
-        {
-            Ask(fieldName + " = " + Args(val));
-        }
-
         public T GetStatic<T>(string fieldName)
         {
             return Ask<T>(fieldName, fieldName);
-        }
-
-        public void SetStatic<T>(string fieldName, T val)
-        {
-            Ask(fieldName + " = " + Args(val));
         }
 
         void Ask(string what)
@@ -80,16 +60,6 @@ namespace UnityEngine
                 a == null ? "null" : a is string text ? "\"" + text + "\"" : a is AndroidJavaObject o ? o.className : a.ToString()));
         }
 
-        public IntPtr GetRawObject()
-        {
-            return IntPtr.Zero;
-        }
-
-        public IntPtr GetRawClass()
-        {
-            return IntPtr.Zero;
-        }
-
         public void Dispose()
         {
         }
@@ -110,30 +80,6 @@ namespace UnityEngine
         public AndroidJavaProxy(string javaInterface)
         {
             this.javaInterface = new AndroidJavaClass(javaInterface);
-        }
-
-        public AndroidJavaProxy(AndroidJavaClass javaInterface)
-        {
-            this.javaInterface = javaInterface;
-        }
-
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
-        {
-            return null;
-        }
-
-        public virtual AndroidJavaObject Invoke(string methodName, AndroidJavaObject[] javaArgs)
-        {
-            return null;
-        }
-    }
-
-    public delegate void AndroidJavaRunnable();
-
-    public class AndroidJavaException : Exception
-    {
-        public AndroidJavaException(string message) : base(message)
-        {
         }
     }
 }

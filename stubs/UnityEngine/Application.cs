@@ -8,51 +8,25 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        LinuxEditor = 16
     }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0,
         Arabic = 1,
-        Basque = 2,
-        Belarusian = 3,
-        Bulgarian = 4,
-        Catalan = 5,
-        Chinese = 6,
-        Czech = 7,
-        Danish = 8,
         Dutch = 9,
         English = 10,
-        Estonian = 11,
-        Faroese = 12,
-        Finnish = 13,
         French = 14,
         German = 15,
-        Greek = 16,
-        Hebrew = 17,
-        Icelandic = 19,
         Indonesian = 20,
         Italian = 21,
         Japanese = 22,
         Korean = 23,
-        Latvian = 24,
-        Lithuanian = 25,
-        Norwegian = 26,
         Polish = 27,
         Portuguese = 28,
-        Romanian = 29,
         Russian = 30,
-        SerboCroatian = 31,
-        Slovak = 32,
-        Slovenian = 33,
         Spanish = 34,
         Swedish = 35,
         Thai = 36,
@@ -61,15 +35,7 @@ namespace UnityEngine
         Vietnamese = 39,
         ChineseSimplified = 40,
         ChineseTraditional = 41,
-        Unknown = 42,
-        Hungarian = 18
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
+        Unknown = 42
     }
 
     public static class Application
@@ -82,10 +48,6 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceivedThreaded;
 
-        public static event Action quitting;
-
-        public static event Action<bool> focusChanged;
-
         internal static void RaiseLog(string message, string stackTrace, LogType type)
         {
             LogCallback cb = logMessageReceived;
@@ -97,24 +59,6 @@ namespace UnityEngine
             if (cb2 != null)
             {
                 cb2(message, stackTrace, type);
-            }
-        }
-
-        internal static void RaiseQuitting()
-        {
-            Action q = quitting;
-            if (q != null)
-            {
-                q();
-            }
-        }
-
-        internal static void RaiseFocus(bool focus)
-        {
-            Action<bool> f = focusChanged;
-            if (f != null)
-            {
-                f(focus);
             }
         }
 
@@ -139,16 +83,6 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string p = Path.Combine(persistentDataPath, "cache");
-                Directory.CreateDirectory(p);
-                return p;
-            }
-        }
-
         public static string dataPath
         {
             get { return Path.Combine(UnityEditor.AssetDatabase.ProjectFolder, "Assets"); }
@@ -163,25 +97,6 @@ namespace UnityEngine
         {
             get { return RuntimePlatform.LinuxEditor; }
         }
-
-        public static bool isEditor
-        {
-            get { return true; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isFocused { get; internal set; } = true;
-
-        public static bool runInBackground { get; set; }
 
         public static SystemLanguage systemLanguage
         {
@@ -224,51 +139,10 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static string version { get; set; } = "1.0.0";
-
-        public static string identifier { get; set; } = "com.game.idle";
-
-        public static string productName { get; set; } = "Game";
-
-        public static string companyName { get; set; } = "Company";
-
-        public static string unityVersion
-        {
-            get { return "2019.4.0f1"; }
-        }
-
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-
         public static void OpenURL(string url)
         {
             Console.Out.WriteLine("[OpenURL] " + url);
         }
-
-        // Asks the host to stop: sends OnApplicationQuit and sets EngineLoop.QuitRequested.
-        public static void Quit()
-        {
-            if (!EngineLoop.QuitRequested)
-            {
-                Console.Out.WriteLine("[Quit]");
-                RaiseQuitting();
-                EngineLoop.Quit();
-            }
-        }
-
-        public static void Quit(int exitCode)
-        {
-            Quit();
-        }
-    }
-
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
-        Landscape = 3
     }
 
     public static class Screen
@@ -293,40 +167,13 @@ namespace UnityEngine
             get { return s_Height; }
         }
 
-        public static float dpi
-        {
-            get { return 440f; }
-        }
-
         public static bool fullScreen { get; set; } = true;
-
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-
-        public static int sleepTimeout { get; set; }
-
-        public static bool autorotateToPortrait { get; set; } = true;
-
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-
-        public static bool autorotateToLandscapeLeft { get; set; }
-
-        public static bool autorotateToLandscapeRight { get; set; }
-
-        public static Rect safeArea
-        {
-            get { return new Rect(0f, 0f, s_Width, s_Height); }
-        }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             s_Width = width;
             s_Height = height;
             fullScreen = fullscreen;
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-        {
-            SetResolution(width, height, fullscreen);
         }
 
     }
@@ -374,54 +221,9 @@ namespace UnityEngine
             get { return "Editor"; }
         }
 
-        public static string deviceName
-        {
-            get { return "Editor"; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return Environment.OSVersion.ToString(); }
-        }
-
         public static string graphicsDeviceName
         {
             get { return "Null Device"; }
-        }
-
-        public static string graphicsDeviceVendor
-        {
-            get { return "None"; }
-        }
-
-        public static string graphicsDeviceVersion
-        {
-            get { return "Null"; }
-        }
-
-        public static int graphicsMemorySize
-        {
-            get { return 1024; }
-        }
-
-        public static int systemMemorySize
-        {
-            get { return 4096; }
-        }
-
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
-        }
-
-        public static string processorType
-        {
-            get { return "CPU"; }
-        }
-
-        public static bool supportsVibration
-        {
-            get { return false; }
         }
     }
 

@@ -24,19 +24,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
@@ -47,11 +34,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName)
-        {
-            componentMenu = menuName;
-        }
-
         public AddComponentMenu(string menuName, int order)
         {
             componentMenu = menuName;
@@ -71,27 +53,11 @@ namespace UnityEngine
             menuItem = itemName;
         }
 
-        public ContextMenu(string itemName, bool isValidateFunction)
-        {
-            menuItem = itemName;
-            validate = isValidateFunction;
-        }
-
-        public ContextMenu(string itemName, bool isValidateFunction, int priority)
-        {
-            menuItem = itemName;
-            validate = isValidateFunction;
-            this.priority = priority;
-        }
-
         public readonly string menuItem;
-        public readonly bool validate;
-        public readonly int priority;
     }
 
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

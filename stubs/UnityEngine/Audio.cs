@@ -13,42 +13,6 @@ namespace UnityEngine
 
         // Placeholder clips last one second.
         public float length { get; internal set; } = 1f;
-
-        public int samples
-        {
-            get { return (int)(length * frequency); }
-        }
-
-        public int channels { get; internal set; } = 2;
-
-        public int frequency { get; internal set; } = 44100;
-
-        public bool LoadAudioData()
-        {
-            return true;
-        }
-
-        public bool UnloadAudioData()
-        {
-            return true;
-        }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip c = new AudioClip();
-            c.name = name;
-            c.channels = channels;
-            c.frequency = frequency;
-            c.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-            return c;
-        }
-    }
-
-    public enum AudioRolloffMode
-    {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
     }
 
     public sealed class AudioSource : Behaviour
@@ -88,23 +52,7 @@ namespace UnityEngine
 
         public float dopplerLevel { get; set; } = 1f;
 
-        public float minDistance { get; set; } = 1f;
-
         public float maxDistance { get; set; } = 500f;
-
-        public int priority { get; set; } = 128;
-
-        public float reverbZoneMix { get; set; } = 1f;
-
-        public float spread { get; set; }
-
-        public AudioRolloffMode rolloffMode { get; set; }
-
-        public bool bypassEffects { get; set; }
-
-        public bool ignoreListenerPause { get; set; }
-
-        public bool ignoreListenerVolume { get; set; }
 
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
@@ -160,12 +108,6 @@ namespace UnityEngine
             }
         }
 
-        public int timeSamples
-        {
-            get { return clip != null ? (int)(time * clip.frequency) : 0; }
-            set { time = clip != null && clip.frequency > 0 ? (float)value / clip.frequency : 0f; }
-        }
-
         public void Play()
         {
             if (clip == null)
@@ -176,30 +118,6 @@ namespace UnityEngine
             m_Paused = false;
             m_StartRealtime = Time.realtimeSinceStartupAsDouble;
             Played(loop ? clip.name + " (loop)" : clip.name, mute ? 0f : volume);
-        }
-
-        public void Play(ulong delay)
-        {
-            Play();
-        }
-
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            m_StartRealtime += delay;
-        }
-
-        public void PlayOneShot(AudioClip oneShot)
-        {
-            if (oneShot != null)
-            {
-                Played(oneShot.name, mute ? 0f : volume);
-            }
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-            PlayOneShot(oneShot);
         }
 
         public void Stop()
@@ -243,14 +161,6 @@ namespace UnityEngine
             }
         }
 
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-            if (clip != null)
-            {
-                Played(clip.name, 1f);
-            }
-        }
-
         static void Played(string entry, float volume)
         {
             lock (PlayLog)
@@ -263,9 +173,6 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-
-        public static bool pause { get; set; }
     }
 }
 
@@ -278,21 +185,9 @@ namespace UnityEngine.Audio
         public AudioMixer audioMixer { get; internal set; }
     }
 
-    public class AudioMixerSnapshot : Object
-    {
-        public AudioMixer audioMixer { get; internal set; }
-
-        public void TransitionTo(float timeToReach)
-        {
-        }
-    }
-
     public class AudioMixer : Object
     {
         readonly List<AudioMixerGroup> m_Groups = new List<AudioMixerGroup>();
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         // The mixer asset itself is not written here, so a group path asked for is a group of the mixer:
         // the same path always gives the same group.
@@ -323,30 +218,6 @@ namespace UnityEngine.Audio
                 found.Add(g);
             }
             return found.ToArray();
-        }
-
-        public AudioMixerSnapshot FindSnapshot(string name)
-        {
-            AudioMixerSnapshot s = new AudioMixerSnapshot();
-            s.name = name;
-            s.audioMixer = this;
-            return s;
-        }
-
-        public bool SetFloat(string name, float value)
-        {
-            m_Floats[name] = value;
-            return true;
-        }
-
-        public bool GetFloat(string name, out float value)
-        {
-            return m_Floats.TryGetValue(name, out value);
-        }
-
-        public bool ClearFloat(string name)
-        {
-            return m_Floats.Remove(name);
         }
     }
 }

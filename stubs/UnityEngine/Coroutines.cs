@@ -45,89 +45,6 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_Until = -1;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0)
-                {
-                    m_Until = Time.realtimeSinceStartupAsDouble + waitTime;
-                }
-                bool wait = Time.realtimeSinceStartupAsDouble < m_Until;
-                if (!wait)
-                {
-                    m_Until = -1;
-                }
-                return wait;
-            }
-        }
-
-        public override void Reset()
-        {
-            m_Until = -1;
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         bool m_IsDone;
@@ -139,26 +56,6 @@ namespace UnityEngine
         }
 
         public float progress { get; internal set; }
-
-        public int priority { get; set; }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone)
-                {
-                    value(this);
-                }
-                else
-                {
-                    m_Completed += value;
-                }
-            }
-            remove { m_Completed -= value; }
-        }
 
         // Checked once a frame by the loop; true once the work is finished.
         internal virtual bool Poll()
@@ -214,11 +111,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Running.Clear();
-        }
-
-        internal static int Count
-        {
-            get { return s_Running.Count; }
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)

@@ -32,22 +32,6 @@ namespace UnityEngine
         // Set by Application.Quit() or Quit(); the host decides when to stop.
         public static bool QuitRequested { get; internal set; }
 
-        public static int LiveObjectCount
-        {
-            get
-            {
-                int n = 0;
-                foreach (GameObject go in s_GameObjects)
-                {
-                    if (!go.m_Destroyed)
-                    {
-                        n++;
-                    }
-                }
-                return n;
-            }
-        }
-
         // Runs one frame.
         public static void Step()
         {
@@ -313,11 +297,6 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.timeAsDouble + time, Repeat = repeat });
-        }
-
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             foreach (InvokeEntry e in s_Invokes)
@@ -328,18 +307,6 @@ namespace UnityEngine
                 }
             }
             s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-            {
-                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         static void RunInvokes()

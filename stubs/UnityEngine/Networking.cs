@@ -16,11 +16,6 @@ namespace UnityEngine
         {
         }
 
-        public bool isStreamedSceneAssetBundle
-        {
-            get { return false; }
-        }
-
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
         {
             return LoadFromMemoryAsync(binary, 0);
@@ -33,80 +28,12 @@ namespace UnityEngine
             return r;
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary)
-        {
-            return null;
-        }
-
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-        {
-            AssetBundleCreateRequest r = new AssetBundleCreateRequest();
-            r.Queue();
-            return r;
-        }
-
-        public static AssetBundle LoadFromFile(string path)
-        {
-            return null;
-        }
-
-        public static AssetBundle[] GetAllLoadedAssetBundles()
-        {
-            return Array.Empty<AssetBundle>();
-        }
-
-        public static void UnloadAllAssetBundles(bool unloadAllObjects)
-        {
-        }
-
-        public bool Contains(string name)
-        {
-            return false;
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return Array.Empty<string>();
-        }
-
-        public string[] GetAllScenePaths()
-        {
-            return Array.Empty<string>();
-        }
-
-        public Object LoadAsset(string name)
-        {
-            return null;
-        }
-
-        public Object LoadAsset(string name, Type type)
-        {
-            return null;
-        }
-
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            return null;
-        }
-
         public AssetBundleRequest LoadAssetAsync(string name)
         {
             return LoadAssetAsync(name, typeof(Object));
         }
 
-        public AssetBundleRequest LoadAssetAsync<T>(string name)
-        {
-            return LoadAssetAsync(name, typeof(T));
-        }
-
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
-        {
-            AssetBundleRequest r = new AssetBundleRequest();
-            r.Queue();
-            return r;
-        }
-
-        public AssetBundleRequest LoadAllAssetsAsync()
         {
             AssetBundleRequest r = new AssetBundleRequest();
             r.Queue();
@@ -139,68 +66,16 @@ namespace UnityEngine
 
     public class AssetBundleRequest : ResourceRequest
     {
-        public Object[] allAssets
-        {
-            get { return asset != null ? new[] { asset } : Array.Empty<Object>(); }
-        }
     }
 
     public class AssetBundleManifest : Object
     {
         readonly Dictionary<string, string[]> m_Dependencies = new Dictionary<string, string[]>();
 
-        public string[] GetAllAssetBundles()
-        {
-            return new List<string>(m_Dependencies.Keys).ToArray();
-        }
-
-        public string[] GetAllAssetBundlesWithVariant()
-        {
-            return Array.Empty<string>();
-        }
-
         public string[] GetDirectDependencies(string assetBundleName)
         {
             string[] d;
             return assetBundleName != null && m_Dependencies.TryGetValue(assetBundleName, out d) ? (string[])d.Clone() : Array.Empty<string>();
-        }
-
-        public string[] GetAllDependencies(string assetBundleName)
-        {
-            var all = new List<string>();
-            var stack = new Stack<string>(GetDirectDependencies(assetBundleName));
-            while (stack.Count > 0)
-            {
-                string n = stack.Pop();
-                if (all.Contains(n))
-                {
-                    continue;
-                }
-                all.Add(n);
-                foreach (string d in GetDirectDependencies(n))
-                {
-                    stack.Push(d);
-                }
-            }
-            return all.ToArray();
-        }
-
-        public Hash128 GetAssetBundleHash(string assetBundleName)
-        {
-            return new Hash128();
-        }
-    }
-
-    public struct Hash128
-    {
-        public bool isValid
-        {
-            get { return false; }
-        }
-
-        public override string ToString()
-        {
-            return "00000000000000000000000000000000";
         }
     }
 }
@@ -261,11 +136,6 @@ namespace UnityEngine.Networking
         {
             get { return null; }
         }
-
-        public static AssetBundle GetContent(UnityWebRequest www)
-        {
-            return null;
-        }
     }
 
     public class UnityWebRequest : IDisposable
@@ -275,8 +145,7 @@ namespace UnityEngine.Networking
             InProgress = 0,
             Success = 1,
             ConnectionError = 2,
-            ProtocolError = 3,
-            DataProcessingError = 4
+            ProtocolError = 3
         }
 
         public const string kHttpVerbGET = "GET";
@@ -317,21 +186,9 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
 
-        public Uri uri
-        {
-            get { return new Uri(url); }
-            set { url = value.ToString(); }
-        }
-
         public string method { get; set; }
 
         public int timeout { get; set; }
-
-        public int redirectLimit { get; set; } = 32;
-
-        public bool chunkedTransfer { get; set; }
-
-        public bool useHttpContinue { get; set; } = true;
 
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
 
@@ -339,44 +196,9 @@ namespace UnityEngine.Networking
 
         public bool isDone { get; private set; }
 
-        public long responseCode
-        {
-            get { return m_ResponseCode; }
-        }
-
-        public string error
-        {
-            get { return isDone ? m_Error : null; }
-        }
-
-        public Result result
-        {
-            get { return m_Outcome; }
-        }
-
         public bool isNetworkError
         {
             get { return m_Outcome == Result.ConnectionError; }
-        }
-
-        public bool isHttpError
-        {
-            get { return m_Outcome == Result.ProtocolError; }
-        }
-
-        public float downloadProgress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
-        public ulong downloadedBytes
-        {
-            get { return isDone && m_Result != null ? (ulong)m_Result.Length : 0UL; }
-        }
-
-        public bool isModifiable
-        {
-            get { return m_Operation == null; }
         }
 
         public static UnityWebRequest Get(string uri)
@@ -384,62 +206,9 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer());
         }
 
-        public static UnityWebRequest Get(Uri uri)
-        {
-            return Get(uri.ToString());
-        }
-
         public static UnityWebRequest GetAssetBundle(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerAssetBundle(uri, 0));
-        }
-
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc)
-        {
-            return GetAssetBundle(uri);
-        }
-
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc)
-        {
-            return GetAssetBundle(uri);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s ?? string.Empty);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s ?? string.Empty);
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            m_RequestHeaders[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            string v;
-            return m_RequestHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            foreach (var kv in m_ResponseHeaders)
-            {
-                if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase))
-                {
-                    return kv.Value;
-                }
-            }
-            return null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return new Dictionary<string, string>(m_ResponseHeaders);
         }
 
         // Starts the fetch on a worker task; the loop marks it done in the first frame after it finished.
@@ -462,16 +231,6 @@ namespace UnityEngine.Networking
             }
             m_Operation.Queue();
             return m_Operation;
-        }
-
-        public UnityWebRequestAsyncOperation Send()
-        {
-            return SendWebRequest();
-        }
-
-        public void Abort()
-        {
-            m_Aborted = true;
         }
 
         static bool IsLocal(string target)

@@ -5,19 +5,6 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
-
     public class Object
     {
         static int s_NextInstanceId;
@@ -35,13 +22,6 @@ namespace UnityEngine
         {
             get { return m_Name ?? string.Empty; }
             set { m_Name = value; }
-        }
-
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
         }
 
         // A destroyed object compares equal to null, as in Unity.
@@ -64,11 +44,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
         }
 
         public override bool Equals(object other)
@@ -108,31 +83,6 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static Object Instantiate(Object original)
-        {
-            return InstantiateCore(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return InstantiateCore(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return InstantiateCore(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return InstantiateCore(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return InstantiateCore(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)InstantiateCore(original, null, false, null, null);
@@ -141,21 +91,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)InstantiateCore(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)InstantiateCore(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)InstantiateCore(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)InstantiateCore(original, parent, true, position, rotation);
         }
 
         static Object InstantiateCore(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
@@ -229,34 +164,6 @@ namespace UnityEngine
                 result[i] = (T)found[i];
             }
             return result;
-        }
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-        {
-            List<Object> found = EngineLoop.FindLive(typeof(T), includeInactive);
-            T[] result = new T[found.Count];
-            for (int i = 0; i < found.Count; i++)
-            {
-                result[i] = (T)found[i];
-            }
-            return result;
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return EngineLoop.FindLive(type, false).ToArray();
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            List<Object> found = EngineLoop.FindLive(typeof(T), false);
-            return found.Count > 0 ? (T)found[0] : null;
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            List<Object> found = EngineLoop.FindLive(type, false);
-            return found.Count > 0 ? found[0] : null;
         }
     }
 }

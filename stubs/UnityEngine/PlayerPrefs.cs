@@ -6,13 +6,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error)
-        {
-        }
-    }
-
     public static class PlayerPrefs
     {
         const string FileName = "PlayerPrefs.json";
@@ -158,11 +151,6 @@ namespace UnityEngine
             return Get(key, defaultValue);
         }
 
-        public static int GetInt(string key)
-        {
-            return Get(key, 0);
-        }
-
         public static void SetFloat(string key, float value)
         {
             Set(key, value);
@@ -171,11 +159,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue)
         {
             return Get(key, defaultValue);
-        }
-
-        public static float GetFloat(string key)
-        {
-            return Get(key, 0f);
         }
 
         public static void SetString(string key, string value)
@@ -188,19 +171,6 @@ namespace UnityEngine
             return Get(key, defaultValue);
         }
 
-        public static string GetString(string key)
-        {
-            return Get(key, string.Empty);
-        }
-
-        public static bool HasKey(string key)
-        {
-            lock (s_Lock)
-            {
-                return key != null && Values.ContainsKey(key);
-            }
-        }
-
         public static void DeleteKey(string key)
         {
             lock (s_Lock)
@@ -209,15 +179,6 @@ namespace UnityEngine
                 {
                     Write();
                 }
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Values.Clear();
-                Write();
             }
         }
 

@@ -21,51 +21,6 @@ namespace UnityEngine.SceneManagement
             m_Handle = handle;
         }
 
-        public int handle
-        {
-            get { return m_Handle; }
-        }
-
-        public string name
-        {
-            get { return SceneManager.Info(m_Handle)?.Name ?? string.Empty; }
-        }
-
-        public string path
-        {
-            get { return SceneManager.Info(m_Handle)?.Path ?? string.Empty; }
-        }
-
-        public bool isLoaded
-        {
-            get { return SceneManager.Info(m_Handle)?.Loaded ?? false; }
-        }
-
-        public int buildIndex
-        {
-            get { return -1; }
-        }
-
-        public bool isDirty
-        {
-            get { return false; }
-        }
-
-        public int rootCount
-        {
-            get { return 0; }
-        }
-
-        public bool IsValid()
-        {
-            return SceneManager.Info(m_Handle) != null;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return Array.Empty<GameObject>();
-        }
-
         public bool Equals(Scene other)
         {
             return m_Handle == other.m_Handle;
@@ -79,16 +34,6 @@ namespace UnityEngine.SceneManagement
         public override int GetHashCode()
         {
             return m_Handle;
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Handle == b.m_Handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Handle != b.m_Handle;
         }
     }
 
@@ -157,18 +102,6 @@ namespace UnityEngine.SceneManagement
             return info;
         }
 
-        internal static SceneInfo Info(int handle)
-        {
-            foreach (SceneInfo s in s_Scenes)
-            {
-                if (s.Handle == handle)
-                {
-                    return s;
-                }
-            }
-            return null;
-        }
-
         static SceneInfo Find(string nameOrPath)
         {
             foreach (SceneInfo s in s_Scenes)
@@ -211,71 +144,6 @@ namespace UnityEngine.SceneManagement
                 }
                 return n;
             }
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return 0; }
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(s_Active);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded)
-            {
-                return false;
-            }
-            Scene old = GetActiveScene();
-            s_Active = scene.handle;
-            UnityAction<Scene, Scene> cb = activeSceneChanged;
-            if (cb != null)
-            {
-                cb(old, scene);
-            }
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            int i = 0;
-            foreach (SceneInfo s in s_Scenes)
-            {
-                if (s.Loaded && i++ == index)
-                {
-                    return new Scene(s.Handle);
-                }
-            }
-            throw new ArgumentException("Invalid scene index");
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            SceneInfo s = Find(name);
-            return new Scene(s != null ? s.Handle : 0);
-        }
-
-        public static Scene GetSceneByPath(string scenePath)
-        {
-            return GetSceneByName(scenePath);
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            FinishLoad(StartLoad(sceneName, mode), mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -332,12 +200,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             SceneInfo info = Find(NameOf(sceneName ?? string.Empty)) ?? Find(sceneName ?? string.Empty);
-            return info == null ? null : Unload(info);
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            SceneInfo info = Info(scene.handle);
             return info == null ? null : Unload(info);
         }
 

@@ -32,11 +32,6 @@ namespace UnityEngine
             s_FixedDeltaTime = 0.02f;
         }
 
-        public static float time
-        {
-            get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); }
-        }
-
         public static double timeAsDouble
         {
             get { return s_InFixedStep ? s_FixedTime : s_Time; }
@@ -47,24 +42,9 @@ namespace UnityEngine
             get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-
-        public static double unscaledTimeAsDouble
-        {
-            get { return s_UnscaledTime; }
-        }
-
         public static float unscaledDeltaTime
         {
             get { return s_UnscaledDeltaTime; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return s_DeltaTime; }
         }
 
         public static float fixedTime
@@ -72,28 +52,11 @@ namespace UnityEngine
             get { return (float)s_FixedTime; }
         }
 
-        public static double fixedTimeAsDouble
-        {
-            get { return s_FixedTime; }
-        }
-
-        public static float fixedUnscaledTime
-        {
-            get { return (float)s_FixedUnscaledTime; }
-        }
-
         public static float fixedDeltaTime
         {
             get { return s_FixedDeltaTime; }
             set { s_FixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
         }
-
-        public static float fixedUnscaledDeltaTime
-        {
-            get { return s_TimeScale > 0f ? s_FixedDeltaTime / s_TimeScale : s_FixedDeltaTime; }
-        }
-
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         // Simulated like the rest: the sum of the unscaled frame steps.
         public static float realtimeSinceStartup
@@ -106,24 +69,9 @@ namespace UnityEngine
             get { return s_Realtime; }
         }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(s_Time - s_LevelLoadTime); }
-        }
-
         public static int frameCount
         {
             get { return s_FrameCount; }
-        }
-
-        public static int renderedFrameCount
-        {
-            get { return s_FrameCount; }
-        }
-
-        public static bool inFixedTimeStep
-        {
-            get { return s_InFixedStep; }
         }
 
         public static float timeScale
@@ -139,7 +87,5 @@ namespace UnityEngine
                 s_TimeScale = value;
             }
         }
-
-        public static int captureFramerate { get; set; }
     }
 }
