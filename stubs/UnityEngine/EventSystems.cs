@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.EventSystems (event data, handler interfaces, EventSystem).
+// Stand-in for the Unity engine: UnityEngine.EventSystems (event data, raycast results, EventSystem).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -9,71 +9,9 @@ namespace UnityEngine.EventSystems
         {
             return isActiveAndEnabled;
         }
-
-        public bool IsDestroyed()
-        {
-            return m_Destroyed;
-        }
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IInitializePotentialDragHandler : IEventSystemHandler
-    {
-        void OnInitializePotentialDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface ISelectHandler : IEventSystemHandler
-    {
-        void OnSelect(BaseEventData eventData);
-    }
-
-    public interface IDeselectHandler : IEventSystemHandler
-    {
-        void OnDeselect(BaseEventData eventData);
-    }
-
-    public interface IMoveHandler : IEventSystemHandler
-    {
-        void OnMove(AxisEventData eventData);
-    }
-
-    public abstract class AbstractEventData
-    {
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-    }
-
-    public class AxisEventData : BaseEventData
+    public class BaseEventData
     {
     }
 
@@ -91,12 +29,6 @@ namespace UnityEngine.EventSystems
             get { return m_GameObject; }
             set { m_GameObject = value; }
         }
-
-    }
-
-    public abstract class BaseRaycaster : UIBehaviourStandIn
-    {
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
     }
 
     [DisallowMultipleComponent]
@@ -122,7 +54,6 @@ namespace UnityEngine.EventSystems
                 }
             }
         }
-
 
         // No pointer is ever over the UI here.
         public bool IsPointerOverGameObject()

@@ -35,37 +35,11 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public interface ICanvasElement
-    {
-        Transform transform { get; }
-
-        void Rebuild(CanvasUpdate executing);
-
-        void LayoutComplete();
-
-        void GraphicUpdateComplete();
-
-        bool IsDestroyed();
-    }
-
-    public enum CanvasUpdate
-    {
-    }
-
-    public interface IMeshModifier
-    {
-        void ModifyMesh(VertexHelper verts);
-    }
-
     // A list-backed mesh builder, filled by Graphic.OnPopulateMesh and changed by mesh effects.
     public class VertexHelper : IDisposable
     {
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         readonly List<int> m_Indices = new List<int>();
-
-        public VertexHelper()
-        {
-        }
 
         public int currentVertCount
         {
@@ -161,12 +135,11 @@ namespace UnityEngine.UI
         {
             return normalColor.GetHashCode();
         }
-
     }
 
     // ---- graphics ----
 
-    public abstract class Graphic : UIBehaviourStandIn, ICanvasElement
+    public abstract class Graphic : UIBehaviourStandIn
     {
         [SerializeField] Color m_Color = Color.white;
 
@@ -193,18 +166,6 @@ namespace UnityEngine.UI
         protected bool useLegacyMeshGeneration { get; set; } = true;
 
         public virtual void SetNativeSize()
-        {
-        }
-
-        public virtual void Rebuild(CanvasUpdate update)
-        {
-        }
-
-        public virtual void LayoutComplete()
-        {
-        }
-
-        public virtual void GraphicUpdateComplete()
         {
         }
 
@@ -393,15 +354,14 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class BaseMeshEffect : UIBehaviourStandIn, IMeshModifier
+    public abstract class BaseMeshEffect : UIBehaviourStandIn
     {
         public abstract void ModifyMesh(VertexHelper vh);
     }
 
     // ---- selectables ----
 
-    public class Selectable : UIBehaviourStandIn, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler,
-                              ISelectHandler, IDeselectHandler, IMoveHandler
+    public class Selectable : UIBehaviourStandIn
     {
         static readonly List<Selectable> s_All = new List<Selectable>();
 
@@ -457,26 +417,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerUp(PointerEventData eventData)
         {
         }
-
-        public virtual void OnPointerEnter(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnPointerExit(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnSelect(BaseEventData eventData)
-        {
-        }
-
-        public virtual void OnDeselect(BaseEventData eventData)
-        {
-        }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-        }
     }
 
     public class Button : Selectable
@@ -495,7 +435,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, ICanvasElement
+    public class Toggle : Selectable
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
@@ -586,18 +526,6 @@ namespace UnityEngine.UI
                 m_Group.UnregisterToggle(this);
             }
         }
-
-        public virtual void Rebuild(CanvasUpdate executing)
-        {
-        }
-
-        public virtual void LayoutComplete()
-        {
-        }
-
-        public virtual void GraphicUpdateComplete()
-        {
-        }
     }
 
     [DisallowMultipleComponent]
@@ -687,7 +615,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler, ICanvasElement
+    public class Slider : Selectable
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float>
@@ -753,52 +681,13 @@ namespace UnityEngine.UI
         {
             base.OnPointerUp(eventData);
         }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void Rebuild(CanvasUpdate executing)
-        {
-        }
-
-        public virtual void LayoutComplete()
-        {
-        }
-
-        public virtual void GraphicUpdateComplete()
-        {
-        }
     }
 
-    public class Scrollbar : Selectable, IDragHandler, IInitializePotentialDragHandler, ICanvasElement
+    public class Scrollbar : Selectable
     {
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void Rebuild(CanvasUpdate executing)
-        {
-        }
-
-        public virtual void LayoutComplete()
-        {
-        }
-
-        public virtual void GraphicUpdateComplete()
-        {
-        }
     }
 
-    public class ScrollRect : UIBehaviourStandIn, IInitializePotentialDragHandler, IDragHandler, ICanvasElement
+    public class ScrollRect : UIBehaviourStandIn
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
@@ -825,26 +714,6 @@ namespace UnityEngine.UI
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-        }
-
-        public virtual void Rebuild(CanvasUpdate executing)
-        {
-        }
-
-        public virtual void LayoutComplete()
-        {
-        }
-
-        public virtual void GraphicUpdateComplete()
-        {
         }
     }
 
@@ -948,7 +817,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable, ICanvasElement
+    public class InputField : Selectable
     {
         public enum ContentType
         {
@@ -998,21 +867,9 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(v);
             }
         }
-
-        public virtual void Rebuild(CanvasUpdate update)
-        {
-        }
-
-        public virtual void LayoutComplete()
-        {
-        }
-
-        public virtual void GraphicUpdateComplete()
-        {
-        }
     }
 
-    // ---- layout (values only; no layout pass runs) ----
+    // ---- layout (no layout pass runs) ----
 
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
@@ -1020,15 +877,11 @@ namespace UnityEngine.UI
     {
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    public class HorizontalLayoutGroup : LayoutGroup
     {
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    public class VerticalLayoutGroup : LayoutGroup
     {
     }
 
@@ -1037,10 +890,10 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(Canvas))]
-    public class GraphicRaycaster : BaseRaycaster
+    public class GraphicRaycaster : UIBehaviourStandIn
     {
         // No screen here, so a ray over the canvas hits nothing.
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
         }
     }
