@@ -75,11 +75,8 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        public readonly AndroidJavaClass javaInterface;
-
         public AndroidJavaProxy(string javaInterface)
         {
-            this.javaInterface = new AndroidJavaClass(javaInterface);
         }
     }
 }

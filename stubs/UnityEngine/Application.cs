@@ -154,7 +154,6 @@ namespace UnityEngine
         {
             s_Width = 1080;
             s_Height = 1920;
-            fullScreen = true;
         }
 
         public static int width
@@ -167,13 +166,10 @@ namespace UnityEngine
             get { return s_Height; }
         }
 
-        public static bool fullScreen { get; set; } = true;
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             s_Width = width;
             s_Height = height;
-            fullScreen = fullscreen;
         }
 
     }

@@ -17,8 +17,6 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
@@ -36,13 +34,7 @@ namespace UnityEngine
     {
         public AddComponentMenu(string menuName, int order)
         {
-            componentMenu = menuName;
-            componentOrder = order;
         }
-
-        public string componentMenu { get; }
-
-        public int componentOrder { get; }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
@@ -50,26 +42,14 @@ namespace UnityEngine
     {
         public ContextMenu(string itemName)
         {
-            menuItem = itemName;
         }
-
-        public readonly string menuItem;
-    }
-
-    public abstract class PropertyAttribute : Attribute
-    {
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : PropertyAttribute
+    public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 

@@ -181,8 +181,6 @@ namespace UnityEngine.Audio
     public class AudioMixerGroup : Object
     {
         internal string m_Path;
-
-        public AudioMixer audioMixer { get; internal set; }
     }
 
     public class AudioMixer : Object
@@ -213,7 +211,6 @@ namespace UnityEngine.Audio
                 AudioMixerGroup g = new AudioMixerGroup();
                 g.name = leaf;
                 g.m_Path = last;
-                g.audioMixer = this;
                 m_Groups.Add(g);
                 found.Add(g);
             }

@@ -12,8 +12,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal readonly List<IEnumerator> m_Stack = new List<IEnumerator>();
         internal bool m_Done;
         internal CoroutineRunner.Wait m_Wait;
@@ -48,14 +46,11 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         bool m_IsDone;
-        Action<AsyncOperation> m_Completed;
 
         public bool isDone
         {
             get { return m_IsDone; }
         }
-
-        public float progress { get; internal set; }
 
         // Checked once a frame by the loop; true once the work is finished.
         internal virtual bool Poll()
@@ -69,21 +64,7 @@ namespace UnityEngine
             {
                 return;
             }
-            progress = 1f;
             m_IsDone = true;
-            Action<AsyncOperation> cb = m_Completed;
-            m_Completed = null;
-            if (cb != null)
-            {
-                try
-                {
-                    cb(this);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
         }
 
         // Ops start by being queued on the loop.
@@ -113,12 +94,10 @@ namespace UnityEngine
             s_Running.Clear();
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine();
             co.m_Owner = owner;
-            co.m_Routine = routine;
-            co.m_MethodName = methodName;
             co.m_Stack.Add(routine);
             owner.m_Coroutines.Add(co);
             s_Running.Add(co);

@@ -13,18 +13,8 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_PendingStarts = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, double>> s_PendingDestroys = new List<KeyValuePair<Object, double>>();
         static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static bool s_GameObjectsDirty;
         static bool s_InStep;
-
-        class InvokeEntry
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public double Due;
-            public float Repeat;
-            public bool Cancelled;
-        }
 
         // Seconds of simulated time one Step advances (unscaled).
         public static float FrameSeconds { get; set; } = 0.05f;
@@ -102,7 +92,6 @@ namespace UnityEngine
             s_PendingStarts.Clear();
             s_PendingDestroys.Clear();
             s_Operations.Clear();
-            s_Invokes.Clear();
             s_InStep = false;
             QuitRequested = false;
             CoroutineRunner.Reset();
@@ -211,7 +200,6 @@ namespace UnityEngine
             CallAll("Update");
             PollOperations();
             CoroutineRunner.RunPhase(CoroutineRunner.Wait.NextFrame);
-            RunInvokes();
             CallAll("LateUpdate");
             CoroutineRunner.RunPhase(CoroutineRunner.Wait.EndOfFrame);
             RunDestroys();
@@ -295,53 +283,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- Invoke ----
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-            {
-                if (ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method))
-                {
-                    e.Cancelled = true;
-                }
-            }
-            s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
-        static void RunInvokes()
-        {
-            if (s_Invokes.Count == 0)
-            {
-                return;
-            }
-            foreach (InvokeEntry e in s_Invokes.ToArray())
-            {
-                if (e.Cancelled || e.Due > Time.timeAsDouble + 1e-9)
-                {
-                    continue;
-                }
-                if (e.Owner.m_Destroyed)
-                {
-                    e.Cancelled = true;
-                    continue;
-                }
-                if (e.Repeat > 0f)
-                {
-                    e.Due += e.Repeat;
-                }
-                else
-                {
-                    e.Cancelled = true;
-                }
-                if (e.Owner.isActiveAndEnabled || e.Repeat <= 0f)
-                {
-                    Lifecycle.Send(e.Owner, e.Method);
-                }
-            }
-            s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
         // ---- Destroy ----
 
         internal static void ScheduleDestroy(Object obj, float delay)
@@ -351,10 +292,6 @@ namespace UnityEngine
             {
                 Debug.LogError("Destroying assets is not permitted to avoid data loss.");
                 return;
-            }
-            if (go != null)
-            {
-                go.m_PendingDestroy = true;
             }
             s_PendingDestroys.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + Math.Max(0f, delay)));
         }
@@ -434,7 +371,6 @@ namespace UnityEngine
                     if (mb != null)
                     {
                         mb.StopAllCoroutines();
-                        CancelInvoke(mb, null);
                         if (mb.m_Awoken && g.m_InWorld)
                         {
                             Lifecycle.Send(mb, "OnDestroy");
@@ -470,7 +406,6 @@ namespace UnityEngine
             if (mb != null)
             {
                 mb.StopAllCoroutines();
-                CancelInvoke(mb, null);
                 if (mb.m_Awoken && mb.m_GameObject != null && mb.m_GameObject.m_InWorld)
                 {
                     Lifecycle.Send(mb, "OnDestroy");

@@ -12,7 +12,6 @@ namespace UnityEngine
         // In the world: ticked, messaged and found. Assets and clones under construction are not.
         internal bool m_InWorld;
         internal bool m_IsAsset;
-        internal bool m_PendingDestroy;
         string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object")

@@ -47,17 +47,15 @@ namespace UnityEngine
             }
             foreach (RequireComponent rc in (RequireComponent[])type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                Type req = rc.m_Type0;
+                if (req == null || Find(go, req) != null || req.IsAbstract || !typeof(Component).IsAssignableFrom(req))
                 {
-                    if (req == null || Find(go, req) != null || req.IsAbstract || !typeof(Component).IsAssignableFrom(req))
-                    {
-                        continue;
-                    }
-                    Component r = Add(go, req, autoAdded);
-                    if (r != null && autoAdded != null)
-                    {
-                        autoAdded.Add(r);
-                    }
+                    continue;
+                }
+                Component r = Add(go, req, autoAdded);
+                if (r != null && autoAdded != null)
+                {
+                    autoAdded.Add(r);
                 }
             }
             Component c = Create(go, type);
@@ -414,7 +412,6 @@ namespace UnityEngine
                     if (mb != null)
                     {
                         mb.StopAllCoroutines();
-                        mb.CancelInvoke();
                     }
                 }
             }

@@ -1,8 +1,7 @@
-// Stand-in for the Unity engine: MonoBehaviour (coroutines, Invoke) and ScriptableObject.
+// Stand-in for the Unity engine: MonoBehaviour (coroutines) and ScriptableObject.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -22,7 +21,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            return CoroutineRunner.Start(this, routine, null);
+            return CoroutineRunner.Start(this, routine);
         }
 
         bool CanRunCoroutine(string what)
@@ -46,13 +45,6 @@ namespace UnityEngine
             {
                 CoroutineRunner.Stop(c);
             }
-        }
-
-        // ---- Invoke ----
-
-        public void CancelInvoke()
-        {
-            EngineLoop.CancelInvoke(this, null);
         }
     }
 

@@ -114,8 +114,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        public bool isDone { get; internal set; }
-
         public virtual void Dispose()
         {
         }
@@ -152,15 +150,11 @@ namespace UnityEngine.Networking
 
         static readonly HttpClient s_Client = new HttpClient();
 
-        readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
-        Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
         Task m_Task;
         UnityWebRequestAsyncOperation m_Operation;
         bool m_Disposed;
-        volatile bool m_Aborted;
         // Written by the worker task, read on the main thread once it has finished.
         byte[] m_Result;
-        string m_Error;
         long m_ResponseCode;
         Result m_Outcome = Result.InProgress;
 
@@ -248,7 +242,6 @@ namespace UnityEngine.Networking
             }
             else if (path.StartsWith("jar:", StringComparison.OrdinalIgnoreCase))
             {
-                m_Error = "Cannot connect to destination host";
                 m_Outcome = Result.ConnectionError;
                 return;
             }
@@ -259,7 +252,6 @@ namespace UnityEngine.Networking
             }
             catch (Exception)
             {
-                m_Error = "Cannot connect to destination host";
                 m_Outcome = Result.ConnectionError;
             }
         }
@@ -270,10 +262,6 @@ namespace UnityEngine.Networking
             {
                 using (var req = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), url))
                 {
-                    foreach (var kv in m_RequestHeaders)
-                    {
-                        req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
-                    }
                     using (var cts = new System.Threading.CancellationTokenSource())
                     {
                         if (timeout > 0)
@@ -283,20 +271,9 @@ namespace UnityEngine.Networking
                         using (HttpResponseMessage resp = await s_Client.SendAsync(req, cts.Token).ConfigureAwait(false))
                         {
                             m_ResponseCode = (long)resp.StatusCode;
-                            var headers = new Dictionary<string, string>();
-                            foreach (var h in resp.Headers)
-                            {
-                                headers[h.Key] = string.Join(", ", h.Value);
-                            }
-                            foreach (var h in resp.Content.Headers)
-                            {
-                                headers[h.Key] = string.Join(", ", h.Value);
-                            }
-                            m_ResponseHeaders = headers;
                             m_Result = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                             if (m_ResponseCode >= 400)
                             {
-                                m_Error = "HTTP/1.1 " + m_ResponseCode + " " + resp.ReasonPhrase;
                                 m_Outcome = Result.ProtocolError;
                             }
                             else
@@ -309,31 +286,23 @@ namespace UnityEngine.Networking
             }
             catch (OperationCanceledException)
             {
-                m_Error = m_Aborted ? "Request aborted" : "Request timeout";
                 m_Outcome = Result.ConnectionError;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                m_Error = e is HttpRequestException ? "Cannot connect to destination host" : e.Message;
                 m_Outcome = Result.ConnectionError;
             }
         }
 
         internal bool Poll()
         {
-            if (m_Aborted && !m_Task.IsCompleted)
-            {
-                m_Error = "Request aborted";
-                m_Outcome = Result.ConnectionError;
-            }
-            else if (!m_Task.IsCompleted)
+            if (!m_Task.IsCompleted)
             {
                 return false;
             }
             if (downloadHandler != null && m_Outcome != Result.ConnectionError)
             {
                 downloadHandler.m_Data = m_Result;
-                downloadHandler.isDone = true;
             }
             isDone = true;
             return true;

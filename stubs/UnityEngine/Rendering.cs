@@ -15,11 +15,6 @@ namespace UnityEngine
     {
     }
 
-    public enum TextureFormat
-    {
-        RGBA32 = 4
-    }
-
     public class Texture : Object
     {
         internal int m_Width;
@@ -40,22 +35,17 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        byte[] m_Data = Array.Empty<byte>();
-
         public Texture2D(int width, int height)
         {
             m_Width = width;
             m_Height = height;
-            format = TextureFormat.RGBA32;
         }
 
         internal Texture2D() : this(0, 0)
         {
         }
 
-        public TextureFormat format { get; private set; }
-
-        // Keeps the bytes; the size is read from a PNG or JPEG header when there is one.
+        // The size is read from a PNG or JPEG header when there is one.
         public bool LoadImage(byte[] data)
         {
             return LoadImage(data, false);
@@ -67,7 +57,6 @@ namespace UnityEngine
             {
                 return false;
             }
-            m_Data = data;
             if (data.Length > 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
             {
                 m_Width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
@@ -107,13 +96,7 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D texture { get; internal set; }
-
         public Rect rect { get; internal set; } = new Rect(0f, 0f, 100f, 100f);
-
-        public Vector2 pivot { get; internal set; } = new Vector2(50f, 50f);
-
-        public float pixelsPerUnit { get; internal set; } = 100f;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
@@ -123,10 +106,7 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             Sprite s = new Sprite();
-            s.texture = texture;
             s.rect = rect;
-            s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            s.pixelsPerUnit = pixelsPerUnit;
             s.name = texture != null ? texture.name : string.Empty;
             return s;
         }
@@ -136,7 +116,6 @@ namespace UnityEngine
         {
             Sprite s = new Sprite();
             s.name = name;
-            s.texture = new Texture2D(100, 100) { name = name };
             return s;
         }
     }

@@ -57,7 +57,6 @@ namespace UnityEngine.SceneManagement
             {
                 if (Time.frameCount <= StartFrame)
                 {
-                    progress = 0.9f;
                     return false;
                 }
                 if (OnDone != null)
@@ -78,8 +77,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene> sceneUnloaded;
 
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
         static SceneManager()
         {
             ResetState();
@@ -90,7 +87,6 @@ namespace UnityEngine.SceneManagement
             s_Scenes.Clear();
             sceneLoaded = null;
             sceneUnloaded = null;
-            activeSceneChanged = null;
             // The scene the player starts in.
             s_Active = AddScene("Main", "Assets/Main.unity", true).Handle;
         }
@@ -180,7 +176,6 @@ namespace UnityEngine.SceneManagement
                 s_Active = info.Handle;
             }
             info.Loaded = true;
-            Time.s_LevelLoadTime = Time.s_Time;
             UnityAction<Scene, LoadSceneMode> cb = sceneLoaded;
             if (cb != null)
             {

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal static float s_UnscaledDeltaTime;
         internal static int s_FrameCount;
         internal static bool s_InFixedStep;
-        internal static double s_LevelLoadTime;
         static float s_TimeScale = 1f;
         static float s_FixedDeltaTime = 0.02f;
 
@@ -27,7 +26,6 @@ namespace UnityEngine
             s_UnscaledDeltaTime = 0;
             s_FrameCount = 0;
             s_InFixedStep = false;
-            s_LevelLoadTime = 0;
             s_TimeScale = 1f;
             s_FixedDeltaTime = 0.02f;
         }

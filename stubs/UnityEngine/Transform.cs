@@ -31,8 +31,6 @@ namespace UnityEngine
             get { return m_Children.Count; }
         }
 
-        public bool hasChanged { get; set; }
-
         public Transform GetChild(int index)
         {
             if (index < 0 || index >= m_Children.Count)
@@ -213,7 +211,6 @@ namespace UnityEngine
             set
             {
                 SetLocalPosition(value);
-                hasChanged = true;
             }
         }
 
@@ -224,7 +221,6 @@ namespace UnityEngine
             {
                 m_LocalRotation = value;
                 m_LocalEuler = value.eulerAngles;
-                hasChanged = true;
             }
         }
 
@@ -235,7 +231,6 @@ namespace UnityEngine
             {
                 m_LocalEuler = value;
                 m_LocalRotation = Quaternion.Euler(value);
-                hasChanged = true;
             }
         }
 
@@ -245,7 +240,6 @@ namespace UnityEngine
             set
             {
                 m_LocalScale = value;
-                hasChanged = true;
             }
         }
 

@@ -14,18 +14,13 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Vector4 tangent;
         public Color32 color;
-        public Vector4 uv0;
 
         public static UIVertex simpleVert
         {
             get
             {
                 UIVertex v = new UIVertex();
-                v.normal = Vector3.back;
-                v.tangent = new Vector4(1f, 0f, 0f, -1f);
                 v.color = new Color32(255, 255, 255, 255);
                 return v;
             }
@@ -67,7 +62,6 @@ namespace UnityEngine.UI
             UIVertex v = UIVertex.simpleVert;
             v.position = position;
             v.color = color;
-            v.uv0 = uv0;
             m_Verts.Add(v);
         }
 
