@@ -19,7 +19,7 @@ namespace UnityEngine
         // Seconds of simulated time one Step advances (unscaled).
         public static float FrameSeconds { get; set; } = 0.05f;
 
-        // Set by Application.Quit() or Quit(); the host decides when to stop.
+        // Set by Quit(); the host decides when to stop.
         public static bool QuitRequested { get; internal set; }
 
         // Runs one frame.

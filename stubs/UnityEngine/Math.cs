@@ -636,25 +636,12 @@ namespace UnityEngine
         {
             return Translate(pos) * Rotate(q) * Scale(s);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
-                m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
-        }
     }
 
     public struct Ray
     {
-        Vector3 m_Origin;
-        Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
         }
-
-        public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
     }
 }

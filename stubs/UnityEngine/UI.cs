@@ -31,7 +31,7 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
     // A list-backed mesh builder, filled by Graphic.OnPopulateMesh and changed by mesh effects.
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         readonly List<int> m_Indices = new List<int>();
@@ -70,11 +70,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx0);
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
-        }
-
-        public void Dispose()
-        {
-            Clear();
         }
     }
 
