@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input, Physics, LayerMask, Random, QualitySettings, Animator and AnimationCurve.
+// Stand-in for the Unity engine: Input, Physics, LayerMask, Random, Animator, AnimationCurve and Canvas.
 using System;
 using System.Collections.Generic;
 
