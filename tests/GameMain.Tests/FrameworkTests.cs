@@ -79,6 +79,10 @@ namespace GameMain.Tests
             Application.persistentDataPath = dataPath + "-elsewhere";
             Assert.Equal(-1, GameEntry.Setting.GetInt(EGameConfig.Language, -1));
             Application.persistentDataPath = dataPath;
+            if (System.IO.Directory.Exists(dataPath + "-elsewhere"))
+            {
+                System.IO.Directory.Delete(dataPath + "-elsewhere", true);
+            }
 
             Assert.Equal(3, GameEntry.Setting.GetInt(EGameConfig.Language, -1));
             Assert.Equal("{\"Id\":1}", GameEntry.Setting.GetModuleData(EModuleType.Account, 1));
