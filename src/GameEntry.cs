@@ -77,7 +77,7 @@ public static class GameEntry
     public static void Update(float elapseSeconds, float realElapseSeconds)
     {
         Create();
-        foreach (GameModule module in s_Modules.ToArray())
+        foreach (GameModule module in s_Modules)
         {
             module.Update(elapseSeconds, realElapseSeconds);
         }
@@ -133,10 +133,8 @@ public static class GameEntry
         s_Config = Add(new ConfigManager());
         s_File = Add(new FileManager());
 
-        List<GameModule> byPriority = new List<GameModule>(s_Modules);
-        s_Modules.Clear();
         // OrderBy is a stable sort, so modules of one priority keep their order.
-        s_Modules.AddRange(System.Linq.Enumerable.OrderByDescending(byPriority, m => m.Priority));
+        s_Modules = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(s_Modules, m => m.Priority));
     }
 
     private static T Add<T>(T module) where T : GameModule
