@@ -1,5 +1,6 @@
 using GameMain.Runtime;
 using GameMain.Runtime.Procedure.Hall;
+using GardeTix;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -38,6 +39,46 @@ namespace GameMain.Tests
             var account = GameEntry.Model.GetModel<AccountModel>().GetAccountData();
             Assert.Equal(registered, account.RegisterData);
             Assert.True(GameEntry.Model.GetModel<AccountModel>().GetCurrentCoin() >= coins);
+        }
+
+        [Fact]
+        public void AFailedLoginIsTriedAgainFromItsOkOnlyDialog()
+        {
+            var sdk = PlatformSDKManager.GetInstance();
+            sdk.mPlatform = null;
+            var player = new ConsolePlayer();
+            player.Start();
+            while (sdk.mPlatform == null)
+            {
+                EngineLoop.Step();
+            }
+            sdk.mPlatform = new FailingOnceSDK();
+            player.Execute("run 5");
+
+            string screen = player.Execute("screen");
+            Assert.Contains("DialogOkBtn/OkText", screen);
+            Assert.DoesNotContain("DialogLeftBtn", screen);
+            Assert.DoesNotContain("DialogRightBtn", screen);
+            player.Execute("click DialogOkBtn");
+            player.Execute("run 10");
+            Assert.True(GameEntry.UI.IsUIShow(UIInfo.UIMainWindow));
+        }
+
+        // The platform answers the first sign-in with an error code, and signs in after that.
+        private class FailingOnceSDK : PuppetsSDK
+        {
+            private bool m_Failed;
+
+            public override void SDKLogin(PlatformCallbackWithString callback, SDKLoginInfoBase loginInfo)
+            {
+                if (m_Failed)
+                {
+                    base.SDKLogin(callback, loginInfo);
+                    return;
+                }
+                m_Failed = true;
+                callback("{\"errorCode\":\"1\",\"errorMessage\":\"failed\"}");
+            }
         }
     }
 }

@@ -43,15 +43,18 @@ namespace GameMain.Runtime.UI
 
             leftAction = data.leftAction;
             rightAction = data.rightAction;
-            // OkAndCancel hides the OK button. Showing the OK button in OkOnly mode does not hide
-            // the left and right buttons.
+            // OkAndCancel hides the OK button; OkOnly shows only the OK button.
             switch (data.type)
             {
                 case EType.OkAndCancel:
                     UnityAPI.SetActive(m_OkBtn, false);
+                    UnityAPI.SetActive(m_LeftBtn, true);
+                    UnityAPI.SetActive(m_RightBtn, true);
                     break;
                 case EType.OkOnly:
                     UnityAPI.SetActive(m_OkBtn, true);
+                    UnityAPI.SetActive(m_LeftBtn, false);
+                    UnityAPI.SetActive(m_RightBtn, false);
                     break;
             }
             // data goes back to the pool, so nothing may read it after this point. Its actions and
@@ -93,10 +96,9 @@ namespace GameMain.Runtime.UI
         // 点击确定按钮
         private void OnClickOkBtn()
         {
-            // The OK button runs the left action, not the right one.
-            if (leftAction != null)
+            if (rightAction != null)
             {
-                leftAction();
+                rightAction();
             }
             GameEntry.UI.CloseWindowInstance(this);
         }
