@@ -358,7 +358,7 @@ namespace GameMain.Tests
             Run("click GuideBtn", "run 1", "click GuideBtn", "run 1");
             PastTick();
             double before = Account.GetCurrentCoin();
-            Run("click GuideBtn", "run 0.5");
+            Run("click TimeTravelFreeBtn", "run 0.5");
             Assert.Equal(before + 1800 * 2, Account.GetCurrentCoin());
             Assert.Contains("Time travel: 1800 s", Run("screen"));
         }

@@ -63,11 +63,11 @@ namespace GameMain.Tests
 
         private static string Lang(int id) => GameEntry.Table.Language.GetString(id);
 
-        // The four guide steps: tap, time travel, take it for free, upgrade the first part.
+        // The two guide steps, tap and time travel; then the time travel is taken for free.
         private static void FinishGuide(ConsolePlayer player)
         {
-            Do(player, "click GuideBtn", "run 1", "click GuideBtn", "run 1", "click GuideBtn", "run 2",
-                "click TimeTravelGetOkBtn", "run 1", "click GuideBtn", "run 2");
+            Do(player, "click GuideBtn", "run 1", "click GuideBtn", "run 1", "click TimeTravelFreeBtn", "run 2",
+                "click TimeTravelGetOkBtn", "run 2");
         }
 
         [Fact]
@@ -117,7 +117,7 @@ namespace GameMain.Tests
         }
 
         [Fact]
-        public void TheGuideWalksItsStepsInOrderAndKeepsItsPlace()
+        public void TheGuideResumesAtTheFirstUnfinishedStepOfItsGroupAfterARestart()
         {
             var player = Play();
             var guide = GameEntry.Model.GetModel<GuideModel>();
@@ -131,9 +131,9 @@ namespace GameMain.Tests
             player = Restart(player);
             guide = GameEntry.Model.GetModel<GuideModel>();
             Assert.Equal("UIMainWindow_EngineBtn", guide.GetGuideData().GetGuideKey());
-            Do(player, "click GuideBtn", "run 1", "click GuideBtn", "run 2", "click TimeTravelGetOkBtn", "run 1");
-            Assert.Contains("GuideLeft/TextBg/GuideText", player.Execute("screen"));
+            Assert.Contains("GuideRoot/EngineBtn", player.Execute("screen"));
             Do(player, "click GuideBtn", "run 1");
+            Assert.True(GameEntry.UI.IsUIShow(UIInfo.UITimeTravelWindow));
             Assert.True(Account.GetAccountData().IsFinishGuide);
 
             player = Restart(player);

@@ -360,16 +360,14 @@ namespace GameMain.Tests
             Assert.All(box, row => Assert.InRange(boxes.Count(id => id == row.Id), 0.9 * draws * row.Weight / box.Sum(r => r.Weight), 1.1 * draws * row.Weight / box.Sum(r => r.Weight)));
         }
 
-        // A new player, taken through the four taps of the beginner guide.
+        // A new player, taken through the two taps of the beginner guide; the free time travel pays
+        // for the first part's upgrade.
         private void StartPastGuide()
         {
             m_Player = new ConsolePlayer();
             m_Player.Start();
-            Run("run 10");
-            for (int i = 0; i < 4; i++)
-            {
-                Run("click GuideBtn", "run 2");
-            }
+            Run("run 10", "click GuideBtn", "run 2", "click GuideBtn", "run 2", "click TimeTravelFreeBtn", "run 2",
+                "click Part_00/PartUpgradeBtn", "run 2");
         }
 
         // Quits and starts again on the save; a welcome-back window from the time between is taken.

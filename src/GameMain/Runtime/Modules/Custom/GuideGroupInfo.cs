@@ -78,6 +78,11 @@ namespace GameMain.Runtime.Modules.Custom
         /// </summary>
         public GuideData GetGuideData()
         {
+            while (CurrentIndex < GuideList.Count && GuideList[CurrentIndex].IsFinish)
+            {
+                CurrentIndex++;
+            }
+
             if (CurrentIndex >= GuideList.Count)
             {
                 return null;
