@@ -29,6 +29,7 @@ namespace GameMain.Tests
             player.Execute("run 10");
             var registered = GameEntry.Model.GetModel<AccountModel>().GetAccountData().RegisterData;
             double coins = GameEntry.Model.GetModel<AccountModel>().GetCurrentCoin();
+            long online = GameEntry.Model.GetModel<AccountModel>().GetOnlineTotalTime();
             player.Execute("quit");
             EngineLoop.Reset();
 
@@ -39,6 +40,9 @@ namespace GameMain.Tests
             var account = GameEntry.Model.GetModel<AccountModel>().GetAccountData();
             Assert.Equal(registered, account.RegisterData);
             Assert.True(GameEntry.Model.GetModel<AccountModel>().GetCurrentCoin() >= coins);
+            // The total online time goes on from the last session's.
+            Assert.True(online > 0);
+            Assert.True(GameEntry.Model.GetModel<AccountModel>().GetOnlineTotalTime() > online);
         }
 
         [Fact]

@@ -21,9 +21,6 @@ namespace GameMain.Runtime
         public int CurrentRoleId { get; private set; }
         public int DoubleSpeedTime { get; private set; }
         public bool IsFinishGuide { get; private set; }
-        /// <summary>
-        /// Not read in UpdateData; it grows only through UpdateOnlineTime.
-        /// </summary>
         public long OnlineTotalTime { get; private set; }   //总在线时长
         public EGrowLevel GrowLevel { get; private set; }//成长档次
         public DateTime RegisterData { get; private set; }
@@ -51,6 +48,7 @@ namespace GameMain.Runtime
             CurrentRoleId = jsonData.GetInt("CurrentRoleId");
             DoubleSpeedTime = jsonData.GetInt("DoubleSpeedTime");
             IsFinishGuide = jsonData.GetBoolean("IsFinishGuide");
+            OnlineTotalTime = (long)jsonData.GetULong("OnlineTotalTime");
             GrowLevel = jsonData.GetEnum<EGrowLevel>("GrowLevel");
             RegisterData = jsonData.GetDateTime("RegisterData");
             LastBuyLimitGiftTime = jsonData.GetInt("LastBuyLimitGiftTime");
