@@ -66,6 +66,9 @@ namespace Player
                     EngineLoop.Step();
                     return "resumed";
                 case "quit":
+                    // A phone sends the pause before it closes an app.
+                    EngineLoop.Pause(true);
+                    EngineLoop.Step();
                     EngineLoop.Quit();
                     return "quit";
                 default:
