@@ -248,6 +248,12 @@ namespace GameMain.Tests
             Assert.Equal(50ul, Account.GetCurrentDiamond());
             Assert.True(GameEntry.UI.IsUIShow(UIInfo.UIMainWindow));
             Assert.False(GameEntry.UI.IsUIShow(UIInfo.UIRoleRewardWindow));
+
+            // The advance takes Scout to quality Two: its parts show, and the progress starts again.
+            string screen = Run("screen");
+            Assert.Equal(EQualityLevel.Two, Role(1).QualityLevel);
+            Assert.Contains("Part_00/NameText: \"Power Core\"", screen);
+            Assert.Contains("CarProgressText: \"0.0%\"", screen);
         }
 
         [Fact]
@@ -294,7 +300,9 @@ namespace GameMain.Tests
         {
             Start();
             CompleteScout();
-            Run("click RoleRewardBtn", "run 0.5", "click RefitTab", "run 0.5");
+            // Claimed, the reward takes Scout to quality Two, whose two parts complete it again.
+            Run("click RoleRewardBtn", "run 0.5", "click Part_00/PartUpgradeBtn", "run 0.5",
+                "click Part_01/PartUpgradeBtn", "run 1", "click RefitTab", "run 0.5");
             Run("click Part_00/RefitUpgradeBtn", "run 0.5", "click Part_01/RefitUpgradeBtn", "run 0.5");
             Assert.Equal(ERefitStatus.Unload, Refit(101).RefitStatus);
             Assert.Equal(ERefitStatus.Unload, Refit(102).RefitStatus);

@@ -242,7 +242,16 @@ namespace GameMain.Runtime.Modules.Control
                 return;
             }
 
+            // The advance moves a robot of quality One to Two: its systems and max level come from
+            // its quality-Two parts, as RoleCreateControl works them out for quality One.
             var rd = m_RoleModel.Get(eventData.Data);
+            if (rd.QualityLevel == EQualityLevel.One)
+            {
+                rd.SetSystemList(GameEntry.Model.GetModel<SystemModel>().GetSystemIdsByRoleId(rd.Id, EQualityLevel.Two));
+                rd.UpdateQualityLevel(EQualityLevel.Two, GameEntry.Model.GetModel<PartsModel>().GetTotalLevel(rd.Id, EQualityLevel.Two));
+                // Adding no level works the progress out again for the new max and shows it.
+                rd.AddLevel(0);
+            }
             GameEntry.Event.Fire<int>(this, EventID.RoleAdvancedFinsih, rd.Id);
         }
     }
