@@ -264,6 +264,23 @@ namespace GameMain.Tests
             Assert.Equal(0, owner.Failures);
         }
 
+        [Fact]
+        public void ARefusedTcpConnectIsReportedOnce()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            var tcp = new TCPManager();
+            var owner = new TcpOwner();
+            tcp.Initialize(owner);
+            tcp.Connect("127.0.0.1", port);
+            RunFrames(() => false, tcp, 1f);
+
+            Assert.Equal(1, owner.Failures);
+        }
+
         private static WebManager NewWebManager()
         {
             var web = new WebManager();

@@ -456,6 +456,7 @@ namespace Framework.Runtime.Net.Tcp
 
             CloseSocket();
             OnFailed();
+            m_ErrorCode = ErrorCode.None;
         }
 
         void SetNetStatus(NetStatus status)
