@@ -281,6 +281,24 @@ namespace GameMain.Tests
             Assert.Equal(1, owner.Failures);
         }
 
+        [Fact]
+        public void ClosingATcpClientIsNoFailure()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var tcp = new TCPManager();
+            var owner = new TcpOwner();
+            tcp.Initialize(owner);
+            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            RunFrames(() => owner.Connected, tcp);
+            tcp.Close();
+            RunFrames(() => false, tcp, 1f);
+            listener.Stop();
+
+            Assert.True(owner.Connected);
+            Assert.Equal(0, owner.Failures);
+        }
+
         private static WebManager NewWebManager()
         {
             var web = new WebManager();

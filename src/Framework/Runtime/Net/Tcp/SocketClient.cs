@@ -226,13 +226,15 @@ namespace Framework.Runtime.Net.Tcp
         void EndRecevice(IAsyncResult asyncResult)
         {
             int readLength = 0;
+            // After Close the socket is gone, which ends the receive loop quietly.
+            if (m_Status == NetStatus.Close)
+                return;
            
             try
             {
                 readLength = m_Socket.EndReceive(asyncResult);
             }catch(Exception ex)
             {
-                // After Close the socket is gone, which ends the receive loop.
                 if (m_Socket != null && m_Socket.Connected)
                 {
                     BeginRecevice();
