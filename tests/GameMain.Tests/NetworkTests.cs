@@ -220,6 +220,7 @@ namespace GameMain.Tests
         [Fact]
         public void ATcpPacketGoesOutEncryptedAndItsReplyIsDecoded()
         {
+            EchoPacket.LastExecuted = null;
             TcpConfig.g_PacketFactoryManager.AddFactory(new EchoFactory());
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -297,6 +298,56 @@ namespace GameMain.Tests
 
             Assert.True(owner.Connected);
             Assert.Equal(0, owner.Failures);
+        }
+
+        [Fact]
+        public void AReplySplitAcrossTheReceiveRingsEndIsDecoded()
+        {
+            TcpConfig.g_PacketFactoryManager.AddFactory(new EchoFactory());
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var server = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                {
+                    client.NoDelay = true;
+                    var stream = client.GetStream();
+                    var packets = new List<byte>();
+                    for (int i = 0; i < 2; i++)
+                    {
+                        byte[] header = ReadExactly(stream, TcpConfig.PACKET_HEADER_SIZE);
+                        packets.AddRange(header);
+                        packets.AddRange(ReadExactly(stream, BitConverter.ToInt32(header, 4)));
+                    }
+                    // Back in three reads: the first packet and 200 bytes of the second, 400 more
+                    // (past the 1400-byte ring's end), then the rest.
+                    byte[] all = packets.ToArray();
+                    int first = all.Length - 700;
+                    foreach (int[] piece in new[] { new[] { 0, first + 200 }, new[] { first + 200, 400 }, new[] { first + 600, 100 } })
+                    {
+                        stream.Write(all, piece[0], piece[1]);
+                        Thread.Sleep(200);
+                    }
+                    stream.ReadByte();
+                }
+            }) { IsBackground = true };
+            server.Start();
+
+            var tcp = new TCPManager();
+            var owner = new TcpOwner();
+            tcp.Initialize(owner);
+            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            RunFrames(() => owner.Connected, tcp);
+            // 920 bytes, then 700 bytes on the wire.
+            tcp.SendPacket(new EchoPacket { Number = 1, Text = new string('a', 900), Value = 1f });
+            tcp.SendPacket(new EchoPacket { Number = 2, Text = new string('b', 680), Value = 2f });
+            RunFrames(() => EchoPacket.LastExecuted?.Number == 2, tcp);
+            tcp.Close();
+            server.Join(5000);
+            listener.Stop();
+
+            var reply = EchoPacket.LastExecuted;
+            Assert.Equal((2, new string('b', 680), 2f), (reply.Number, reply.Text, reply.Value));
         }
 
         private static WebManager NewWebManager()

@@ -170,7 +170,7 @@ namespace Framework.Runtime.Net.Tcp
                 Reset(bufferLength);
             }
             // 对数据进行写操作
-            int writePos = Position + ValidLength;
+            int writePos = (Position + ValidLength) % Length;
 
             if (dataSize + writePos > Length)
             {   // 此情况就是分两段写，从游标位置写到尾部， 从0开始，不是从头到尾是因为有游标偏移
