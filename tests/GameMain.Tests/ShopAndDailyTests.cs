@@ -242,7 +242,7 @@ namespace GameMain.Tests
         }
 
         [Fact]
-        public void PausingKeepsTheLeaveTimeAndTheReturnOpensTheWelcomeBackWindow()
+        public void PausingKeepsTheLeaveTimeAndTheNextStartOpensTheWelcomeBackWindow()
         {
             StartPastGuide();
             Run("click EveryDayOkBtn", "run 1", "pause");
@@ -250,8 +250,8 @@ namespace GameMain.Tests
             Assert.True((DateTime.Now - saved.Value<DateTime>("LastOffLineTime")).TotalSeconds < 5);
             EditSave(EModuleType.OffLine, 0, "LastOffLineTime", DateTime.Now.AddMinutes(-30));
 
-            string screen = Run("resume", "run 1", "screen");
-            Assert.Contains("LeftTimeText: \"00:30:0", screen);
+            Restart(false);
+            Assert.Contains("LeftTimeText: \"00:30:0", Run("screen"));
             Assert.Contains(NoAd, Run("click WelcomeLeftBtn", "run 0.2", "screen"));
             Assert.Contains("Not enough diamonds. Get more in the shop?", Run("click WelcomeRightBtn", "run 0.2", "screen"));
             double coins = Account.GetCurrentCoin();

@@ -20,8 +20,8 @@ namespace GameMain.Runtime
         }
         private OffLineData offLineData;
         /// <summary>
-        /// Captured on first use after the start or after a new leave time, so the window and the
-        /// reward measure the same span.
+        /// Captured on first use and never refreshed, so every span is measured against the same
+        /// moment.
         /// </summary>
         DateTime? currentDateTime;
         public OffLineModel() { }
@@ -120,7 +120,6 @@ namespace GameMain.Runtime
                 return;
             }
             offLineData.SetOffLineTime(dateTime);
-            currentDateTime = null;
         }
         /// <summary>
         /// 设置最大奖励时间

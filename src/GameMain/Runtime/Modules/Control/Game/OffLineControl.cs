@@ -113,18 +113,13 @@ public class OffLineControl : ControlBase
         if (bPuase)
         {
             // Going to background saves the leave time and schedules reminders; coming back clears
-            // every pending notification and, after time away, opens the welcome-back window.
+            // every pending notification.
             offLineModel.SaveData();
             RegistOffLineNotifaction();
         }
         else
         {
             PlatformManager.GetInstance().ClearAllNotifaction();
-            if (!GetReward)
-            {
-                timeSinceLastTime = (long)(offLineModel.GetOffLineSpan().Ticks / TimeSpan.TicksPerSecond);
-                Check();
-            }
         }
     }
 
