@@ -70,47 +70,30 @@ namespace GameMain.Tests
         }
 
         [Fact]
-        public void AnImageIsCachedLoadedAsATextureAndDeleted()
+        public void AnImageIsFetchedOnAMissLoadedFromTheCacheAndDeleted()
         {
             using (var server = new HttpServer(c => Reply(c, 200, Png)))
             {
                 string url = server.Url + "pic.png";
                 string local = FilePath.ImageSavePath + Utility.FileAPI.GetMD5WithString(url);
                 GameEntry.File.Initialize();
-                bool? saved = null;
-                GameEntry.File.DownloadFile(EFileType.Image, url, null, (ok, ud) => saved = ok);
-                RunFrames(() => saved != null);
-                Texture2D texture = null;
-                GameEntry.File.LoadFile(EFileType.Image, url, null, (asset, ud) => texture = asset as Texture2D);
+                Texture2D fetched = null, cached = null;
+                GameEntry.File.LoadFile(EFileType.Image, url, null, (asset, ud) => fetched = asset as Texture2D);
+                RunFrames(() => fetched != null);
+                GameEntry.File.LoadFile(EFileType.Image, url, null, (asset, ud) => cached = asset as Texture2D);
 
-                Assert.True(saved);
                 Assert.Equal(Png, File.ReadAllBytes(local));
-                Assert.Equal(3, texture.width);
-                Assert.Equal(2, texture.height);
+                Assert.Equal(3, fetched.width);
+                Assert.Equal(2, fetched.height);
+                Assert.Same(fetched, cached);
 
+                GameEntry.File.ReleaseFile(EFileType.Image, url);
                 GameEntry.File.ReleaseFile(EFileType.Image, url);
                 GameEntry.File.DeleteFile(EFileType.Image, url);
                 Assert.False(File.Exists(local));
                 // With its files gone, clearing the cache removes the folder.
                 GameEntry.File.DeleteCacheFile();
                 Assert.False(Directory.Exists(FilePath.ImageSavePath));
-            }
-        }
-
-        [Fact]
-        public void ATextFileIsFetchedOnAMissAndLoadedFromTheCacheAsText()
-        {
-            using (var server = new HttpServer(c => Reply(c, 200, Encoding.UTF8.GetBytes("cached text"))))
-            {
-                string url = server.Url + "data.txt";
-                GameEntry.File.Initialize();
-                object fetched = null, cached = null;
-                GameEntry.File.LoadFile(EFileType.DBData, url, null, (asset, ud) => fetched = asset);
-                RunFrames(() => fetched != null);
-                GameEntry.File.LoadFile(EFileType.DBData, url, null, (asset, ud) => cached = asset);
-
-                Assert.Equal("cached text", fetched);
-                Assert.Equal("cached text", cached);
             }
         }
 

@@ -98,7 +98,7 @@ namespace Framework.Runtime.Files
             // DownloadFinish.
             if (Exists(localPath))
             {
-                object local = FileType == EFileType.Image ? LoadImage(localPath) : (object)File.ReadAllText(localPath);
+                var local = LoadImage(localPath);
                 if (callback != null)
                 {
                     callback(local, userData);
@@ -106,11 +106,15 @@ namespace Framework.Runtime.Files
             }
             else
             {
-                // This pooled object carries the caller's userData and callback through the
-                // download. DownloadFinish releases it.
-                DownloadData data = ReferencePool.Acquire<DownloadData>();
-                data.Init(userData, localPath, callback);
-                GameEntry.Download.AddDownload(fileUrl, localPath, data, DownloadFinish);
+                // Only image caches fetch on a miss.
+                if (FileType == EFileType.Image)
+                {
+                    // This pooled object carries the caller's userData and callback through the
+                    // download. DownloadFinish releases it.
+                    DownloadData data = ReferencePool.Acquire<DownloadData>();
+                    data.Init(userData, localPath, callback);
+                    GameEntry.Download.AddDownload(fileUrl, localPath, data, DownloadFinish);
+                }
             }
         }
 
@@ -127,9 +131,12 @@ namespace Framework.Runtime.Files
             }
             else
             {
-                // Here the caller's own userData and callback go straight to the downloader, and
-                // nothing is loaded afterwards.
-                GameEntry.Download.AddDownload(fileUrl, localPath, userData, callback);
+                if (FileType == EFileType.Image)
+                {
+                    // Here the caller's own userData and callback go straight to the downloader,
+                    // and nothing is loaded afterwards.
+                    GameEntry.Download.AddDownload(fileUrl, localPath, userData, callback);
+                }
             }
         }
 
@@ -197,10 +204,6 @@ namespace Framework.Runtime.Files
             if (FileType == EFileType.Image && success)
             {
                 local = LoadImage(data.LocalPath);
-            }
-            else if (success)
-            {
-                local = File.ReadAllText(data.LocalPath);
             }
             if (data.Callback != null)
             {
