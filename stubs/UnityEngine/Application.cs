@@ -15,24 +15,6 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Arabic = 1,
-        Dutch = 9,
-        English = 10,
-        French = 14,
-        German = 15,
-        Indonesian = 20,
-        Italian = 21,
-        Japanese = 22,
-        Korean = 23,
-        Polish = 27,
-        Portuguese = 28,
-        Russian = 30,
-        Spanish = 34,
-        Swedish = 35,
-        Thai = 36,
-        Turkish = 37,
-        Ukrainian = 38,
-        Vietnamese = 39,
         ChineseSimplified = 40,
         ChineseTraditional = 41,
         Unknown = 42
@@ -41,26 +23,6 @@ namespace UnityEngine
     public static class Application
     {
         static string s_PersistentDataPath;
-
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        public static event LogCallback logMessageReceived;
-
-        public static event LogCallback logMessageReceivedThreaded;
-
-        internal static void RaiseLog(string message, string stackTrace, LogType type)
-        {
-            LogCallback cb = logMessageReceived;
-            LogCallback cb2 = logMessageReceivedThreaded;
-            if (cb != null)
-            {
-                cb(message, stackTrace, type);
-            }
-            if (cb2 != null)
-            {
-                cb2(message, stackTrace, type);
-            }
-        }
 
         // The run's own folder (default ./.player-data under the current directory). The setter is host-side;
         // changing it reloads PlayerPrefs from the new folder.
@@ -98,42 +60,19 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxEditor; }
         }
 
+        // The UI culture's language. Only Chinese is told apart, as the game asks only whether it is
+        // Simplified Chinese.
         public static SystemLanguage systemLanguage
         {
-            get { return LanguageOf(CultureInfo.CurrentUICulture); }
-        }
-
-        internal static SystemLanguage LanguageOf(CultureInfo culture)
-        {
-            string n = culture.Name;
-            if (n.StartsWith("zh", StringComparison.OrdinalIgnoreCase))
+            get
             {
+                string n = CultureInfo.CurrentUICulture.Name;
+                if (!n.StartsWith("zh", StringComparison.OrdinalIgnoreCase))
+                {
+                    return SystemLanguage.Unknown;
+                }
                 bool traditional = n.Contains("Hant") || n.EndsWith("TW") || n.EndsWith("HK") || n.EndsWith("MO");
                 return traditional ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-            }
-            switch (culture.TwoLetterISOLanguageName)
-            {
-                case "en": return SystemLanguage.English;
-                case "fr": return SystemLanguage.French;
-                case "de": return SystemLanguage.German;
-                case "ja": return SystemLanguage.Japanese;
-                case "ko": return SystemLanguage.Korean;
-                case "pt": return SystemLanguage.Portuguese;
-                case "ru": return SystemLanguage.Russian;
-                case "es": return SystemLanguage.Spanish;
-                case "it": return SystemLanguage.Italian;
-                case "nl": return SystemLanguage.Dutch;
-                case "ar": return SystemLanguage.Arabic;
-                case "th": return SystemLanguage.Thai;
-                case "tr": return SystemLanguage.Turkish;
-                case "vi": return SystemLanguage.Vietnamese;
-                case "id": return SystemLanguage.Indonesian;
-                case "pl": return SystemLanguage.Polish;
-                case "sv": return SystemLanguage.Swedish;
-                case "uk": return SystemLanguage.Ukrainian;
-                // The invariant culture (no language set) reads as English.
-                case "iv": return SystemLanguage.English;
-                default: return SystemLanguage.Unknown;
             }
         }
 

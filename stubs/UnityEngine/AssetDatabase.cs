@@ -153,27 +153,6 @@ namespace UnityEditor
             }
             string file = Resolve(assetPath);
 
-            if (ext == ".fbx" || ext == ".obj" || ext == ".dae" || ext == ".blend")
-            {
-                // A model is art: an empty object of that name stands for it.
-                if (!type.IsAssignableFrom(typeof(GameObject)))
-                {
-                    return null;
-                }
-                string key = "model|" + (file ?? assetPath.ToLowerInvariant());
-                lock (s_Lock)
-                {
-                    Object cached;
-                    if (s_Cache.TryGetValue(key, out cached) && cached != null)
-                    {
-                        return cached;
-                    }
-                }
-                GameObject model = new GameObject(Path.GetFileNameWithoutExtension(file ?? assetPath), false);
-                model.m_IsAsset = true;
-                Remember(key, model);
-                return model;
-            }
             if (ext == ".prefab" || type == typeof(GameObject))
             {
                 if (!type.IsAssignableFrom(typeof(GameObject)) && !typeof(Component).IsAssignableFrom(type) && !type.IsInterface)

@@ -85,15 +85,6 @@ namespace UnityEngine
 
         public float time
         {
-            get
-            {
-                if (!m_Playing || clip == null)
-                {
-                    return 0f;
-                }
-                float e = Elapsed();
-                return loop && clip.length > 0f ? e % clip.length : Math.Min(e, clip.length);
-            }
             set
             {
                 float t = Math.Max(0f, value);

@@ -25,7 +25,7 @@ namespace UnityEngine
         // Host-side switch: false keeps plain Log lines off the console (warnings and errors still print).
         public static bool ShowLogs { get; set; } = true;
 
-        internal static void Write(LogType type, string message, string stackTrace)
+        internal static void Write(LogType type, string message)
         {
             lock (s_Lock)
             {
@@ -45,7 +45,6 @@ namespace UnityEngine
                         break;
                 }
             }
-            Application.RaiseLog(message, stackTrace ?? string.Empty, type);
         }
 
         static string Str(object message)
@@ -55,28 +54,27 @@ namespace UnityEngine
 
         public static void Log(object message)
         {
-            Write(LogType.Log, Str(message), null);
+            Write(LogType.Log, Str(message));
         }
 
         public static void LogWarning(object message)
         {
-            Write(LogType.Warning, Str(message), null);
+            Write(LogType.Warning, Str(message));
         }
 
         public static void LogError(object message)
         {
-            Write(LogType.Error, Str(message), Environment.StackTrace);
+            Write(LogType.Error, Str(message));
         }
 
         public static void LogErrorFormat(string format, params object[] args)
         {
-            Write(LogType.Error, string.Format(format, args), Environment.StackTrace);
+            Write(LogType.Error, string.Format(format, args));
         }
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace,
-                  exception.StackTrace);
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
         }
     }
 }

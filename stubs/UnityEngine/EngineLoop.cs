@@ -189,7 +189,6 @@ namespace UnityEngine
             while (Time.s_FixedTime + fdt <= Time.s_Time + 1e-7)
             {
                 Time.s_FixedTime += fdt;
-                Time.s_FixedUnscaledTime += fdt / Math.Max(Time.timeScale, 1e-6f);
                 Time.s_InFixedStep = true;
                 CallAll("FixedUpdate");
                 CoroutineRunner.RunPhase(CoroutineRunner.Wait.FixedUpdate);

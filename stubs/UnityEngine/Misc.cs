@@ -296,13 +296,11 @@ namespace UnityEngine
         public bool blocksRaycasts { get; set; } = true;
     }
 
+    // Nothing is drawn, so nothing is kept.
     public sealed class CanvasRenderer : Component
     {
-        Color m_Color = Color.white;
-
         public void SetAlpha(float alpha)
         {
-            m_Color.a = alpha;
         }
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityWebRequest (real HTTP fetches and file reads) and AssetBundle (no engine
 // bundles exist here, so loading one gives null).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -70,12 +69,9 @@ namespace UnityEngine
 
     public class AssetBundleManifest : Object
     {
-        readonly Dictionary<string, string[]> m_Dependencies = new Dictionary<string, string[]>();
-
         public string[] GetDirectDependencies(string assetBundleName)
         {
-            string[] d;
-            return assetBundleName != null && m_Dependencies.TryGetValue(assetBundleName, out d) ? (string[])d.Clone() : Array.Empty<string>();
+            return Array.Empty<string>();
         }
     }
 }

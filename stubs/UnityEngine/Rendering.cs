@@ -63,27 +63,7 @@ namespace UnityEngine
                 m_Height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
                 return true;
             }
-            if (data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
-            {
-                for (int i = 2; i + 9 < data.Length;)
-                {
-                    if (data[i] != 0xFF)
-                    {
-                        break;
-                    }
-                    byte marker = data[i + 1];
-                    int len = (data[i + 2] << 8) | data[i + 3];
-                    if (marker >= 0xC0 && marker <= 0xC3)
-                    {
-                        m_Height = (data[i + 5] << 8) | data[i + 6];
-                        m_Width = (data[i + 7] << 8) | data[i + 8];
-                        return true;
-                    }
-                    i += 2 + len;
-                }
-                return true;
-            }
-            // Not an image Unity reads: it shows the 8x8 "missing" texture.
+            // Not a PNG (the only kind read here): it shows the 8x8 "missing" texture.
             m_Width = 8;
             m_Height = 8;
             return false;

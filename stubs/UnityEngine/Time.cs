@@ -6,7 +6,6 @@ namespace UnityEngine
         internal static double s_Time;
         internal static double s_UnscaledTime;
         internal static double s_FixedTime;
-        internal static double s_FixedUnscaledTime;
         internal static double s_Realtime;
         internal static float s_DeltaTime;
         internal static float s_UnscaledDeltaTime;
@@ -20,7 +19,6 @@ namespace UnityEngine
             s_Time = 0;
             s_UnscaledTime = 0;
             s_FixedTime = 0;
-            s_FixedUnscaledTime = 0;
             s_Realtime = 0;
             s_DeltaTime = 0;
             s_UnscaledDeltaTime = 0;

@@ -15,26 +15,15 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-
-        public static UIVertex simpleVert
-        {
-            get
-            {
-                UIVertex v = new UIVertex();
-                v.color = new Color32(255, 255, 255, 255);
-                return v;
-            }
-        }
     }
 }
 
 namespace UnityEngine.UI
 {
-    // A list-backed mesh builder, filled by Graphic.OnPopulateMesh and changed by mesh effects.
+    // A list-backed mesh builder, changed by mesh effects (nothing is drawn, so nothing fills it).
     public class VertexHelper
     {
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
-        readonly List<int> m_Indices = new List<int>();
 
         public int currentVertCount
         {
@@ -44,7 +33,6 @@ namespace UnityEngine.UI
         public void Clear()
         {
             m_Verts.Clear();
-            m_Indices.Clear();
         }
 
         public void PopulateUIVertex(ref UIVertex vertex, int i)
@@ -55,21 +43,6 @@ namespace UnityEngine.UI
         public void SetUIVertex(UIVertex vertex, int i)
         {
             m_Verts[i] = vertex;
-        }
-
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
-        {
-            UIVertex v = UIVertex.simpleVert;
-            v.position = position;
-            v.color = color;
-            m_Verts.Add(v);
-        }
-
-        public void AddTriangle(int idx0, int idx1, int idx2)
-        {
-            m_Indices.Add(idx0);
-            m_Indices.Add(idx1);
-            m_Indices.Add(idx2);
         }
     }
 
@@ -160,15 +133,6 @@ namespace UnityEngine.UI
 
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
-            Rect r = rectTransform.rect;
-            Color32 c = color;
-            vh.Clear();
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0f, 0f));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1f, 1f));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1f, 0f));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
         }
     }
 
