@@ -8,6 +8,5 @@ namespace Framework.Runtime
     /// </summary>
     public class CoroutineBehaviour : MonoBehaviour
     {
-        public object Owner { get; set; }
     }
 }

@@ -36,7 +36,6 @@ namespace Framework.Runtime
                 behaviour = go.AddComponent<CoroutineBehaviour>();
             }
 
-            behaviour.Owner = owner;
             return behaviour;
         }
 
@@ -48,7 +47,6 @@ namespace Framework.Runtime
             }
 
             behaviour.StopAllCoroutines();
-            behaviour.Owner = null;
             m_Free.Push(behaviour);
         }
 

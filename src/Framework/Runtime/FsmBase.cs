@@ -9,11 +9,8 @@ namespace Framework.Runtime
     {
         protected FsmBase(Type ownerType, string name)
         {
-            OwnerType = ownerType;
             Name = name ?? string.Empty;
         }
-
-        public Type OwnerType { get; private set; }
 
         public string Name { get; private set; }
 
