@@ -534,7 +534,7 @@ namespace Framework.Runtime.Resource.Bundle
                 }
             }
             AddLoadTask(bundlePath, GameEntry.Localization.GetAssetFullPath(bundlePath), priority, IsEncrypt);
-            // isScene is passed as false, but AssetType typeof(UnityEngine.SceneManagement.Scene) is what sends the task to
+            // isScene is passed as false, but AssetType typeof(Scene) is what sends the task to
             // the scene-loading path.
             AddParseTask(scenePath, bundlePath, false, dependList, priority, typeof(UnityEngine.SceneManagement.Scene), userData, callback);
         }
