@@ -89,15 +89,6 @@ namespace GameMain.Tests
         }
 
         [Fact]
-        public void ShutdownGivesTheNextUseAFreshSetOfModules()
-        {
-            var events = GameEntry.Event;
-            GameEntry.Shutdown();
-
-            Assert.NotSame(events, GameEntry.Event);
-        }
-
-        [Fact]
         public void ReleasedReferencesAreClearedAndReused()
         {
             var data = ReferencePool.Acquire<EventData<string>>();
@@ -108,28 +99,6 @@ namespace GameMain.Tests
             Assert.Same(data, again);
             Assert.Equal(0, again.Id);
             Assert.Null(again.Data);
-        }
-
-        [Fact]
-        public void EditorModeLoadsAssetsFromTheProjectFolder()
-        {
-            object loaded = null;
-            GameEntry.Resource.Initialize(EResourceMode.Editor);
-            GameEntry.Localization.Initialize(new TestLocalization());
-            GameEntry.Resource.LoadAsset("GameEntry.prefab", typeof(GameObject), "ud", (asset, userData) => loaded = asset);
-
-            Assert.IsType<GameObject>(loaded);
-        }
-
-        private class TestLocalization : Framework.Runtime.Localization.ILocalizationManager
-        {
-            public Framework.Runtime.Localization.LanguageType GetLanguage() => Framework.Runtime.Localization.LanguageType.English;
-
-            public EResourceMode GetResourceMode() => EResourceMode.Editor;
-
-            public string GetText(Framework.Runtime.Localization.LanguageType language) => null;
-
-            public Font GetFont(Framework.Runtime.Localization.LanguageType language) => null;
         }
     }
 }

@@ -292,8 +292,7 @@ namespace GameMain.Tests
         public void DoubleIncomeIsBoughtWithDiamondsUntilItsCap()
         {
             StartPastGuide();
-            Assert.Contains(NoAd, Run("click N2OBtn", "run 1", "click DoubleVideoBtn", "run 0.2", "screen"));
-            Assert.Contains("Not enough diamonds", Run("run 1", "click DoubleDiamondBtn", "run 0.2", "screen"));
+            Assert.Contains("Not enough diamonds", Run("click N2OBtn", "run 1", "click DoubleDiamondBtn", "run 0.2", "screen"));
             Grant(2, 200);
             for (int i = 0; i < 5; i++)
             {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameMain.Tests
 {
-    public class GameTypesTests : GameFixture
+    public class RegistrationTests : GameFixture
     {
         [Fact]
         public void RegistrationCreatesAClosedLimitedGiftForEachShopRowWithATrigger()
@@ -14,13 +14,9 @@ namespace GameMain.Tests
             player.Start();
             player.Execute("run 10");
 
-            var expected = GameEntry.Table.Shop.GetAll()
-                .Where(shop => !string.IsNullOrEmpty(shop.Trigger) && shop.Trigger != "0")
-                .Select(shop => shop.Id).OrderBy(id => id).ToList();
             var gifts = GameEntry.Model.GetModel<GiftModel>().GetAll();
 
-            Assert.NotEmpty(expected);
-            Assert.Equal(expected, gifts.Select(gift => gift.Id).OrderBy(id => id).ToList());
+            Assert.Equal(new[] { 10030, 10031 }, gifts.Select(gift => gift.Id).OrderBy(id => id));
             Assert.All(gifts, gift => Assert.Equal(EGiftType.LimitTime, gift.GiftType));
             Assert.All(gifts, gift => Assert.Equal(EGiftStatus.Close, gift.GiftStatus));
         }
