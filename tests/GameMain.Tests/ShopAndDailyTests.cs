@@ -111,7 +111,19 @@ namespace GameMain.Tests
             var music = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.clip != null && s.loop).ToList();
             Assert.NotEmpty(music);
 
-            Assert.Contains(NoAd, Run("click N2OBtn", "run 1", "click DoubleVideoBtn", "run 0.2", "screen"));
+            // The music is paused while the ad service is asked for its ad, and plays again after.
+            bool? pausedDuringAd = null;
+            var output = Console.Out;
+            Console.SetOut(new AdWatch(output, () => pausedDuringAd = music.All(source => !source.isPlaying)));
+            try
+            {
+                Assert.Contains(NoAd, Run("click N2OBtn", "run 1", "click DoubleVideoBtn", "run 0.2", "screen"));
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            Assert.True(pausedDuringAd);
             Assert.True(GameEntry.UI.LoadingCount <= 0);
             Assert.All(music, source => Assert.True(source.isPlaying));
             Assert.Equal(0, Account.GetDoubleSpeedTime());
@@ -357,6 +369,28 @@ namespace GameMain.Tests
 
             Assert.All(wheel, row => Assert.InRange(spins.Count(id => id == row.Id), 0.8 * draws * row.Weight / wheel.Sum(r => r.Weight), 1.2 * draws * row.Weight / wheel.Sum(r => r.Weight)));
             Assert.All(box, row => Assert.InRange(boxes.Count(id => id == row.Id), 0.9 * draws * row.Weight / box.Sum(r => r.Weight), 1.1 * draws * row.Weight / box.Sum(r => r.Weight)));
+        }
+
+        // Passes the output on, and calls back when the ad service writes its line.
+        private class AdWatch : System.IO.StringWriter
+        {
+            private readonly System.IO.TextWriter m_Output;
+            private readonly Action m_OnAd;
+
+            public AdWatch(System.IO.TextWriter output, Action onAd)
+            {
+                m_Output = output;
+                m_OnAd = onAd;
+            }
+
+            public override void WriteLine(string value)
+            {
+                if (value != null && value.StartsWith("[Ad]"))
+                {
+                    m_OnAd();
+                }
+                m_Output.WriteLine(value);
+            }
         }
 
         // A new player, taken through the two taps of the beginner guide; the free time travel pays

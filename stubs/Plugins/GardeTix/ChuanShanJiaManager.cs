@@ -36,6 +36,7 @@ namespace GardeTix
         // Answers at once that no ad could be loaded.
         public bool PlayReward(object userData, Action<object, eADRewardResult> callback, string cpCustomId)
         {
+            Console.WriteLine("[Ad] no rewarded ad to play");
             if (callback != null)
             {
                 callback(userData, eADRewardResult.eADR_LoadFailure);
