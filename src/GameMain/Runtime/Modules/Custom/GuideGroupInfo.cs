@@ -78,6 +78,8 @@ namespace GameMain.Runtime.Modules.Custom
         /// </summary>
         public GuideData GetGuideData()
         {
+            // Steps finished in an earlier session are passed over, so a restart resumes at the
+            // first unfinished step.
             while (CurrentIndex < GuideList.Count && GuideList[CurrentIndex].IsFinish)
             {
                 CurrentIndex++;
