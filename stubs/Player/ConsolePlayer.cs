@@ -67,8 +67,7 @@ namespace Player
                     return "resumed";
                 case "quit":
                     // A phone sends the pause before it closes an app.
-                    EngineLoop.Pause(true);
-                    EngineLoop.Step();
+                    Execute("pause");
                     EngineLoop.Quit();
                     return "quit";
                 default:

@@ -224,11 +224,8 @@ namespace GameMain.Tests
             }) { IsBackground = true };
             server.Start();
 
-            var tcp = new TCPManager();
             var owner = new TcpOwner();
-            tcp.Initialize(owner);
-            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-            RunFrames(() => owner.Connected, tcp);
+            var tcp = ConnectTo(listener, owner);
             var sent = new EchoPacket { Number = 123456, Text = "hello", Value = 2.5f };
             tcp.SendPacket(sent);
             RunFrames(() => EchoPacket.LastExecuted != null, tcp);
@@ -270,11 +267,8 @@ namespace GameMain.Tests
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            var tcp = new TCPManager();
             var owner = new TcpOwner();
-            tcp.Initialize(owner);
-            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-            RunFrames(() => owner.Connected, tcp);
+            var tcp = ConnectTo(listener, owner);
             tcp.Close();
             RunFrames(() => false, tcp, 1f);
             listener.Stop();
@@ -316,11 +310,8 @@ namespace GameMain.Tests
             }) { IsBackground = true };
             server.Start();
 
-            var tcp = new TCPManager();
             var owner = new TcpOwner();
-            tcp.Initialize(owner);
-            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-            RunFrames(() => owner.Connected, tcp);
+            var tcp = ConnectTo(listener, owner);
             // 920 bytes, then 700 bytes on the wire.
             tcp.SendPacket(new EchoPacket { Number = 1, Text = new string('a', 900), Value = 1f });
             tcp.SendPacket(new EchoPacket { Number = 2, Text = new string('b', 680), Value = 2f });
@@ -344,6 +335,16 @@ namespace GameMain.Tests
         /// Runs frames of the game and of the given module until done, or for at most the given
         /// seconds of real time.
         /// </summary>
+        // A TCP client connected to the listener, its frames run until the owner hears of it.
+        private static TCPManager ConnectTo(TcpListener listener, TcpOwner owner)
+        {
+            var tcp = new TCPManager();
+            tcp.Initialize(owner);
+            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            RunFrames(() => owner.Connected, tcp);
+            return tcp;
+        }
+
         private static void RunFrames(Func<bool> done, GameModule module = null, float seconds = 5f)
         {
             var watch = Stopwatch.StartNew();
