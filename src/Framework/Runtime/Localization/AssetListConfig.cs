@@ -27,9 +27,10 @@ namespace Framework.Runtime.Localization
             AssetData assetData = null;
             if (!assetMap.TryGetValue(assetPath,out assetData))
             {
-                // For example, "ui/icon.png" gives "ui/icon". A path with no '.' makes LastIndexOf
-                // return -1, and Substring throws.
-                return assetPath.Substring(0,assetPath.LastIndexOf('.'));;
+                // For example, "ui/icon.png" gives "ui/icon". A path with no '.' is returned as it
+                // is.
+                int dotIndex = assetPath.LastIndexOf('.');
+                return dotIndex < 0 ? assetPath : assetPath.Substring(0,dotIndex);
             }
             return assetData.BundlePath;
         }
