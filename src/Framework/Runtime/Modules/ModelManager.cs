@@ -206,9 +206,13 @@ namespace Framework.Runtime.Modules
             foreach (var kvp in data)
             {
                 // Keys are numeric module types written by Backup. A key with no registered model
-                // gives null here, and the next line throws.
+                // gives null here and is skipped.
                 var eMudle = (EModuleType)kvp.Key.ToUInt32();
                 ModelBase model = GetModel(eMudle);
+                if (model == null)
+                {
+                    continue;
+                }
                 model.RestoreFromBackup(kvp.Value);
             }
         }
