@@ -131,8 +131,16 @@ namespace Framework.Runtime.Net.Web {
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(Packet.SendMsg);
             // Only UTF-8 bytes are written; the request must end with the stream closed before
             // BeginGetResponse.
-            requestStream.Write(bytes, 0, bytes.Length);
-            requestStream.Close();
+            try {
+                requestStream.Write(bytes, 0, bytes.Length);
+                requestStream.Close();
+            }
+            catch (Exception exception) {
+                Message = exception.Message;
+                StackTrace = exception.StackTrace;
+                StatusCode = EErrorCode.EndGetRequestStream;
+                return;
+            }
 
             BeginGetResponse();
         }
