@@ -84,8 +84,10 @@ namespace Framework.Runtime.Pool {
 
             UnityEngine.GameObject instance = null;
             if (m_InstanceQueue.Count > 0) {
-                // Reused instances keep whatever state they had when released.
+                // Reused instances are reactivated and otherwise keep the state they had when
+                // released.
                 instance = m_InstanceQueue.Dequeue();
+                UnityAPI.SetActive(instance, true);
             }
             else {
                 instance = UnityAPI.AddChild(transform, m_SourcePrefab);
