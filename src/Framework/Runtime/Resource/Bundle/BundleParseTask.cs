@@ -245,8 +245,9 @@ namespace Framework.Runtime.Resource.Bundle
             //加载Bundle也算一个资源
             if (AssetType == typeof(AssetBundle))
             {
-                // For AssetBundle requests no asset is loaded, and assetInfo.Asset is passed to
-                // the callback as it stands.
+                // For AssetBundle requests no asset is loaded; the bundle itself is cached as the
+                // asset and passed to the callback.
+                assetInfo.SetAsset(bundleInfo.AssetBundle);
                 assetInfo.AddRef();
                 if (Callback != null)
                 {
