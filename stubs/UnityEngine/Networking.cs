@@ -69,7 +69,7 @@ namespace UnityEngine
 
     public class AssetBundleManifest : Object
     {
-        public string[] GetDirectDependencies(string assetBundleName)
+        public string[] GetAllDependencies(string assetBundleName)
         {
             return Array.Empty<string>();
         }

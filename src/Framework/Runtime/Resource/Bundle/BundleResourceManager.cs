@@ -285,10 +285,13 @@ namespace Framework.Runtime.Resource.Bundle
 
             //自身Bundle 管理，增加引用计数
             BundleInfo bundle = bundleCache.GetBundleInfo(bundlePath);
-            bundle.AddRef();
+            if (assetInfo == null)
+            {
+                bundle.AddRef();
+            }
 
             //增加依赖Bundle引用计数
-            if (refList != null)
+            if (refList != null && assetInfo == null)
             {
                 foreach (string refAsset in refList)
                 {
@@ -482,9 +485,8 @@ namespace Framework.Runtime.Resource.Bundle
             //加载依赖包
             if (bundleManifest != null)
             {
-                // Only direct dependencies are loaded; deeper ones rely on the manifest having
-                // listed them directly.
-                dependList = bundleManifest.GetDirectDependencies(bundlePath);
+                // All dependencies, direct and indirect, are loaded.
+                dependList = bundleManifest.GetAllDependencies(bundlePath);
                 foreach (var depend in dependList)
                 {
                     AddLoadTask(depend, GameEntry.Localization.GetAssetFullPath(depend), priority, IsEncrypt);
@@ -527,7 +529,7 @@ namespace Framework.Runtime.Resource.Bundle
             if (bundleManifest != null)
             {
 
-                dependList = bundleManifest.GetDirectDependencies(bundlePath);
+                dependList = bundleManifest.GetAllDependencies(bundlePath);
                 foreach (var depend in dependList)
                 {
                     AddLoadTask(depend, GameEntry.Localization.GetAssetFullPath(depend), priority, IsEncrypt);
