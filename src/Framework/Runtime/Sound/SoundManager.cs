@@ -175,6 +175,12 @@ namespace Framework.Runtime.Sound
             // is the record returned to the pool. Pooling it earlier would let it be reused while
             // still in use.
             m_SoundManager.Remove(soundId);
+            // A record whose clip is still loading is unloaded and pooled by LoadAssetFinish.
+            if (!loadSoundAsset.IsLoadFinish)
+            {
+                m_SoundMap.Remove(soundId);
+                return;
+            }
             GameEntry.Resource.UnloadAsset(loadSoundAsset.AssetPath);
             m_SoundMap.Remove(soundId);
             ReferencePool.Release(loadSoundAsset);
@@ -197,6 +203,17 @@ namespace Framework.Runtime.Sound
             LoadSoundAsset loadSound = userData as LoadSoundAsset;
             if (loadSound == null)
             {
+                return;
+            }
+
+            LoadSoundAsset current;
+            if (!m_SoundMap.TryGetValue(loadSound.SoundId, out current) || current != loadSound)
+            {
+                if (asset != null)
+                {
+                    GameEntry.Resource.UnloadAsset(loadSound.AssetPath);
+                }
+                ReferencePool.Release(loadSound);
                 return;
             }
 
