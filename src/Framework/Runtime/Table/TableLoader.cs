@@ -205,8 +205,9 @@ namespace Framework.Runtime.Table
             }
 
             // The last row is parsed even when the text has no final line break.
-            if (textRow.Count > 0)
+            if (textRow.Count > 0 || startIndex < tableStr.Length)
             {
+                textRow.Add(GetFiled(tableStr, startIndex, tableStr.Length));
                 ParseTextRow(textRow);
                 textRow.Clear();
             }
