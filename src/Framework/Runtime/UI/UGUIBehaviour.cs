@@ -158,7 +158,7 @@ namespace Framework.Runtime.UI
             
             // A type that is not a UIBehaviour gives null here and is logged as a failed creation.
             m_ModuleInstance = Activator.CreateInstance(moduleType) as UIBehaviour;
-            if (UIModuleInstance == null)
+            if (m_ModuleInstance == null)
             {
                 Debug.LogErrorFormat("{0} create failed!", moduleName);
                 return;
