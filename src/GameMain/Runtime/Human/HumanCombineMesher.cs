@@ -71,7 +71,9 @@ namespace GameMain.Runtime.Human
                     newBones.Add(bone);
                 }
                 // Hides the source renderer so it is not drawn together with the merged mesh.
-                smr.gameObject.SetActive(false);
+                if (smr.gameObject != root.gameObject) {
+                    smr.gameObject.SetActive(false);
+                }
             }
 
             // 3.Combine Mesh
