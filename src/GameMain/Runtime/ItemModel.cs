@@ -16,6 +16,7 @@ namespace GameMain.Runtime
     public class ItemModel : ModelBaseULong<ItemData>
     {
         private Dictionary<EItemSource, Dictionary<ulong, ItemData>> dic_all_sortBySource;
+        private ulong m_lastItemId;
         public ItemModel() { }
 
         public override EModuleType ModuleType => EModuleType.Item;
@@ -66,10 +67,16 @@ namespace GameMain.Runtime
         public ulong AddItem(ItemInfo item,EItemSource src)
         {
             var data = ReferencePool.Acquire<ItemData>();
-            // The id is the current tick count, so two items added within the same tick share an
-            // id and only the first enters the by-source index.
+            // The id is the current tick count, raised past the last id handed out so that items
+            // added within the same tick still get distinct ids.
             var now = DateTime.Now;
-            data.SetId((ulong)now.Ticks);
+            var newId = (ulong)now.Ticks;
+            if (newId <= m_lastItemId)
+            {
+                newId = m_lastItemId + 1;
+            }
+            m_lastItemId = newId;
+            data.SetId(newId);
             data.Init(item.ItemId, item.ItemCount, now, src);
             if (!dic_all_sortBySource.ContainsKey(src))
             {
