@@ -118,9 +118,9 @@ namespace GameMain.Runtime.Modules.Custom
         /// </summary>
         private void FinishGuideStep()
         {
-            if (GuideList.Count > 0)
+            if (CurrentIndex < GuideList.Count)
             {
-                if (GuideList[0].SingleTrigger())
+                if (GuideList[CurrentIndex].SingleTrigger())
                 {
                     CurrentIndex++;
                 }
