@@ -67,8 +67,7 @@ namespace GameMain.Runtime.Modules.Custom.Task
             IsFinish = true;
             if (Callback != null)
             {
-                // Always reports 0 rather than ItemId.
-                Callback(0);
+                Callback(ItemId);
             }
 
             GameEntry.Model.GetModel<TaskLogicModel>().Release(this);
