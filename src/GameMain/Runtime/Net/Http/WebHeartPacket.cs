@@ -58,6 +58,8 @@ namespace GameMain.Runtime.Net.Http
 
         private void ParsePacket(Newtonsoft.Json.Linq.JObject jsonData)
         {
+            if (jsonData == null)
+                return;
             int code = jsonData.GetInt("ErrorID");
             // ErrorID 0 means success and dispatches by MessageID. Any other code is reported as
             // fatal along with UserData.
