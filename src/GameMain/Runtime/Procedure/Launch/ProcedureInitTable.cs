@@ -17,6 +17,7 @@ namespace GameMain.Runtime.Procedure.Launch
             base.OnEnter(userData);
             //初始化配置表
             CurCount = 0;
+            IsFinish = false;
             // Overwritten at once by the real count; if that count is 0 the step advances on the
             // first update.
             MaxCount = 1;
