@@ -297,6 +297,7 @@ namespace GameMain.Runtime
             QualityLevel = qualityLevel;
             MaxLevel = maxLevel;
             CurrentLevel = 0;
+            m_Progress = MaxLevel > 0 ? 0f : 1f;
             GameEntry.Event.Fire(this, UIEvent.RefreshRoleQualityLevel, Id);
             GameEntry.Model.GetModel<RoleModel>().SaveData(this);
         }
@@ -413,7 +414,7 @@ namespace GameMain.Runtime
 
 
             //解锁判断
-            if (FinishList.Count <= 0 && m_UnlockItemList.Count > 0)
+            if (FinishList.Count < m_UnlockItemList.Count)
             {
                 var taskLogicModel = GameEntry.Model.GetModel<TaskLogicModel>();
                 var task = taskLogicModel.GetTask(ETaskConditionType.UnlockRoleLogic);
