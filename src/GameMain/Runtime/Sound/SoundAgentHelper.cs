@@ -17,6 +17,7 @@ namespace GameMain.Runtime.Sound
         private AudioSource m_AudioSource;
         private LoadSoundAsset m_LoadSoundAsset;
         private float m_VolumeWhenPause;
+        private bool m_IsPaused;
 
         private float m_SelfVolume = 1;
 
@@ -35,7 +36,7 @@ namespace GameMain.Runtime.Sound
 
             // As soon as the source stops, including after a faded stop, OnFinish releases the
             // sound id and frees this agent for reuse.
-            if (!m_AudioSource.isPlaying)
+            if (!m_AudioSource.isPlaying && !m_IsPaused)
             {
                 OnFinish();
             }
@@ -168,6 +169,7 @@ namespace GameMain.Runtime.Sound
             // Cancels any running fade so two fades never change the volume at once. A fade-in
             // remembers the set volume, drops to 0 and rises back to it.
             StopAllCoroutines();
+            m_IsPaused = false;
             m_AudioSource.Play();
 
             if (fadeInSeconds > 0)
@@ -181,6 +183,7 @@ namespace GameMain.Runtime.Sound
         private void Stop(float fadeOutSeconds)
         {
             StopAllCoroutines();
+            m_IsPaused = false;
             // Coroutines cannot start on an inactive object, so an inactive agent stops at once
             // without fading.
             if (fadeOutSeconds > 0 && gameObject.activeInHierarchy)
@@ -206,12 +209,14 @@ namespace GameMain.Runtime.Sound
             else
             {
                 m_AudioSource.Pause();
+                m_IsPaused = true;
             }
         }
 
         private void Resume(float fadeInSeconds)
         {
             StopAllCoroutines();
+            m_IsPaused = false;
             m_AudioSource.UnPause();
 
             if (fadeInSeconds > 0f)
@@ -234,6 +239,7 @@ namespace GameMain.Runtime.Sound
         {
             yield return FadeToVolume(m_AudioSource, 0f, fadeOutSeconds);
             m_AudioSource.Pause();
+            m_IsPaused = true;
         }
 
         /// <summary>
