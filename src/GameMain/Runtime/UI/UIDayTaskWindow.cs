@@ -54,8 +54,9 @@ namespace GameMain.Runtime.UI
 
         void AddItems()
         {
-            // Rows are built only on the first open. Later opens reuse the existing rows.
-            if (itemAdded)
+            // Rows are built on the first open. Later opens reuse the existing rows and add any that
+            // are missing.
+            if (itemAdded && list_items.Count >= list_data.Count)
             {
                 return;
             }
