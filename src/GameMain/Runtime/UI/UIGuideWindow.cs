@@ -391,6 +391,7 @@ namespace GameMain.Runtime.UI
             // negativeInfinity restores the never-equal state for the next guide's first layout.
             m_LastPosition = Vector3.negativeInfinity;
             UnityAPI.SetActive(m_BgObj, false);
+            UnityAPI.SetActive(m_MaskObj, false);
             UnityAPI.SetActive(m_GuideBtn, false);
             GameEntry.Timer.Remove(m_TagetTimer);
 
