@@ -21,7 +21,7 @@ namespace GameMain.Runtime.UI
         protected override void OnInit()
         {
             base.OnInit();
-            // Fixed pool size: a role with more than 30 refits would index past the array.
+            // Fixed pool size: a role with more than 30 refits shows only its first 30.
             m_PartItemList = new UIRefitItemBehaviour[30];
             GameObject uiPartItemBehaviourObj = null;
             for (int i = 0, length = m_PartItemList.Length; i < length; i++)
@@ -51,7 +51,7 @@ namespace GameMain.Runtime.UI
                 return;
             }
             List<RefitData> list = GameEntry.Model.GetModel<RefitModel>().GetRefitsByRoleId(roleData.Id);
-            for (int i = 0, length = list.Count; i < length; i++)
+            for (int i = 0, length = Mathf.Min(list.Count, m_PartItemList.Length); i < length; i++)
             {
                 m_PartItemList[i].ShowUI(list[i]);
             }
