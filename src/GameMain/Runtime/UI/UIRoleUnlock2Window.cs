@@ -83,6 +83,8 @@ namespace GameMain.Runtime.UI
             Utility.UGUIAPI.SetLanguage(m_NameText, m_RoleData.GetRoleName());
             Utility.UGUIAPI.SetLanguage(m_NameSText, m_RoleData.GetRoleName2());
             List<ItemInfo> list = m_RoleData.GetUnlockItems();
+            NeedCoin = 0;
+            NeedDiamond = 0;
             // Item id 1 sets the coin price and id 2 the diamond price; any other id is ignored,
             // and a later duplicate overwrites the earlier one.
             foreach (ItemInfo item in list)
