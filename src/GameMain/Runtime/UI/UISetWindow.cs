@@ -52,7 +52,7 @@ namespace GameMain.Runtime.UI
                 case LanguageType.ChineseSimplified:
                 case LanguageType.ChineseTraditional:
                     m_EnglishToggle.isOn = false;
-                    m_ChineseToggle.isOn = true;
+                    m_ChineseToggle.SetIsOnWithoutNotify(true);
                     break;
             }
             
