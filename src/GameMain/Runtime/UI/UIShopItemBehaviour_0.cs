@@ -57,11 +57,15 @@ namespace GameMain.Runtime.UI
         }
 
         /// <summary>
-        /// Needs shopTable and itemInfo from Show; before the first Show the event handler would
-        /// read nulls.
+        /// Needs shopTable and itemInfo from Show; until both are set the event handler does
+        /// nothing.
         /// </summary>
         private void OnRefreshDouble(object sender, GameEventArgs e)
         {
+            if (shopTable == null || itemInfo == null)
+            {
+                return;
+            }
             var factor = 1;
             var find = doubleFromADModel.Get(shopTable.Id);
             // Doubling applies only while countRemain is above zero, e.g. 500 shows as 1,000 with
