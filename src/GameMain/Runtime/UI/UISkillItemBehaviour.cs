@@ -305,14 +305,18 @@ namespace GameMain.Runtime.UI
         }
 
         /// <summary>
-        /// Atlas loads finish later, so the card may already be hidden; in that case the atlas is
-        /// released right away.
+        /// Atlas loads finish later, so the card may already be hidden; in that case HideUI has
+        /// already released the atlas.
         /// </summary>
         private void LoadAtlasFinish(object asset, object userData)
         {
             SpriteAtlas sp = asset as SpriteAtlas;
             string path = userData as string;
-            if (null == sp || null == m_SkillData)
+            if (null == m_SkillData)
+            {
+                return;
+            }
+            if (null == sp)
             {
                 GameEntry.Resource.UnloadAsset(path);
                 return;
