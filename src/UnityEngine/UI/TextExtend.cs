@@ -31,6 +31,8 @@ namespace UnityEngine.UI
 
         int m_DefaultSize = 0;
 
+        bool m_Subscribed = false;
+
         /// <summary>
         /// 用|分割的text文本的第几行
         /// </summary>
@@ -46,6 +48,15 @@ namespace UnityEngine.UI
             ResetText();
 
             GameEntry.Event.Subscribe(BaseEvent.Language, OnLanguage);
+            m_Subscribed = true;
+        }
+
+        private void OnDestroy()
+        {
+            if (!m_Subscribed)
+                return;
+            m_Subscribed = false;
+            GameEntry.Event.Unsubscribe(BaseEvent.Language, OnLanguage);
         }
 
 
