@@ -190,7 +190,7 @@ namespace UnityEngine.UI
             ToggleExtend toggleExtend = bindObj.GetComponent<ToggleExtend>();
             if (toggleExtend == null)
                 toggleExtend = bindObj.AddComponent<ToggleExtend>();
-            toggleExtend.m_Target = behaviour;
+            toggleExtend.Target = behaviour;
         }
 
         public MonoBehaviour Target
@@ -202,6 +202,7 @@ namespace UnityEngine.UI
             set
             {
                 m_Target = value;
+                m_EventHandler = value as IPointSelect;
             }
         }
 
