@@ -196,7 +196,7 @@ namespace Utility
             {
                 return fileName;
             }
-            if (length <= 0)
+            if (length < start)
             {
                 length = fileName.Length;
             }
