@@ -24,6 +24,7 @@ namespace Utility
                 throw new Exception("Format is invalid.");
             }
 
+            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
             s_CachedStringBuilder.Length = 0;
             s_CachedStringBuilder.AppendFormat(format, arg0);
             return s_CachedStringBuilder.ToString();
@@ -43,6 +44,7 @@ namespace Utility
                 throw new Exception("Format is invalid.");
             }
 
+            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
             s_CachedStringBuilder.Length = 0;
             s_CachedStringBuilder.AppendFormat(format, arg0, arg1);
             return s_CachedStringBuilder.ToString();
@@ -63,6 +65,7 @@ namespace Utility
                 throw new Exception("Format is invalid.");
             }
 
+            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
             s_CachedStringBuilder.Length = 0;
             s_CachedStringBuilder.AppendFormat(format, arg0, arg1, arg2);
             return s_CachedStringBuilder.ToString();
@@ -86,6 +89,7 @@ namespace Utility
                 throw new Exception("Args is invalid.");
             }
 
+            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
             s_CachedStringBuilder.Length = 0;
             s_CachedStringBuilder.AppendFormat(format, args);
             return s_CachedStringBuilder.ToString();
