@@ -187,7 +187,7 @@ namespace Utility
             yield return request.SendWebRequest();
 
             string result = null;
-            if (request.isDone && request.isNetworkError == false)
+            if (request.isDone && request.isNetworkError == false && request.isHttpError == false)
             {
                 result = request.downloadHandler.text;
             }

@@ -191,6 +191,11 @@ namespace UnityEngine.Networking
             get { return m_Outcome == Result.ConnectionError; }
         }
 
+        public bool isHttpError
+        {
+            get { return m_Outcome == Result.ProtocolError; }
+        }
+
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer());
