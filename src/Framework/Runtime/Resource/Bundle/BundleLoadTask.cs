@@ -111,7 +111,7 @@ namespace Framework.Runtime.Resource.Bundle
             yield return webRequest.SendWebRequest();
             // On failure BundleData stays null, but IsFinish is still set so the working slot is
             // freed.
-            if (webRequest.isDone && !webRequest.isNetworkError)
+            if (webRequest.isDone && !webRequest.isNetworkError && !webRequest.isHttpError)
             {
                 byte[] loadData = webRequest.downloadHandler.data;
                 // Encrypted bundles cannot stream through the bundle handler; they are downloaded
