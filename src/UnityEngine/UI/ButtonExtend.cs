@@ -56,8 +56,6 @@ namespace UnityEngine.UI
 
             if (m_Target != null)
             {
-                // The handler is resolved only here. A Target assigned after Start is not seen by
-                // OnClick.
                 m_EventHandler = m_Target as IPointClick;
             }
         }
@@ -145,7 +143,7 @@ namespace UnityEngine.UI
             ButtonExtend buttonExtend = bindObj.GetComponent<ButtonExtend>();
             if(buttonExtend == null)
                 buttonExtend = bindObj.AddComponent<ButtonExtend>();
-            buttonExtend.m_Target = behaviour;
+            buttonExtend.Target = behaviour;
         }
 
         public MonoBehaviour Target
@@ -157,6 +155,7 @@ namespace UnityEngine.UI
             set
             {
                 m_Target = value;
+                m_EventHandler = value as IPointClick;
             }
         }
 
