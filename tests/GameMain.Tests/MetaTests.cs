@@ -132,9 +132,12 @@ namespace GameMain.Tests
             guide = GameEntry.Model.GetModel<GuideModel>();
             Assert.Equal("UIMainWindow_EngineBtn", guide.GetGuideData().GetGuideKey());
             Assert.Contains("GuideRoot/EngineBtn", player.Execute("screen"));
+            var mask = player.Root.transform.Find("UIRoot/GUIDELayer/UIGuideWindow(Clone)/GuideMask").gameObject;
+            Assert.True(mask.activeSelf);
             Do(player, "click GuideBtn", "run 1");
             Assert.True(GameEntry.UI.IsUIShow(UIInfo.UITimeTravelWindow));
             Assert.True(Account.GetAccountData().IsFinishGuide);
+            Assert.False(mask.activeSelf);
 
             player = Restart(player);
             Assert.True(GameEntry.Model.GetModel<GuideModel>().IsFinish());
@@ -186,6 +189,11 @@ namespace GameMain.Tests
             player = Restart(player);
             Assert.Equal(LanguageType.Spanish, GameEntry.Localization.Language);
             Assert.Contains("N2OText: \"Turbo x2\"", player.Execute("screen"));
+
+            // The settings window shows Traditional Chinese on the Chinese toggle and keeps it.
+            Do(player, "click SetBtn", "click LanguageBtn", "click Lan00[2]", "run 0.1", "click LanguageCloseBtn",
+                "click SetCloseBtn", "click SetBtn", "run 0.1");
+            Assert.Equal(LanguageType.ChineseTraditional, GameEntry.Localization.Language);
         }
 
         [Fact]

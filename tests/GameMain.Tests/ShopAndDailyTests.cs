@@ -128,6 +128,12 @@ namespace GameMain.Tests
             Assert.All(music, source => Assert.True(source.isPlaying));
             Assert.Equal(0, Account.GetDoubleSpeedTime());
 
+            // On a device the ad takes a while: the music stays paused through it and plays again.
+            GameEntry.Sound.PauseSound("Music");
+            Run("run 1");
+            GameEntry.Sound.ResumeSound("Music");
+            Assert.All(music, source => Assert.True(source.isPlaying));
+
             // The timed interstitial is off without the device's flag; firing it opens nothing.
             string before = Windows(Run("run 3", "screen"));
             GameEntry.Event.Fire(this, EventID.PlayInterstitialAd);
