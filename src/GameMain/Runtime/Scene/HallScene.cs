@@ -12,13 +12,13 @@ namespace GameMain.Runtime.Scene
     /// </summary>
     public class HallScene : SceneBase
     {
-        public override int Id { get { return 10002; } }
+        public override int Id { get { return SceneDefine.Hall; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
             GameEntry.UI.OpenWindow(UIInfo.UIMainWindow);
             GameEntry.UI.OpenWindow(UIInfo.UIBoxFloatWindow);
-            GameEntry.Procedure.Change(10400);
+            GameEntry.Procedure.Change(ProcedureDefine.HallMain);
             GameEntry.Sound.PlaySound(SoundDefine.GameBG);
         }
     }

@@ -8,11 +8,11 @@ namespace GameMain.Runtime.Scene
     /// </summary>
     public class LaunchScene : SceneBase
     {
-        public override int Id { get { return 10000; } }
+        public override int Id { get { return SceneDefine.Launch; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
-            GameEntry.Procedure.Start(10000);
+            GameEntry.Procedure.Start(ProcedureDefine.Launch);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace GameMain.Runtime.Scene
     /// </summary>
     public class LoginScene : SceneBase
     {
-        public override int Id => 10001;
+        public override int Id => SceneDefine.Login;
 
 
         public LoginScene()
@@ -109,11 +109,11 @@ namespace GameMain.Runtime.Scene
             // No stored account leads to procedure 10300, and one or more leads to 10301.
             if (userAccounts.Count < 1)
             {
-                GameEntry.Procedure.Change(10300);
+                GameEntry.Procedure.Change(ProcedureDefine.Register);
             }
             else
             {
-                GameEntry.Procedure.Change(10301);
+                GameEntry.Procedure.Change(ProcedureDefine.Login);
             }
         }
 

@@ -89,7 +89,7 @@ namespace GameMain.Runtime.UI
             if (m_Progress > 1)
             {
                 m_StopUpdate = true;
-                GameEntry.Scene.Change(10002);
+                GameEntry.Scene.Change(SceneDefine.Hall);
             }
         }
 
@@ -121,7 +121,7 @@ namespace GameMain.Runtime.UI
 
             yield return new WaitForEndOfFrame();
 
-            GameEntry.Scene.Change(10002);
+            GameEntry.Scene.Change(SceneDefine.Hall);
         }
 
         private void OnLoadAssetFinish(object sender, GameEventArgs eventArgs)

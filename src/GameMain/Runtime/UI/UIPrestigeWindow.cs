@@ -96,7 +96,7 @@ namespace GameMain.Runtime.UI
 
             GameEntry.Model.Backup(EBackupType.Prestige);
 
-            GameEntry.Procedure.Change(10403);
+            GameEntry.Procedure.Change(ProcedureDefine.ClearGameData);
         }
 
         private void OnClickRightBtn()

@@ -156,7 +156,7 @@ namespace GameMain.Runtime.UI
                     // not left open over the reset flow.
                     GameEntry.UI.CloseWindowInstance(this);
                     GameEntry.Model.Backup(EBackupType.Reset);
-                    GameEntry.Procedure.Change(10403);
+                    GameEntry.Procedure.Change(ProcedureDefine.ClearGameData);
                 });
         }
         private void OnClickOkBtn()

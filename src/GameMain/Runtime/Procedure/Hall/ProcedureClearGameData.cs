@@ -11,14 +11,14 @@ namespace GameMain.Runtime.Procedure.Hall
     /// </summary>
     public class ProcedureClearGameData : ProcedureBase
     {
-        public override int Id { get { return 10403; } }
+        public override int Id { get { return ProcedureDefine.ClearGameData; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
             GameEntry.Model.Clear();
             GameEntry.Control.Clear();
             GameEntry.Event.FireNow(this, UIEvent.ResetGame);
-            GameEntry.Scene.Change(10001);
+            GameEntry.Scene.Change(SceneDefine.Login);
         }
         protected override void OnExit()
         {

@@ -11,7 +11,7 @@ namespace GameMain.Runtime.Procedure.Hall
     public class ProcedureEveryDayReward : ProcedureBase
     {
         private EveryDayRewardControl everyDayRewardControl = null;
-        public override int Id { get { return 10402; } }
+        public override int Id { get { return ProcedureDefine.EveryDayReward; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
@@ -35,7 +35,7 @@ namespace GameMain.Runtime.Procedure.Hall
                 {
                     GameEntry.UI.OpenWindow(UIInfo.UIGiftShowWindow);
                 }
-                GameEntry.Procedure.Change(10400);
+                GameEntry.Procedure.Change(ProcedureDefine.HallMain);
             }
         }
     }

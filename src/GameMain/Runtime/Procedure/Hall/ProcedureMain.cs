@@ -24,7 +24,7 @@ namespace GameMain.Runtime.Procedure.Hall
 
         private GuideModel m_GuideModel = null;
 
-        public override int Id { get { return 10400; } }
+        public override int Id { get { return ProcedureDefine.HallMain; } }
 
         protected override void OnInit()
         {
@@ -73,7 +73,7 @@ namespace GameMain.Runtime.Procedure.Hall
             if (!bOffLineRewardCheched)
             {
                 bOffLineRewardCheched = true;
-                GameEntry.Procedure.Change(10401);
+                GameEntry.Procedure.Change(ProcedureDefine.OffLineReward);
             }
         }
 

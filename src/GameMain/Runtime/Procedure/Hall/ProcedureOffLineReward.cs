@@ -9,7 +9,7 @@ namespace GameMain.Runtime.Procedure.Hall
     /// </summary>
     public class ProcedureOffLineReward : ProcedureBase
     {
-        public override int Id { get { return 10401; } }
+        public override int Id { get { return ProcedureDefine.OffLineReward; } }
 
 
         private OffLineControl offLineControl = null;
@@ -31,7 +31,7 @@ namespace GameMain.Runtime.Procedure.Hall
             base.OnExecute(elapseSeconds, realElapseSeconds);
             if (!offLineControl.GetReward)
             {
-                GameEntry.Procedure.Change(10402);
+                GameEntry.Procedure.Change(ProcedureDefine.EveryDayReward);
             }
 
         }

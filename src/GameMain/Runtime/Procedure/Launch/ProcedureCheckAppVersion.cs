@@ -8,11 +8,11 @@ namespace GameMain.Runtime.Procedure.Launch
     public class ProcedureCheckAppVersion : ProcedureBase
     {
         
-        public override int Id { get { return 10001; } }
+        public override int Id { get { return ProcedureDefine.CheckAppVersion; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
-            GameEntry.Procedure.Change(10200);
+            GameEntry.Procedure.Change(ProcedureDefine.InitTable);
         }
     }
 }

@@ -8,11 +8,11 @@ namespace GameMain.Runtime.Procedure.Launch
     /// </summary>
     public class ProcedureDefault : ProcedureBase
     {
-        public override int Id { get { return 10202; } }
+        public override int Id { get { return ProcedureDefine.Default; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
-            GameEntry.Scene.Change(10001);
+            GameEntry.Scene.Change(SceneDefine.Login);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace GameMain.Runtime.Procedure.Launch
         private int MaxCount;
         private int CurCount;
         private bool IsFinish;
-        public override int Id { get { return 10200; } }
+        public override int Id { get { return ProcedureDefine.InitTable; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
@@ -32,7 +32,7 @@ namespace GameMain.Runtime.Procedure.Launch
             if (CurCount >= MaxCount && !IsFinish)
             {
                 IsFinish = true;
-                GameEntry.Procedure.Change(10201);
+                GameEntry.Procedure.Change(ProcedureDefine.LoadAsset);
             }
         }
 

@@ -22,7 +22,7 @@ namespace GameMain.Runtime.Procedure.Launch
         private bool m_IsLogoFinish = false;
         private bool m_IsDevideModel = false;
 
-        public override int Id { get { return 10000; } }
+        public override int Id { get { return ProcedureDefine.Launch; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
@@ -99,7 +99,7 @@ namespace GameMain.Runtime.Procedure.Launch
             }
             if (ShowUIFinish)
             {
-                GameEntry.Procedure.Change(10001);
+                GameEntry.Procedure.Change(ProcedureDefine.CheckAppVersion);
             }
         }
 

@@ -9,7 +9,7 @@ namespace GameMain.Runtime.Procedure.Launch
     /// </summary>
     public class ProcedureLoadAsset : ProcedureBase
     {
-        public override int Id { get { return 10201; } }
+        public override int Id { get { return ProcedureDefine.LoadAsset; } }
 
         private List<UIPathData> m_UIPathList = new List<UIPathData>();
 
@@ -39,7 +39,7 @@ namespace GameMain.Runtime.Procedure.Launch
             if(m_Index>=m_UIPathList.Count)
             {
                 //加载完毕
-                GameEntry.Procedure.Change(10202);
+                GameEntry.Procedure.Change(ProcedureDefine.Default);
                 return;
             }
 

@@ -4,7 +4,7 @@ namespace GameMain.Runtime.Procedure.Login
 {
     public class ProcedureLoadData : ProcedureBase
     {
-        public override int Id { get { return 10302; } }
+        public override int Id { get { return ProcedureDefine.LoadModuleData; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);

@@ -16,7 +16,7 @@ namespace GameMain.Runtime.Procedure.Login
     /// </summary>
     public class ProcedureLogin : ProcedureBase
     {
-        public override int Id { get { return 10301; } }
+        public override int Id { get { return ProcedureDefine.Login; } }
 
         protected override void OnEnter(object userData)
         {

@@ -13,7 +13,7 @@ namespace GameMain.Runtime.Procedure.Login
     /// </summary>
     public class ProcedureRegister : ProcedureBase
     {
-        public override int Id { get { return 10300; } }
+        public override int Id { get { return ProcedureDefine.Register; } }
         protected override void OnEnter(object userData)
         {
             base.OnEnter(userData);
@@ -39,7 +39,7 @@ namespace GameMain.Runtime.Procedure.Login
                 GameEntry.Logger.Error("角色创建失败.....");
                 return;
             }
-            GameEntry.Procedure.Change(10301);
+            GameEntry.Procedure.Change(ProcedureDefine.Login);
         }
     }
 }
