@@ -12,7 +12,7 @@ namespace Framework.Runtime;
 /// </summary>
 public static class SettingManagerExtend
 {
-    private static string PacketName = "IdleCar.Humain.{0}";
+    private static string ConfigName = "IdleCar.Humain.{0}";
 
     private static string ModuleName = "IdleCar.Module.{0}";
 
@@ -26,45 +26,45 @@ public static class SettingManagerExtend
     {
         string modulePath = GetModulePath(moduleType);
         byte[] bytes = Encoding.UTF8.GetBytes(data);
-        byte[] value = Utility.FileAPI.Encrypt(bytes);
-        string value2 = Utility.JsonUtils.ToJson(value);
-        setting.SetString(modulePath, value2);
+        byte[] encrypted = Utility.FileAPI.Encrypt(bytes);
+        string json = Utility.JsonUtils.ToJson(encrypted);
+        setting.SetString(modulePath, json);
     }
 
     public static string GetModule(this SettingManager setting, EModuleType moduleType)
     {
         string modulePath = GetModulePath(moduleType);
         // A missing key and a stored empty string both return empty without decrypting.
-        string @string = setting.GetString(modulePath, string.Empty);
-        if (string.IsNullOrEmpty(@string))
+        string json = setting.GetString(modulePath, string.Empty);
+        if (string.IsNullOrEmpty(json))
         {
             return string.Empty;
         }
-        byte[] bytes = Utility.JsonUtils.ToObject<byte[]>(@string);
-        byte[] bytes2 = Utility.FileAPI.Decrypt(bytes);
-        return Encoding.UTF8.GetString(bytes2);
+        byte[] encrypted = Utility.JsonUtils.ToObject<byte[]>(json);
+        byte[] decrypted = Utility.FileAPI.Decrypt(encrypted);
+        return Encoding.UTF8.GetString(decrypted);
     }
 
     public static void SetModuleData(this SettingManager setting, EModuleType moduleType, object tableId, string data)
     {
         string moduleDataPath = GetModuleDataPath(moduleType, tableId);
         byte[] bytes = Encoding.UTF8.GetBytes(data);
-        byte[] value = Utility.FileAPI.Encrypt(bytes);
-        string value2 = Utility.JsonUtils.ToJson(value);
-        setting.SetString(moduleDataPath, value2);
+        byte[] encrypted = Utility.FileAPI.Encrypt(bytes);
+        string json = Utility.JsonUtils.ToJson(encrypted);
+        setting.SetString(moduleDataPath, json);
     }
 
     public static string GetModuleData(this SettingManager setting, EModuleType moduleType, object tableId)
     {
         string moduleDataPath = GetModuleDataPath(moduleType, tableId);
-        string @string = setting.GetString(moduleDataPath, string.Empty);
-        if (string.IsNullOrEmpty(@string))
+        string json = setting.GetString(moduleDataPath, string.Empty);
+        if (string.IsNullOrEmpty(json))
         {
             return string.Empty;
         }
-        byte[] bytes = Utility.JsonUtils.ToObject<byte[]>(@string);
-        byte[] bytes2 = Utility.FileAPI.Decrypt(bytes);
-        return Encoding.UTF8.GetString(bytes2);
+        byte[] encrypted = Utility.JsonUtils.ToObject<byte[]>(json);
+        byte[] decrypted = Utility.FileAPI.Decrypt(encrypted);
+        return Encoding.UTF8.GetString(decrypted);
     }
 
     /// <summary>
@@ -141,6 +141,6 @@ public static class SettingManagerExtend
     {
         // Keys use the member name, so renaming EGameConfig members orphans saved values while
         // renumbering them does not.
-        return string.Format(PacketName, config.ToString());
+        return string.Format(ConfigName, config.ToString());
     }
 }

@@ -61,7 +61,6 @@ namespace Framework.Runtime.Effect
         /// <param name="toPos">目标点</param>
         public void PlayCoinEffect(Transform parent, GameObject prefab, int coinCount, Vector3 fromPos, Vector3 toPos)
         {
-            var originToPos = toPos;
             // The clone replaces the parameter, so the asset passed in is never moved.
             prefab = GameObject.Instantiate(prefab);
             prefab.transform.SetParent(parent);
@@ -74,7 +73,7 @@ namespace Framework.Runtime.Effect
             GameMain.Runtime.Effect.UICurrencyCollect component = prefab.GetComponent<GameMain.Runtime.Effect.UICurrencyCollect>();
             // The prefab must carry UICurrencyCollect. Otherwise GetComponent yields null and this
             // call throws.
-            component.BoombToCollectCurrency(coinCount, originToPos);
+            component.BoombToCollectCurrency(coinCount, toPos);
         }
 
         /// <summary>
@@ -87,7 +86,6 @@ namespace Framework.Runtime.Effect
         /// <param name="toPos">目标点</param>
         public void PlayDiamondEffect(Transform parent, GameObject prefab, int coinCount, Vector3 fromPos, Vector3 toPos)
         {
-            var originToPos = toPos;
             prefab = GameObject.Instantiate(prefab);
             prefab.transform.SetParent(parent);
             prefab.transform.localScale = Vector3.one;
@@ -95,7 +93,7 @@ namespace Framework.Runtime.Effect
             
             // 开始播放动画
             GameMain.Runtime.Effect.UICurrencyCollect component = prefab.GetComponent<GameMain.Runtime.Effect.UICurrencyCollect>();
-            component.BoombToCollectCurrency(coinCount, originToPos);
+            component.BoombToCollectCurrency(coinCount, toPos);
         }
     }
 }

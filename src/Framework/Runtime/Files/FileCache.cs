@@ -238,7 +238,7 @@ namespace Framework.Runtime.Files
         /// <summary>
         /// Orders files oldest write time first.
         /// </summary>
-        private static Comparison<FileInfo> fr = delegate (FileInfo left, FileInfo right)
+        private static Comparison<FileInfo> s_OldestWriteFirst = delegate (FileInfo left, FileInfo right)
         {
             return left.LastWriteTime.CompareTo(right.LastWriteTime);
         };
@@ -256,8 +256,8 @@ namespace Framework.Runtime.Files
             {
                 return false;
             }
-            DirectoryInfo direction = new DirectoryInfo(filePath);
-            FileSystemInfo[] infos = direction.GetFileSystemInfos();
+            DirectoryInfo directory = new DirectoryInfo(filePath);
+            FileSystemInfo[] infos = directory.GetFileSystemInfos();
             cacheFiles.Clear();
             for (int i = 0, n = infos.Length; i < n; i++)
             {
@@ -313,7 +313,7 @@ namespace Framework.Runtime.Files
         {
             // Oldest first, so the loop can stop at the first file that is still younger than
             // deleteCacheTime.
-            cacheFiles.Sort(fr);
+            cacheFiles.Sort(s_OldestWriteFirst);
             for (int i = 0, n = cacheFiles.Count; i < n; i++)
             {
                 // Age in whole seconds by local time. Example: with the image limit of 432000 s, a

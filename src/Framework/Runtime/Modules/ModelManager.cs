@@ -168,7 +168,7 @@ namespace Framework.Runtime.Modules
         //数据备份
         public void Backup(EBackupType eType)
         {
-            Dictionary<string, string> backupStr = new();
+            Dictionary<string, string> backupMap = new();
             foreach (var kvp in modelMap)
             {
                 int moduleType = (int)kvp.Value.ModuleType;
@@ -177,10 +177,10 @@ namespace Framework.Runtime.Modules
                 {
                     continue;
                 }
-                backupStr.Add($"{moduleType}{string.Empty}", dataStr);
+                backupMap.Add(moduleType.ToString(), dataStr);
             }
 
-            string backupData = JsonUtils.ToJson(backupStr);
+            string backupData = JsonUtils.ToJson(backupMap);
             byte[] bytes = Encoding.UTF8.GetBytes(backupData);
             var encry =	FileAPI.Encrypt(bytes);
             var result = JsonUtils.ToJson(encry);
@@ -197,11 +197,11 @@ namespace Framework.Runtime.Modules
             }
             // The backup is cleared before it is decoded, so a restore that fails still loses it.
             GameEntry.Setting.SetString("Backup", string.Empty);
-            var encryStr = JsonUtils.ToObject<byte[]>(backup);
-            var decrypt = FileAPI.Decrypt(encryStr);
-            string asset = Encoding.UTF8.GetString(decrypt);
+            var encrypted = JsonUtils.ToObject<byte[]>(backup);
+            var decrypt = FileAPI.Decrypt(encrypted);
+            string json = Encoding.UTF8.GetString(decrypt);
           
-            Dictionary<string, string> data = JsonUtils.ToObject<Dictionary<string, string>>(asset);
+            Dictionary<string, string> data = JsonUtils.ToObject<Dictionary<string, string>>(json);
 
             foreach (var kvp in data)
             {

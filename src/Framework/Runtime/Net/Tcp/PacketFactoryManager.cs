@@ -31,8 +31,7 @@ namespace Framework.Runtime.Net.Tcp
                 return null;
             }
 
-            Packet p = ((PacketFactory)m_FactoriesHashTable[packetID]).CreatePacket();
-            return p;
+            return ((PacketFactory)m_FactoriesHashTable[packetID]).CreatePacket();
         }
 
         public void RemovePacket(Packet pPacket)

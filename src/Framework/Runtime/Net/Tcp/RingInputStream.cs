@@ -199,19 +199,19 @@ namespace Framework.Runtime.Net.Tcp
 
         public byte[] GetBytes(int max)
         {
-            byte[] a = new byte[max];
+            byte[] bytes = new byte[max];
             if (ValidLength < 1 || max <= 0)
             {
-                return a;
+                return bytes;
             }
             DATA_TYPE type = readType();
-            if (type != DATA_TYPE.BYTE) return a;
+            if (type != DATA_TYPE.BYTE) return bytes;
             for (int i = 0; i < max; i++)
             {
-                a[i] = readByte();
+                bytes[i] = readByte();
             }
 
-            return a;
+            return bytes;
         }
 
         sbyte readSByte()

@@ -22,18 +22,18 @@ namespace Framework.Runtime.Net.Tcp
             ushort wPacketIndex = packet.GetPacketIndex();
             AddData(BitConverter.GetBytes(wPacketIndex), 2);
 
-            int nHeaderLen = 0;
+            int nBodyLen = 0;
             int nDataBeginPos = ValidLength + Position;
 
-            AddData(BitConverter.GetBytes(nHeaderLen), 4);
+            AddData(BitConverter.GetBytes(nBodyLen), 4);
 
             packet.Write(this);
 
             int nDataEndPos = ValidLength + Position;
-            nHeaderLen = nDataEndPos - nDataBeginPos - 4;
+            nBodyLen = nDataEndPos - nDataBeginPos - 4;
 
             int nBodyPos = 0;
-            byte[] btLen = BitConverter.GetBytes(nHeaderLen);
+            byte[] btLen = BitConverter.GetBytes(nBodyLen);
 
             for (int i = 0; i < btLen.Length; i++)
             {
@@ -42,14 +42,14 @@ namespace Framework.Runtime.Net.Tcp
             }
 
             nBodyPos = (nDataBeginPos + btLen.Length) % Length;
-            byte[] blockTemp = new byte[nHeaderLen];
-            byte[] blockOrg = new byte[nHeaderLen];
-            System.Buffer.BlockCopy(Buffer, nBodyPos, blockTemp, 0, nHeaderLen);
-            System.Buffer.BlockCopy(Buffer, nBodyPos, blockOrg, 0, nHeaderLen);
+            byte[] blockTemp = new byte[nBodyLen];
+            byte[] blockOrg = new byte[nBodyLen];
+            System.Buffer.BlockCopy(Buffer, nBodyPos, blockTemp, 0, nBodyLen);
+            System.Buffer.BlockCopy(Buffer, nBodyPos, blockOrg, 0, nBodyLen);
 
             Crypt.crypt_make(ref blockTemp, blockTemp.Length, wPacketIndex, true);
 
-            System.Buffer.BlockCopy(blockTemp, 0, Buffer, nBodyPos, nHeaderLen);
+            System.Buffer.BlockCopy(blockTemp, 0, Buffer, nBodyPos, nBodyLen);
         }        
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace Framework.Runtime.Net.Tcp
                 AddUInt16((ushort)value);
                 return;
             }
-            if (value < (ulong)uint.MaxValue)
+            if (value < uint.MaxValue)
             {
                 AddUInt32((uint)value);
                 return;

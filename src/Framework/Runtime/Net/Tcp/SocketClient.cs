@@ -12,9 +12,9 @@ namespace Framework.Runtime.Net.Tcp
         int m_HostPort;
         Socket m_Socket;
         IPEndPoint m_RemoteEP;
-        byte[] m_SendBuffer = new byte[1400];
-        byte[] m_RecvBuffer = new byte[32 * 1024];
-        byte[] m_HeadBuffer = new byte [8];
+        byte[] m_SendBuffer = new byte[TcpConfig.PACKET_MAX_LENGTH];
+        byte[] m_RecvBuffer = new byte[TcpConfig.RECV_BUFFER_SIZE];
+        byte[] m_HeadBuffer = new byte [TcpConfig.PACKET_HEADER_SIZE];
         int m_CurConnect;
         int m_MaxConnect;
 
@@ -98,7 +98,7 @@ namespace Framework.Runtime.Net.Tcp
                 }
             }
 
-            PrintLog();
+            ReportError();
         }
 
         public void Close()
@@ -309,11 +309,11 @@ namespace Framework.Runtime.Net.Tcp
 
         void EndSend(IAsyncResult asyncResult)
         {
-            int readLength = 0;
+            int sentLength = 0;
 
             try
             {
-                readLength = m_Socket.EndSend(asyncResult);
+                sentLength = m_Socket.EndSend(asyncResult);
             }
             catch (Exception ex)
             {
@@ -449,7 +449,7 @@ namespace Framework.Runtime.Net.Tcp
             }
         }
 
-        void PrintLog()
+        void ReportError()
         {
             if(m_ErrorCode <= ErrorCode.None)
             {

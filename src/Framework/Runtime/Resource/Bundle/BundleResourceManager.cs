@@ -781,9 +781,9 @@ namespace Framework.Runtime.Resource.Bundle
                 //引用计数大于0 或者Bundle路径为空则直接删除
                 if (bundleInfo.RefCount > 0 || string.IsNullOrEmpty(bundleInfo.BundlePath)) //已经没有用了
                 {
-                    var deleleTemp = node.Next;
+                    var nextNode = node.Next;
                     m_BundleReleaseList.Remove(node);
-                    node = deleleTemp;
+                    node = nextNode;
                     continue;
                 }
 
@@ -791,11 +791,11 @@ namespace Framework.Runtime.Resource.Bundle
                 // GameEntry.Time.TotalSeconds.
                 if (bundleInfo.RefCount < 1 && bundleInfo.ValidTime < limitTime)
                 {
-                    var deleleTemp = node.Next;
+                    var nextNode = node.Next;
                     bundleCache.Remove(bundleInfo.BundlePath);
                     bundleCache.Release(bundleInfo);
                     m_BundleReleaseList.Remove(node);
-                    node = deleleTemp;
+                    node = nextNode;
                     continue;
                 }
                 node = node.Next;

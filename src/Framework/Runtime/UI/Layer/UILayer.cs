@@ -87,7 +87,7 @@ namespace Framework.Runtime.UI.Layer
             {
                 if (cur.Value.pathData.Name == pathData.Name)
                 {
-                    var tempNext = cur.Next;;
+                    var tempNext = cur.Next;
                     UIManager.CloseWindowInstance(cur.Value.window.UIModuleInstance);
                     cur = tempNext;
                 }
@@ -122,8 +122,7 @@ namespace Framework.Runtime.UI.Layer
         //是否已经有面板
         public bool Exist(string uiName)
         {
-            UILayerData uiInfo = GetUIInfo(uiName);
-            return uiInfo != null;
+            return GetUIInfo(uiName) != null;
         }
         
         //获取指定面板

@@ -32,7 +32,7 @@ namespace Framework.Runtime.UI.Layer
 
                 if (cur.Value.pathData.Name != uiName)
                 {
-                    var tempNext = cur.Next;;
+                    var tempNext = cur.Next;
                     UIManager.CloseWindowInstance(cur.Value.window.UIModuleInstance);
                     cur = tempNext;
                 }
@@ -46,8 +46,7 @@ namespace Framework.Runtime.UI.Layer
         public override bool DoOpenWindow(UIPathData pathData, GameObject uiObj, object param)
         {
             CloseOtherWindow(pathData.Name);
-            var isOpen = base.DoOpenWindow(pathData, uiObj, param);
-            return isOpen;
+            return base.DoOpenWindow(pathData, uiObj, param);
         }
     }
 }
