@@ -116,7 +116,7 @@ namespace GameMain.Runtime
             foreach (var taskData in m_data.Values)
             {
                 // A status of 0 is counted as ready to claim.
-                if ((int)taskData.status == 0)
+                if (taskData.status == DayTaskData.Status.Complete)
                 {
                     totalCount++;
                 }

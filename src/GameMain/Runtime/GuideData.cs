@@ -415,10 +415,10 @@ namespace GameMain.Runtime
             TaskLogicModel taskLogic = GameEntry.Model.GetModel<TaskLogicModel>();
             // A single entry with item id 5 is watched through the role-unlock task, with its
             // count passed as the threshold.
-            if (unlocks.Count == 1 && unlocks[0].ItemId == 5) //解锁角色
+            if (unlocks.Count == 1 && unlocks[0].ItemId == (int)ETaskConditionType.RoleUnlock) //解锁角色
             {
                 task = taskLogic.GetTask(ETaskConditionType.RoleUnlock);
-                task.Init(0, unlocks[0].ItemId, (double) unlocks[0].ItemCount, FinishRoleUnlock);
+                task.Init(0, unlocks[0].ItemId, unlocks[0].ItemCount, FinishRoleUnlock);
                 
             }
             else

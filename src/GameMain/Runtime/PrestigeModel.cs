@@ -31,8 +31,6 @@ namespace GameMain.Runtime
             RoleModel roleM = GameEntry.Model.GetModel<RoleModel>();
             PartsModel partsM = GameEntry.Model.GetModel<PartsModel>();
             var roles = roleM.GetAll();
-            int lv0 = 4;
-            int lv1 = 6;
             int i = 0;
             // The first robot counts differently: its first 4 unlocked parts give nothing, parts
             // 5–6 give 0.01 each and later ones 0.05. Other robots give 0.05 for each part past
@@ -43,18 +41,18 @@ namespace GameMain.Runtime
                 if (i > 0)
                 {
                     int unlockFirstCount = GameEntry.Table.Culture.GetPartCountUnlockFirst(r.Id);
-                    v += (Mathf.Max(list.Count - unlockFirstCount, 0) * 0.05);
+                    v += (Mathf.Max(list.Count - unlockFirstCount, 0) * DefaultConfig.PrestigeValueBaseEveryPart1);
                 }
                 else
                 {
                     for (int j = 0; j < list.Count; j++)
                     {
-                        if (j < lv0)
+                        if (j < DefaultConfig.PrestigeFilterNum)
                             continue;
-                        if (j < lv1)
-                            v += 0.01;
+                        if (j < DefaultConfig.PrestigeFilterNum1)
+                            v += DefaultConfig.PrestigeValueBaseEveryPart;
                         else
-                            v += 0.05;
+                            v += DefaultConfig.PrestigeValueBaseEveryPart1;
                     }
                 }
                 i++;

@@ -95,7 +95,7 @@ namespace GameMain.Runtime.Scene
         {
             // The warning has only an OK button and no close, so the only way on is another
             // SDKLogin. Failures can repeat with no limit.
-            GameEntry.UI.WarnWithOkOnlyWithoutClose(8, 9, () =>
+            GameEntry.UI.WarnWithOkOnlyWithoutClose(ELanguage.FriendlyTip, 9, () =>
             {
                 SDKLogin();
             });

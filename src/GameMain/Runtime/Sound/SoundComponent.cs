@@ -34,9 +34,9 @@ namespace GameMain.Runtime.Sound
             GameEntry.Sound.Initialize(this);
 
             // Saved music and sound-effect volumes default to 1 when never set.
-            float volume = GameEntry.Setting.GetFloat(EGameConfig.Music, 1);
+            float volume = GameEntry.Setting.GetFloat(EGameConfig.Music, DefaultConfig.MusicVolume);
             GameEntry.Sound.SetMusicVolume(volume);
-            volume = GameEntry.Setting.GetFloat(EGameConfig.Sfx, 1);
+            volume = GameEntry.Setting.GetFloat(EGameConfig.Sfx, DefaultConfig.SfxVolume);
             GameEntry.Sound.SetSoundVolume(volume);
         }
 

@@ -35,7 +35,7 @@ namespace GameMain.Runtime.UI
             {
                 return;
             }
-            Utility.UGUIAPI.SetLanguage(m_RewardText, 1, ItemInfo.ItemCount);
+            Utility.UGUIAPI.SetLanguage(m_RewardText, ELanguage.Common, ItemInfo.ItemCount);
 
             // Fraction of the task done, e.g. progress 3 of Count 5 gives 0.6. A Count of 0 makes
             // this a float division by zero.

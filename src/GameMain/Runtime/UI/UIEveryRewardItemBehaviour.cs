@@ -118,7 +118,7 @@ namespace GameMain.Runtime.UI
                     canRewardStatus = Status.After;
                 }
                 Utility.UnityAPI.SetActive(m_CanrewardObj, canRewardStatus == Status.Today);
-                Utility.UGUIAPI.SetLanguage(m_RewardText, 1, itemCount);
+                Utility.UGUIAPI.SetLanguage(m_RewardText, ELanguage.Common, itemCount);
             }
         }
 

@@ -42,7 +42,7 @@ namespace GameMain.Runtime.UI
             // 406005, with the formatted count as its argument.
             string desString = GameEntry.Table.Language.GetString(406000 + displayData.Id, count);
             UGUIAPI.LoadImageInAtlas(m_IconImage, displayData.Icon);
-            UGUIAPI.SetLanguage(m_CountText, 1, count);
+            UGUIAPI.SetLanguage(m_CountText, ELanguage.Common, count);
             UGUIAPI.SetText(m_DesText, desString);
 
             onOk = data.Ok_action;

@@ -126,7 +126,7 @@ namespace GameMain.Runtime.UI
                 }
 
                 // Money types other than 1 show language entry 1 formatted with the amount.
-                money = GameEntry.Table.Language.GetString(1, giftData.GetMoneyCount());
+                money = GameEntry.Table.Language.GetString(ELanguage.Common, giftData.GetMoneyCount());
                 m_MoneyText.color = Color.black;
             }
             Utility.UnityAPI.SetActive(m_MoneyImage, moneyIcon);

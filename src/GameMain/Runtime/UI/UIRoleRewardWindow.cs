@@ -31,7 +31,7 @@ namespace GameMain.Runtime.UI
             m_RoleFinishReward = GameEntry.Table.Define.GetInt(25);
 
             Utility.UGUIAPI.SetRichLanguage(m_DescText, 10026, m_RoleData.GetRoleName());
-            Utility.UGUIAPI.SetLanguage(m_MoneyText, 1, m_RoleFinishReward);
+            Utility.UGUIAPI.SetLanguage(m_MoneyText, ELanguage.Common, m_RoleFinishReward);
             Utility.UGUIAPI.SetLanguage(m_NameText, m_RoleData.GetRoleName());
 
             // FireNow dispatches immediately, unlike the queued Fire used in OnClose.

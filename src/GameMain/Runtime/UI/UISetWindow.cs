@@ -29,13 +29,13 @@ namespace GameMain.Runtime.UI
             base.OnOpen(context);
             // Music and sfx are stored as volumes of 0 or 1; any stored value above zero shows the
             // toggle as on, and a missing key defaults to on.
-            var music = GameEntry.Setting.GetFloat(EGameConfig.Music, 1f);
+            var music = GameEntry.Setting.GetFloat(EGameConfig.Music, DefaultConfig.MusicVolume);
             m_MusicToggle.isOn = music > 0;
             
-            var sfx = GameEntry.Setting.GetFloat(EGameConfig.Sfx, 1f);
+            var sfx = GameEntry.Setting.GetFloat(EGameConfig.Sfx, DefaultConfig.SfxVolume);
             m_SfxToggle.isOn = sfx > 0;
 
-            var vibra = GameEntry.Setting.GetBool(EGameConfig.Vibra, true);
+            var vibra = GameEntry.Setting.GetBool(EGameConfig.Vibra, DefaultConfig.Vibra);
             m_VibraToggle.isOn = vibra;
 
             // Both Chinese variants light the Chinese toggle; any other language leaves both
@@ -58,8 +58,8 @@ namespace GameMain.Runtime.UI
             
             // The slider range tops out at 1, matching the stored speed; the default speed of 0.5
             // sits at mid-travel.
-            m_RotateSpeedSlider.maxValue = 1f;
-            var autoRotationSpeed = GameEntry.Setting.GetFloat(EGameConfig.AutoRotationSpeed, 0.5f);
+            m_RotateSpeedSlider.maxValue = DefaultConfig.MaxRotateSpeed;
+            var autoRotationSpeed = GameEntry.Setting.GetFloat(EGameConfig.AutoRotationSpeed, DefaultConfig.RotateSpeed);
             m_RotateSpeedSlider.value = autoRotationSpeed;
         }
 

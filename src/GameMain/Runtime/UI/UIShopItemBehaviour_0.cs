@@ -79,9 +79,9 @@ namespace GameMain.Runtime.UI
             var total = itemInfo;
             Utility.UGUIAPI.LoadImageInAtlas(m_IconImage, shopTable.Image);
             string num = Utility.Common.FormatNumber((double)total.ItemCount * factor);
-            Utility.UGUIAPI.SetLanguage(m_NumText, 1, num);
+            Utility.UGUIAPI.SetLanguage(m_NumText, ELanguage.Common, num);
             string old = Utility.Common.FormatNumber((double)total.ItemCount);
-            Utility.UGUIAPI.SetLanguage(m_OldText, 1, old);
+            Utility.UGUIAPI.SetLanguage(m_OldText, ELanguage.Common, old);
             // The colour marks the doubled state: gold when doubled, cyan otherwise.
             if (ColorUtility.TryParseHtmlString(factor > 1 ? "#FFB400" : "#00D8FF", out var color))
             {
@@ -153,7 +153,7 @@ namespace GameMain.Runtime.UI
                         havIcon = true;
                     }
                     // Currencies other than 1 show the amount through language entry 1.
-                    str = GameEntry.Table.Language.GetString(1, table.Count);
+                    str = GameEntry.Table.Language.GetString(ELanguage.Common, table.Count);
                 }
                 Utility.UGUIAPI.SetColor(m_EcoImage, Color.white);
                 Utility.UnityAPI.SetActive(m_EcoImage, havIcon);

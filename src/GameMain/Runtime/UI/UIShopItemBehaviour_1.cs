@@ -64,11 +64,11 @@ namespace GameMain.Runtime.UI
             Utility.UGUIAPI.LoadImageInAtlas(m_IconImage, descs[0]);
             // The amounts are formatted from decimal here, not double as in the other cards.
             string num = Utility.Common.FormatNumber((decimal)total.ItemCount);
-            Utility.UGUIAPI.SetLanguage(m_NumText, 1, num);
+            Utility.UGUIAPI.SetLanguage(m_NumText, ELanguage.Common, num);
             total = list[1];
             Utility.UGUIAPI.LoadImageInAtlas(m_Icon1Image, descs[1]);
             num = Utility.Common.FormatNumber((decimal)total.ItemCount);
-            Utility.UGUIAPI.SetLanguage(m_Num1Text, 1, num);
+            Utility.UGUIAPI.SetLanguage(m_Num1Text, ELanguage.Common, num);
             string str = null;
             bool havIcon = false;
             if (table.Currency == 1)
@@ -115,7 +115,7 @@ namespace GameMain.Runtime.UI
                     m_BtnBtn.image.color = UnityEngine.Color.white;
                     havIcon = true;
                 }
-                str = GameEntry.Table.Language.GetString(1, table.Count);
+                str = GameEntry.Table.Language.GetString(ELanguage.Common, table.Count);
             }
             // The currency icon shows only for currency 2.
             Utility.UnityAPI.SetActive(m_EcoImage, havIcon);

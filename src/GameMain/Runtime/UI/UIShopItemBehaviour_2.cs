@@ -53,7 +53,7 @@ namespace GameMain.Runtime.UI
             var total = list[0];
             Utility.UGUIAPI.LoadImageInAtlas(m_IconImage, table.Image);
             string num = Utility.Common.FormatNumber((double)total.ItemCount);
-            Utility.UGUIAPI.SetLanguage(m_NumText, 1, num);
+            Utility.UGUIAPI.SetLanguage(m_NumText, ELanguage.Common, num);
             string str = null;
             bool havIcon = false;
             if (table.Currency == 1)
@@ -96,7 +96,7 @@ namespace GameMain.Runtime.UI
                     Utility.UGUIAPI.LoadImageInAtlas(m_EcoImage, currencyTable.Icon, false);
                     havIcon = true;
                 }
-                str = GameEntry.Table.Language.GetString(1, table.Count);
+                str = GameEntry.Table.Language.GetString(ELanguage.Common, table.Count);
             }
             Utility.UnityAPI.SetActive(m_EcoImage, havIcon);
             Utility.UGUIAPI.SetText(m_EcoText, str);

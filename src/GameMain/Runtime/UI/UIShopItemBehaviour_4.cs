@@ -91,7 +91,7 @@ namespace GameMain.Runtime.UI
                 }
                 // Every non-real-money price, whether or not an icon was loaded, uses language
                 // entry 1 filled with the count.
-                ecoText = GameEntry.Table.Language.GetString(1, table.Count);
+                ecoText = GameEntry.Table.Language.GetString(ELanguage.Common, table.Count);
             }
             // 价格文字和图片
             Utility.UnityAPI.SetActive(m_EcoImage, IsGold);//如果钱是动态的是true 不是就隐藏ICON

@@ -518,7 +518,7 @@ namespace GameMain.Runtime.UI
                             else
                             {
                                 GameEntry.Logger.Info("还原购买失败");
-                                GameEntry.UI.WarnWithOkOnlyWithoutClose(8,12);
+                                GameEntry.UI.WarnWithOkOnlyWithoutClose(ELanguage.FriendlyTip,12);
                             }
 
                         }

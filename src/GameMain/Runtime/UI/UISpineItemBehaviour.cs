@@ -42,7 +42,7 @@ namespace GameMain.Runtime.UI
             ItemInfo itemInfo = GameEntry.Table.Turntable.GetReward(item.Id);
             var tItem = GameEntry.Table.Item[itemInfo.ItemId];
             // 设置数量
-            Utility.UGUIAPI.SetLanguage(m_NumText, (int)ELanguage.Common, itemInfo.ItemCount);
+            Utility.UGUIAPI.SetLanguage(m_NumText, ELanguage.Common, itemInfo.ItemCount);
             
             // 设置图片
             Utility.UGUIAPI.LoadImageInAtlas(m_IconImage, item.Icon, false);

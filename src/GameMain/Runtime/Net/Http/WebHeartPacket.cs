@@ -63,7 +63,7 @@ namespace GameMain.Runtime.Net.Http
             int code = jsonData.GetInt("ErrorID");
             // ErrorID 0 means success and dispatches by MessageID. Any other code is reported as
             // fatal along with UserData.
-            if (code == 0)
+            if (code == (int)HttpErrorCode.Success)
             {
                 EHttpMsgId eMsgId = jsonData.GetEnum<EHttpMsgId>("MessageID");
                 var message = jsonData.GetValue("Message") as Newtonsoft.Json.Linq.JObject;

@@ -257,7 +257,7 @@ public class OffLineControl : ControlBase
         // afterwards.
         var value = offLineModel.GetRewardNum(gameModel.CoinProduceSpeed, OffLineModel.RewardType.Diamond);
         AddCoin(value);
-        var cost = (ulong)GameEntry.Table.Define.GetInt(9);
+        var cost = (ulong)GameEntry.Table.Define.GetInt((int)DefineKEY.OffineDiamond);
         accountModel.AddDiamondCost(cost);
         GetReward = false;
     }

@@ -63,7 +63,7 @@ namespace GameMain.Runtime.Modules.Control.Game
                 return;
             }
             spinModel.SetReward(0);
-            if(spinModel.GetTotalSpinCount() >= 3 && id == 5)
+            if(spinModel.GetTotalSpinCount() >= DefaultConfig.StarCount && id == DefaultConfig.StarID)
             {
                 var hasShowStar = SettingManagerExtend.GetBool(GameEntry.Setting, EGameConfig.HasShowedStar, false);
                 bShouldStar = !hasShowStar;
@@ -90,15 +90,15 @@ namespace GameMain.Runtime.Modules.Control.Game
             if (e is EventData<int> data)
             {
                 var spinType = data.Data;
-                if (spinType == 3)
+                if (spinType == (int)Typ.LeftVideo)
                 {
                     SpinByAD();
                 }
-                else if (spinType == 2)
+                else if (spinType == (int)Typ.RightDiamond)
                 {
                     SpinByDiamond();
                 }
-                else if (spinType == 103)
+                else if (spinType == (int)Typ.FreeOpen)
                 {
                     SpinByCount();
                 }
@@ -159,7 +159,7 @@ namespace GameMain.Runtime.Modules.Control.Game
 
         private void SpinByDiamond()
         {
-            int costDiamond = GameEntry.Table.Define.GetInt(11);
+            int costDiamond = GameEntry.Table.Define.GetInt((int)DefineKEY.SpinDiamond);
             if (accountModel.GetCurrentDiamond() < ((ulong)costDiamond))
             {
                 UIManagerExtend.WarnDiamondNotEnough(GameEntry.UI);
