@@ -120,8 +120,8 @@ namespace GameMain.Runtime.UI
                 if (giftData.GetMoneyType() == 2)
                 {
                     // The money type value 2 is used directly as the item table key for the icon.
-                    var its = GameEntry.Table.Item[giftData.GetMoneyType()];
-                    Utility.UGUIAPI.LoadImageInAtlas(m_MoneyImage, its.Icon);
+                    var moneyItem = GameEntry.Table.Item[giftData.GetMoneyType()];
+                    Utility.UGUIAPI.LoadImageInAtlas(m_MoneyImage, moneyItem.Icon);
                     moneyIcon = true;
                 }
 

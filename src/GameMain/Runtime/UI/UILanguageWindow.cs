@@ -70,11 +70,10 @@ namespace GameMain.Runtime.UI
         {
         }
 
-        void ChangeLanTo(LanguageType lanType)
+        void ChangeLanTo(LanguageType languageType)
         {
             if (!bOpened)
                 return;
-            LanguageType languageType = lanType;
             // The language is applied first, then saved as an int, then BaseEvent.Language tells
             // open UI to refresh its text.
             GameEntry.Localization.SetLanguageType(languageType);

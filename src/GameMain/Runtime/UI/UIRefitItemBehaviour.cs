@@ -361,8 +361,8 @@ namespace GameMain.Runtime.UI
                     string tmpCurrency = CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol;
                     // The fallback price uses the device currency symbol and two decimals, e.g. a
                     // Count of 0.99 with "$" gives "$0.99".
-                    string prix = itemTable.Count.ToString("F2");
-                    string result = tmpCurrency + prix;
+                    string price = itemTable.Count.ToString("F2");
+                    string result = tmpCurrency + price;
                     // A store-supplied localized price for this shop id replaces the fallback when
                     // the SDK has already listed it.
                     if (PlatformManager.GetInstance().GetCurrentChannl() == EPlatformChannel.GOOGLE)

@@ -95,21 +95,21 @@ namespace GameMain.Runtime.UI
             }
             Utility.UGUIAPI.SetLanguage(m_NameText, m_RoleData.GetRoleName());
             Utility.UGUIAPI.SetLanguage(m_NameSText, m_RoleData.GetRoleName2());
-            float num1 = m_RoleData.GetProgress();
+            float progress = m_RoleData.GetProgress();
             // Below 10% one decimal is kept, so 0.0567 shows as 5.6. At 10% and above the value is
             // truncated to a whole percent, so 0.456 shows as 45.
-            if(num1 < 0.1f)
+            if(progress < 0.1f)
             {
-                num1 = (int)(num1 * 1000) / 10.0f;
+                progress = (int)(progress * 1000) / 10.0f;
             }
             else
             {
-                num1 = (int)(num1 * 100);
+                progress = (int)(progress * 100);
             }
             
             // RefreshStatus may overwrite this text: SetLockActive sets m_ProgressText to text
             // 10059 for every locked state.
-            Utility.UGUIAPI.SetLanguage(m_ProgressText, 2, num1);
+            Utility.UGUIAPI.SetLanguage(m_ProgressText, 2, progress);
             Utility.UGUIAPI.SetSlider(m_BarSlider, m_RoleData.GetProgress());
             RefreshStatus();
             // The status is re-checked every second because unlock conditions can change without

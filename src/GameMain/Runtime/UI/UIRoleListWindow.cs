@@ -32,12 +32,12 @@ namespace GameMain.Runtime.UI
             // Rows are created once, sized by the role table count; the row objects are reused on
             // every open rather than rebuilt.
             int roleNum = GameEntry.Table.Role.GetCount();
-            GameObject tempObj = null;
+            GameObject roleObj = null;
             for (int i = 0; i < roleNum; i++)
             {
-                tempObj = Utility.UnityAPI.AddChild(m_ContentObj.transform, m_RoleItemObj);
-                rolePrefabList.Add(tempObj);
-                UIRoleItemBehaviour behaviour = Utility.UnityAPI.GetBehaviour<UIRoleItemBehaviour>(tempObj);
+                roleObj = Utility.UnityAPI.AddChild(m_ContentObj.transform, m_RoleItemObj);
+                rolePrefabList.Add(roleObj);
+                UIRoleItemBehaviour behaviour = Utility.UnityAPI.GetBehaviour<UIRoleItemBehaviour>(roleObj);
                 roleScriptList.Add(behaviour);
             }
         }
@@ -55,8 +55,8 @@ namespace GameMain.Runtime.UI
             // The model list must have no more entries than the table count used in OnInit, or
             // indexing roleScriptList runs past its end.
             List<RoleData> roleDataList =  GameEntry.Model.GetModel<RoleModel>().GetAll();
-            int temp = roleDataList.Count;
-            for(int i = 0; i < temp; i++)
+            int roleCount = roleDataList.Count;
+            for(int i = 0; i < roleCount; i++)
             {
                 roleScriptList[i].ShowUI(roleDataList[i]);
             }

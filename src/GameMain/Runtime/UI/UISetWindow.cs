@@ -194,25 +194,22 @@ namespace GameMain.Runtime.UI
             // Toggles in a group also report deselection; ignoring false avoids changing the
             // language twice per switch.
             if(!isSelected) return;
-            var languageType = LanguageType.English;
-            ChangeLanguage(languageType);
+            ChangeLanguage(LanguageType.English);
         }
         private void OnChineseToggle(bool isSelected)
         {
             if(!isSelected) return;
             // The Chinese toggle always selects Simplified, even when Traditional was current.
-            var languageType = LanguageType.ChineseSimplified;
-            ChangeLanguage(languageType);
+            ChangeLanguage(LanguageType.ChineseSimplified);
         }
 
         /// <summary>
         /// The localization is switched before the events fire, so listeners of BaseEvent.Language
         /// read the new language.
         /// </summary>
-        private void ChangeLanguage(LanguageType lT)
+        private void ChangeLanguage(LanguageType languageType)
         {
-            var languageType = lT;
-            GameEntry.Localization.SetLanguageType(lT);
+            GameEntry.Localization.SetLanguageType(languageType);
             GameEntry.Event.Fire(this, UIEvent.ClickSettingChangeLanguage, languageType);
             GameEntry.Setting.SetInt(EGameConfig.Language, (int)languageType);
             GameEntry.Event.Fire(this, BaseEvent.Language);

@@ -426,7 +426,7 @@ namespace GameMain.Runtime.UI
         /// The click mask stays on from the start of the spin until the reward timer fires, so no
         /// second spin or close can start meanwhile.
         /// </summary>
-        private IEnumerator PlaySpin(int pos1)
+        private IEnumerator PlaySpin(int targetPos)
         {
             UnityAPI.SetActive(m_MaskClickObj, true);
 
@@ -439,7 +439,7 @@ namespace GameMain.Runtime.UI
             int max = items.Length;
             // Slots to travel forward from the current slot to the target, wrapping round, plus
             // one extra lap.
-            int pos = pos1 + max - cur_pos % max;
+            int pos = targetPos + max - cur_pos % max;
             // Five extra full turns on top of the slot offset; for example a 4-slot move is 4 *
             // 22.5 + 1800 = 1890 degrees.
             float maxAngle = 360F / max * pos + 1800F;
@@ -486,7 +486,7 @@ namespace GameMain.Runtime.UI
 
             // Only after the spin ends does cur_pos move to the target, so the next spin measures
             // from here.
-            cur_pos = pos1;
+            cur_pos = targetPos;
 
             // Snaps to the exact final angle, since the last curve sample may not reach maxAngle
             // exactly.

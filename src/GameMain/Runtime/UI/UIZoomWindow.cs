@@ -57,29 +57,29 @@ namespace GameMain.Runtime.UI
         {
             GameEntry.Event.Fire(this, UIEvent.ClickSettingShare);
 
-            AndroidJavaClass jc2;
-            AndroidJavaObject jo, jo2;
+            AndroidJavaClass intentClass;
+            AndroidJavaObject currentActivity, intentObject;
             // Only the UnityPlayer class wrapper is released by the using block. The other Java
             // objects are not.
-            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
-                jc2 = new AndroidJavaClass("android.content.Intent");
-                jo2 = new AndroidJavaObject("android.content.Intent");
+                intentClass = new AndroidJavaClass("android.content.Intent");
+                intentObject = new AndroidJavaObject("android.content.Intent");
                 // setAction, setType and putExtra return the Intent itself, which is why the
                 // generic Call form is used.
-                jo2.Call<AndroidJavaObject>("setAction", jc2.GetStatic<string>("ACTION_SEND"));
+                intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
                 string strTitle = GameEntry.Table.Language.GetString(401023);
                 string strContent = GameEntry.Table.Language.GetString(401024);
-                jo2.Call<AndroidJavaObject>("setType", "text/plain");
-                jo2.Call<AndroidJavaObject>("putExtra", jc2.GetStatic<string>("EXTRA_SUBJECT"), strTitle);
-                jo2.Call<AndroidJavaObject>("putExtra", jc2.GetStatic<string>("EXTRA_TEXT"), strContent);
-                string Variable = GameEntry.Table.Language.GetString(401025);
+                intentObject.Call<AndroidJavaObject>("setType", "text/plain");
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), strTitle);
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), strContent);
+                string chooserTitle = GameEntry.Table.Language.GetString(401025);
                 // createChooser lets the user pick the app to share with. Its title is language
                 // entry 401025.
-                AndroidJavaObject intentObject = jc2.CallStatic<AndroidJavaObject>("createChooser", jo2, Variable);
-                jo.Call("startActivity", intentObject);
+                AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, chooserTitle);
+                currentActivity.Call("startActivity", chooser);
             }
         }
 
