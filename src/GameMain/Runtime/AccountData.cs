@@ -155,35 +155,35 @@ namespace GameMain.Runtime
             GameEntry.Model.GetModel<AccountModel>().SaveData(this);
         }
 
-        public void AddDiamondProduce(ulong costCount)
+        public void AddDiamondProduce(ulong produceCount)
         {
-            DiamondProduceTotal += costCount;
+            DiamondProduceTotal += produceCount;
             // This event drives the diamond-count task checks.
             GameEntry.Event.Fire(this, UIEvent.RefreshDiamondProduce);
             GameEntry.Model.GetModel<AccountModel>().SaveData(this);
         }
-        public void AddDiamondFromShopProduce(ulong costCount)
+        public void AddDiamondFromShopProduce(ulong produceCount)
         {
-            DiamondFromShopProduceTotal += costCount;
+            DiamondFromShopProduceTotal += produceCount;
             GameEntry.Event.Fire(this, UIEvent.RefreshDiamondProduce);
             GameEntry.Model.GetModel<AccountModel>().SaveData(this);
         }
 
 
-        public void AddDiamondCost(ulong produceCount)
+        public void AddDiamondCost(ulong costCount)
         {
             // Regular diamonds are spent first, and any excess is charged to shop diamonds. For
             // example, produced 100, spent 80, cost 50 gives 20 available: DiamondCostTotal +20
             // and shop cost +30.
             var diamond = DiamondProduceTotal - DiamondCostTotal;
-            if (produceCount > diamond)
+            if (costCount > diamond)
             {
                 DiamondCostTotal += diamond;
-                DiamondFromShopCostTotal += produceCount - diamond;
+                DiamondFromShopCostTotal += costCount - diamond;
             }
             else
             {
-                DiamondCostTotal += produceCount;
+                DiamondCostTotal += costCount;
             }
 
             GameEntry.Event.Fire(this, UIEvent.RefreshDiamondProduce);
@@ -200,9 +200,9 @@ namespace GameMain.Runtime
             IsFinishGuide = ad.IsFinishGuide;
         }
 
-        public void UpdateDoubleTime(int dateTime)
+        public void UpdateDoubleTime(int doubleSpeedTime)
         {
-            DoubleSpeedTime = dateTime;
+            DoubleSpeedTime = doubleSpeedTime;
             GameEntry.Event.Fire(this, UIEvent.DoubleValidTime);
             GameEntry.Model.GetModel<AccountModel>().SaveData(this);
         }

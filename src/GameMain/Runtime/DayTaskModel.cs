@@ -132,12 +132,12 @@ namespace GameMain.Runtime
         }
 
 
-        private void OnTaskComplete(int obj)
+        private void OnTaskComplete(int taskId)
         {
             // Once a task completes, its tracker is dropped so a later reset can create a new one.
-            if (dic_taskLogicData.ContainsKey(obj))
+            if (dic_taskLogicData.ContainsKey(taskId))
             {
-                dic_taskLogicData.Remove(obj);
+                dic_taskLogicData.Remove(taskId);
             }
         }
     }

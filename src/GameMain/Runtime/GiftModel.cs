@@ -24,11 +24,11 @@ namespace GameMain.Runtime
 
         private void UpdateTime()
         {
-            foreach (var dataMValue in m_data.Values)
+            foreach (var giftData in m_data.Values)
             {
-                if (dataMValue.GiftStatus==EGiftStatus.Open)
+                if (giftData.GiftStatus==EGiftStatus.Open)
                 {
-                    dataMValue.IsShow();
+                    giftData.IsShow();
                     GameEntry.Event.Fire(this, UIEvent.RefreshLimitGiftTime);
                 }
             }

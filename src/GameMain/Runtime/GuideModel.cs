@@ -34,11 +34,11 @@ namespace GameMain.Runtime
             if (m_GuideTarget.Count > 0)
             {
                 GameObject obj = null;
-                foreach (var obj_data in m_data)
+                foreach (var kv in m_data)
                 {
-                    if (m_GuideTarget.TryGetValue(obj_data.Value.GetGuideKey(), out obj))
+                    if (m_GuideTarget.TryGetValue(kv.Value.GetGuideKey(), out obj))
                     {
-                        obj_data.Value.Reset(obj);
+                        kv.Value.Reset(obj);
                     }
                 }
             }
@@ -47,9 +47,9 @@ namespace GameMain.Runtime
         {
             base.OnDeInit();
             m_AccountData = null;
-            foreach (var _ in m_ForceGuideGroupList)
+            foreach (var group in m_ForceGuideGroupList)
             {
-                ReferencePool.Release(_);
+                ReferencePool.Release(group);
             }
             m_ForceGuideGroupList.Clear();
             GameEntry.Control.GetControl<GuideControl>().Exit();
@@ -64,14 +64,14 @@ namespace GameMain.Runtime
 
             var strs = new string[m_data.Count];
             var i = 0;
-            foreach (var _data in m_data.Values)
+            foreach (var guideData in m_data.Values)
             {
                 // Weak guides are saved closed, so they do not come back open after a restore.
-                if (_data.GetGuideType() == EGuideType.WeakGuide)
+                if (guideData.GetGuideType() == EGuideType.WeakGuide)
                 {
-                    _data.SetIsOpen(false, false);
+                    guideData.SetIsOpen(false, false);
                 }
-                var jsonStr = Utility.JsonUtils.ToJson(_data);
+                var jsonStr = Utility.JsonUtils.ToJson(guideData);
                 strs[i++] = jsonStr;
             }
 
@@ -197,16 +197,16 @@ namespace GameMain.Runtime
             GuideGroupInfo group = null;
             Dictionary<int, GuideGroupInfo> dic = new Dictionary<int, GuideGroupInfo>();
             List<Table.Tab_Guide> list = GameEntry.Table.Guide.GetAll();
-            foreach (Table.Tab_Guide _ in list)
+            foreach (Table.Tab_Guide guideRow in list)
             {
                 data = ReferencePool.Acquire<GuideData>();
-                data.InitTable(_);
+                data.InitTable(guideRow);
                 Add(data);
-                if (!dic.TryGetValue(_.GuideGroup, out group))
+                if (!dic.TryGetValue(guideRow.GuideGroup, out group))
                 {
                     group = ReferencePool.Acquire<GuideGroupInfo>();
-                    group.Init(_.GuideGroup);
-                    dic.Add(_.GuideGroup, group);
+                    group.Init(guideRow.GuideGroup);
+                    dic.Add(guideRow.GuideGroup, group);
                 }
                 group.AddGuideData(data);
             }

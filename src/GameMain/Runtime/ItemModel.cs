@@ -38,23 +38,23 @@ namespace GameMain.Runtime
         {
             base.OnInitData(jsonStr);
             ulong cellProduceMultipleOnClick = 0;
-            foreach (var i in m_data)
+            foreach (var kv in m_data)
             {
-                var src = i.Value.Source;
+                var src = kv.Value.Source;
                 if (!dic_all_sortBySource.ContainsKey(src))
                 {
                     dic_all_sortBySource.Add(src, new Dictionary<ulong, ItemData>());
                 }
                 var dic = dic_all_sortBySource[src];
-                if (!dic.ContainsKey(i.Key))
+                if (!dic.ContainsKey(kv.Key))
                 {
-                    dic.Add(i.Key, i.Value);
+                    dic.Add(kv.Key, kv.Value);
                 }
 
                 // Example: two item 102 entries of counts 2 and 3 give a multiplier of 5.
-                if (i.Value.ItemID == 102)
+                if (kv.Value.ItemID == 102)
                 {
-                    cellProduceMultipleOnClick += i.Value.ItemCount;
+                    cellProduceMultipleOnClick += kv.Value.ItemCount;
                 }
             }
             CellProduceMultipleOnClick = (ulong)Math.Max(1, cellProduceMultipleOnClick);
@@ -95,11 +95,11 @@ namespace GameMain.Runtime
         public void ReCalCellProduceMultipleOnClick()
         {
             ulong cellProduceMultipleOnClick = 0;
-            foreach (var i in m_data)
+            foreach (var kv in m_data)
             {
-                if (i.Value.ItemID == 102)
+                if (kv.Value.ItemID == 102)
                 {
-                    cellProduceMultipleOnClick += i.Value.ItemCount;
+                    cellProduceMultipleOnClick += kv.Value.ItemCount;
                 }
             }
             CellProduceMultipleOnClick = (ulong)Math.Max(1, cellProduceMultipleOnClick);

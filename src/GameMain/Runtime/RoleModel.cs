@@ -86,19 +86,19 @@ namespace GameMain.Runtime
         /// </summary>
         public bool IsHaveLockRole()
         {
-            foreach (var _ in m_data)
+            foreach (var kv in m_data)
             {
-                if (_.Value.LockType >= ELockType.Focus && !_.Value.IsGuide && _.Value.IsCanUnlock())
+                if (kv.Value.LockType >= ELockType.Focus && !kv.Value.IsGuide && kv.Value.IsCanUnlock())
                     return true;
             }
             return false;
         }
         public void FinishGuide()
         {
-            foreach (var _ in m_data)
+            foreach (var kv in m_data)
             {
-                if (_.Value.LockType >= ELockType.Focus && _.Value.IsCanUnlock())
-                    _.Value.FinishGuide();
+                if (kv.Value.LockType >= ELockType.Focus && kv.Value.IsCanUnlock())
+                    kv.Value.FinishGuide();
             }
         }
 

@@ -29,7 +29,7 @@ namespace GameMain.Runtime.Human
         /// <param name="root">The topmost parent of the objects to be merged</param>
         /// <returns>The root that was passed in</returns>
         Transform Combine(Transform root) {
-            float t1 = Time.realtimeSinceStartup;
+            float startTime = Time.realtimeSinceStartup;
             Material newMaterial = null;
             List<Transform> newBones = new List<Transform>();
             List<Texture2D> textures = new List<Texture2D>();
@@ -78,19 +78,19 @@ namespace GameMain.Runtime.Human
 
             // 3.Combine Mesh
             GameObject go = transform.gameObject;
-            SkinnedMeshRenderer renderer_2 = go.GetComponent<SkinnedMeshRenderer>();
-            if (renderer_2 == null) {
-                renderer_2 = go.AddComponent<SkinnedMeshRenderer>();
+            SkinnedMeshRenderer combinedRenderer = go.GetComponent<SkinnedMeshRenderer>();
+            if (combinedRenderer == null) {
+                combinedRenderer = go.AddComponent<SkinnedMeshRenderer>();
             }
-            renderer_2.sharedMesh = new Mesh();
+            combinedRenderer.sharedMesh = new Mesh();
             // mergeSubMeshes true gives one submesh for the single material; useMatrices false
             // leaves the matrices set above unused.
-            renderer_2.sharedMesh.CombineMeshes(combineInstances.ToArray(), true, false);
-            renderer_2.bones = newBones.ToArray();
+            combinedRenderer.sharedMesh.CombineMeshes(combineInstances.ToArray(), true, false);
+            combinedRenderer.bones = newBones.ToArray();
 
-            renderer_2.material = newMaterial;
+            combinedRenderer.material = newMaterial;
             
-            Debug.Log("combine mesh takes : " + ((Time.realtimeSinceStartup - t1) * 1000) + "ms");
+            Debug.Log("combine mesh takes : " + ((Time.realtimeSinceStartup - startTime) * 1000) + "ms");
             return root;
         }
 

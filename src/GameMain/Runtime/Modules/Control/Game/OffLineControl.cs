@@ -134,8 +134,8 @@ public class OffLineControl : ControlBase
             var timeNow = DateTime.Now;
             var newTime = timeNow.AddSeconds(max_Offline_Time);
             var newTimeNextDay = timeNow.AddDays(1);
-            int num1 = 0;
-            int num2 = 0;
+            int morningDelay = 0;
+            int eveningDelay = 0;
             // Follow-up reminders are set for 08:00:05 and 18:00:05 based on when the maximum
             // offline time ends. Before 08:00 both fall on that day; before 18:00 the 8 o'clock
             // reminder is next day and the 18 o'clock one is that day; otherwise both are next
@@ -143,43 +143,43 @@ public class OffLineControl : ControlBase
             if (newTime.Hour < 8)
             {
                 //第二天8点
-                DateTime sometime = new DateTime(newTime.Year, newTime.Month, newTime.Day, 8, 0, 5);
-                num1 = (int)(sometime - timeNow).TotalMilliseconds;
+                DateTime morning = new DateTime(newTime.Year, newTime.Month, newTime.Day, 8, 0, 5);
+                morningDelay = (int)(morning - timeNow).TotalMilliseconds;
                 
                 //第二天18点
-                DateTime sometime2 = new DateTime(newTime.Year, newTime.Month, newTime.Day, 18, 0, 5);
-                num2 = (int)(sometime2 - timeNow).TotalMilliseconds;
+                DateTime evening = new DateTime(newTime.Year, newTime.Month, newTime.Day, 18, 0, 5);
+                eveningDelay = (int)(evening - timeNow).TotalMilliseconds;
             }
             else if(newTime.Hour >=8 && newTime.Hour < 18)
             {
                 //第二天八点
-                DateTime sometime = new DateTime(newTimeNextDay.Year, newTimeNextDay.Month, newTimeNextDay.Day, 8, 0, 5);
-                num1 = (int)(sometime - timeNow).TotalMilliseconds;
+                DateTime morning = new DateTime(newTimeNextDay.Year, newTimeNextDay.Month, newTimeNextDay.Day, 8, 0, 5);
+                morningDelay = (int)(morning - timeNow).TotalMilliseconds;
                 
-                DateTime sometime2 = new DateTime(newTime.Year, newTime.Month, newTime.Day, 18, 0, 5);
-                num2 = (int)(sometime2 - timeNow).TotalMilliseconds;
+                DateTime evening = new DateTime(newTime.Year, newTime.Month, newTime.Day, 18, 0, 5);
+                eveningDelay = (int)(evening - timeNow).TotalMilliseconds;
             }
             else
             {
                 //第二天8点
-                DateTime sometime = new DateTime(newTimeNextDay.Year, newTimeNextDay.Month, newTimeNextDay.Day, 8, 0, 5);
-                num1 = (int)(sometime - timeNow).TotalMilliseconds;
+                DateTime morning = new DateTime(newTimeNextDay.Year, newTimeNextDay.Month, newTimeNextDay.Day, 8, 0, 5);
+                morningDelay = (int)(morning - timeNow).TotalMilliseconds;
                 
                 //第二天十八点
-                DateTime sometime2 = new DateTime(newTimeNextDay.Year, newTimeNextDay.Month, newTimeNextDay.Day, 18, 0, 5);
-                num2 = (int)(sometime2 - timeNow).TotalMilliseconds;
+                DateTime evening = new DateTime(newTimeNextDay.Year, newTimeNextDay.Month, newTimeNextDay.Day, 18, 0, 5);
+                eveningDelay = (int)(evening - timeNow).TotalMilliseconds;
             }
             
             // Non-positive delays are skipped so no reminder is set in the past; the int
             // millisecond cast limits delays to about 24.8 days.
-            if (num1 > 0)
+            if (morningDelay > 0)
             {
-                PlatformManager.GetInstance().SetRepeatingNotifaction(1, num1, GameEntry.Table.Language.GetString(510001),string.Empty,GameEntry.Table.Language.GetString(510002)); 
+                PlatformManager.GetInstance().SetRepeatingNotifaction(1, morningDelay, GameEntry.Table.Language.GetString(510001),string.Empty,GameEntry.Table.Language.GetString(510002)); 
             }
             
-            if (num2 > 0)
+            if (eveningDelay > 0)
             {
-                PlatformManager.GetInstance().SetRepeatingNotifaction(2, num2, GameEntry.Table.Language.GetString(510001),string.Empty,GameEntry.Table.Language.GetString(510002)); 
+                PlatformManager.GetInstance().SetRepeatingNotifaction(2, eveningDelay, GameEntry.Table.Language.GetString(510001),string.Empty,GameEntry.Table.Language.GetString(510002)); 
             }
         }
         catch (Exception e)

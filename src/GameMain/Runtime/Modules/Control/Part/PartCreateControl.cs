@@ -25,7 +25,7 @@ namespace GameMain.Runtime.Modules.Control.Part
 
             // Define entry 15 is the highest system index that still gets quality One; systems
             // above it get Two.
-            int sys3 = GameEntry.Table.Define.GetInt(15);
+            int lastQualityOneSystem = GameEntry.Table.Define.GetInt(15);
             
             List<PartsData> newPartList = new List<PartsData>();
             Dictionary<int, SystemData> dictSystem = new Dictionary<int, SystemData>();
@@ -40,7 +40,7 @@ namespace GameMain.Runtime.Modules.Control.Part
                 pd.SetRoleId(roleId);
                 pd.SetSystemId(system);
                 pd.SetCurrentLevel(0);
-                if (p.System <= sys3)
+                if (p.System <= lastQualityOneSystem)
                 {
                     pd.SetQualityLevel(EQualityLevel.One);
                 }

@@ -70,8 +70,8 @@ namespace GameMain.Runtime.Modules.Custom.Task
 
         private void CheckTask()
         {
-            var currentCoin = m_AccountModel.GetCurrentDiamond();
-            if (currentCoin < NeedCount)
+            var currentDiamond = m_AccountModel.GetCurrentDiamond();
+            if (currentDiamond < NeedCount)
             {
                 return;
             }
