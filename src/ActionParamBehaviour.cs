@@ -68,10 +68,10 @@ public class ActionParamBehaviour : StateMachineBehaviour
 
         // Resets "Action" to 0 on entry so the transition that led here does not fire again; the
         // picked id is applied later in OnStateUpdate.
-        animator.SetInteger("Action", 0);
+        animator.SetInteger("Action", (int)EHumanAnim.None);
 
         //播放动作音效
-        if (m_SoundDefine>0)
+        if (m_SoundDefine > SoundDefine.None)
         {
             GameEntry.Sound.PlaySound(m_SoundDefine);
         }

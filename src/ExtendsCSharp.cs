@@ -162,9 +162,9 @@ public static class ExtendsCSharp
             string[] kv_value = temp.Split('_', '*');
             int RspId = kv_value[0].ToInt32();
             int rarity = kv_value[1].ToInt32();
-            int taskid = GameEntry.Table.Culture.GetPartIdByRSP(roleId, RspId, rarity);
+            int partId = GameEntry.Table.Culture.GetPartIdByRSP(roleId, RspId, rarity);
             ItemInfo itemInfo = ReferencePool.Acquire<ItemInfo>();
-            itemInfo.Init(taskid, kv_value[2].ToUInt64());
+            itemInfo.Init(partId, kv_value[2].ToUInt64());
             list.Add(itemInfo);
         }
 

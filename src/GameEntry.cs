@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Framework.Runtime;
 using Framework.Runtime.Config;
 using Framework.Runtime.Download;
@@ -134,7 +135,7 @@ public static class GameEntry
         s_File = Add(new FileManager());
 
         // OrderBy is a stable sort, so modules of one priority keep their order.
-        s_Modules = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(s_Modules, m => m.Priority));
+        s_Modules = s_Modules.OrderByDescending(m => m.Priority).ToList();
     }
 
     private static T Add<T>(T module) where T : GameModule

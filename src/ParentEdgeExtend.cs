@@ -17,16 +17,16 @@ public class ParentEdgeExtend : MonoBehaviour
             isNotchScreen = PlatformManager.GetInstance().isNotchScreen();
         if(isNotchScreen == true)
         {
-            RectTransform parent = transform.GetComponent<RectTransform>();
+            RectTransform rect = transform.GetComponent<RectTransform>();
             // Only Top and Right are handled, and other edges leave the rect unchanged. A size of
             // 80 pulls that edge 80 units inward from the anchors.
             switch (edge)
             {
                 case RectTransform.Edge.Top:
-                    parent.offsetMax = new Vector2(parent.offsetMax.x, -size);
+                    rect.offsetMax = new Vector2(rect.offsetMax.x, -size);
                     break;
                 case RectTransform.Edge.Right:
-                    parent.offsetMax = new Vector2(-size, parent.offsetMax.y);
+                    rect.offsetMax = new Vector2(-size, rect.offsetMax.y);
                     break;
             }
         }

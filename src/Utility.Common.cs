@@ -13,8 +13,8 @@ namespace Utility
         private const UInt64 Billion = 1000u * Million;
         private const UInt64 Trillion = 1000u * Billion;
         private const UInt64 Quadrillion = 1000u * Trillion;
-        private const UInt64 Gigabit = 1000u * Quadrillion;
-        private static readonly decimal SGigabit = (decimal)Gigabit * 1000;
+        private const UInt64 Quintillion = 1000u * Quadrillion;
+        private static readonly decimal Sextillion = (decimal)Quintillion * 1000;
 
         /// <summary>
         /// 判断字符串是否为Json格式
@@ -37,10 +37,10 @@ namespace Utility
         /// <returns></returns>
         public static string FormatNumber(decimal number)
         {
-            if (number >= SGigabit)
-                return GetNumber(number, SGigabit) + "S";
-            else if (number >= Gigabit)
-                return GetNumber(number, Gigabit) + "Qs";
+            if (number >= Sextillion)
+                return GetNumber(number, Sextillion) + "S";
+            else if (number >= Quintillion)
+                return GetNumber(number, Quintillion) + "Qs";
             else if (number >= Quadrillion)
                 return GetNumber(number, Quadrillion) + "Q";
             else if (number >= Trillion)
@@ -85,9 +85,9 @@ namespace Utility
 
         private static string GetNumber(decimal number, decimal ratio)
         {
-            var msg = number % ratio;
+            var remainder = number % ratio;
             decimal num = number / ratio;
-            if (msg == 0)
+            if (remainder == 0)
                 return num.ToString();
             string ret = num.ToString("f3");
             bool isEndZero = false;

@@ -30,7 +30,7 @@ namespace Utility
                 return null;
             }
 
-            GameObject go = GameObject.Instantiate(child) as GameObject;
+            GameObject go = GameObject.Instantiate(child);
             UnityAPI.SetParent(parent, go.transform);
             return go;
         }

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public static class Utils
 {
-	private static Dictionary<string, int> fw;
-
 	/// <summary>
 	/// Expects exactly four comma-separated numbers in r,g,b,a order. Null, empty or any other
 	/// count returns opaque black. Each part is parsed with the current culture's number format,
@@ -36,22 +34,22 @@ public static class Utils
 	/// </summary>
 	public static Vector4 StringToVector4(string v4String)
 	{
-		Vector4 zero = Vector4.zero;
+		Vector4 result = Vector4.zero;
 		if (string.IsNullOrEmpty(v4String))
 		{
-			return zero;
+			return result;
 		}
 		string[] array = v4String.Split(',');
 		if (array == null || array.Length != 4)
 		{
-			return zero;
+			return result;
 		}
 		for (int i = 0; i < array.Length; i++)
 		{
 			// The Vector4 indexer maps 0..3 to x, y, z, w.
-			zero[i] = Convert.ToSingle(array[i]);
+			result[i] = Convert.ToSingle(array[i]);
 		}
-		return zero;
+		return result;
 	}
 
 	/// <summary>

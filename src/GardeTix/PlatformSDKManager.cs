@@ -13,7 +13,7 @@ namespace GardeTix{
         /// </summary>
         private static PlatformSDKManager _instance = null;
 
-        private static System.Object PlatformManager_Lock = new object();
+        private static System.Object s_InstanceLock = new object();
 
         /// <summary>
         /// Set by Init and null until then. Every forwarding method below falls back to an error
@@ -31,7 +31,7 @@ namespace GardeTix{
             {
                 // Double-checked locking. The outer test avoids the lock once the instance exists;
                 // the inner test stops two threads that both saw null from creating two managers.
-                lock (PlatformManager_Lock)
+                lock (s_InstanceLock)
                 {
                     if (_instance == null)
                     {

@@ -10,13 +10,13 @@ namespace UnityEngine
         /// Returns null for a null component. Unity's == also treats a destroyed object as null
         /// here.
         /// </summary>
-        public static T GetOrAddComponent<T>(this Component transform) where T : Behaviour
+        public static T GetOrAddComponent<T>(this Component component) where T : Behaviour
         {
-            if (transform == null)
+            if (component == null)
                 return null;
-            T target = transform.GetComponent<T>();
+            T target = component.GetComponent<T>();
             if (target == null)
-                target = transform.gameObject.AddComponent<T>();
+                target = component.gameObject.AddComponent<T>();
             return target;
         }
 

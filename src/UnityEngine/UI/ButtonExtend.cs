@@ -66,7 +66,7 @@ namespace UnityEngine.UI
             // flag. Re-enabling must reset it or the button stays dead.
             m_NoClick = false;  
 
-            if (m_RedDot > 0)
+            if (m_RedDot > RedDotDefine.None)
             {
 
             }
@@ -74,7 +74,7 @@ namespace UnityEngine.UI
 
         private void OnDisable()
         {
-            if (m_RedDot > 0)
+            if (m_RedDot > RedDotDefine.None)
             {
             }
         }
@@ -103,8 +103,7 @@ namespace UnityEngine.UI
             {
                 // Vibration needs both the per-button flag and the Vibra setting. An unset setting
                 // counts as on.
-                bool v = GameEntry.Setting.GetBool(EGameConfig.Vibra, true);
-                if (v)
+                if (GameEntry.Setting.GetBool(EGameConfig.Vibra, true))
                 {
                     PlatformManager.GetInstance().VibrateOnce(100, 255);
                 }

@@ -202,14 +202,14 @@ namespace UnityEngine.UI
             {
                 // The name is placed ahead of the caller's arguments. With args (5) the format
                 // receives (name, 5).
-                List<object> tempList = new List<object>();
-                tempList.Add(name);
-                foreach(var temp in paramData)
+                List<object> formatArgs = new List<object>();
+                formatArgs.Add(name);
+                foreach(var arg in paramData)
                 {
-                    tempList.Add(temp);
+                    formatArgs.Add(arg);
                 }
 
-                languageText = GameEntry.Table.Language.GetString(m_DefaultKey, tempList.ToArray());
+                languageText = GameEntry.Table.Language.GetString(m_DefaultKey, formatArgs.ToArray());
             }
 
             ShowText(languageText);
@@ -220,10 +220,10 @@ namespace UnityEngine.UI
             if(LineIndex >= 0)
             {
                 // "A|B|C" with LineIndex 1 shows "B". An index past the end shows an empty string.
-                string[] s = languageText.Split('|');
-                if (s.Length > LineIndex)
+                string[] lines = languageText.Split('|');
+                if (lines.Length > LineIndex)
                 {
-                    SetText(s[LineIndex]);
+                    SetText(lines[LineIndex]);
                 }
                 else
                 {

@@ -94,7 +94,7 @@ namespace UnityEngine.UI
 
         private void OnEnable()
         {
-            if (m_RedDot > 0)
+            if (m_RedDot > RedDotDefine.None)
             {
 
             }
@@ -102,7 +102,7 @@ namespace UnityEngine.UI
 
         private void OnDisable()
         {
-            if (m_RedDot > 0)
+            if (m_RedDot > RedDotDefine.None)
             {
             }
         }
@@ -161,8 +161,8 @@ namespace UnityEngine.UI
             {
                 var item = m_gos[i];
                 // m_on is shown while selected and m_off while not.
-                Utility.UnityAPI.SetActive(m_gos[i].m_on, value);
-                Utility.UnityAPI.SetActive(m_gos[i].m_off, !value);
+                Utility.UnityAPI.SetActive(item.m_on, value);
+                Utility.UnityAPI.SetActive(item.m_off, !value);
             }
         }
 

@@ -31,7 +31,7 @@ namespace UnityEngine.UI
             vertexs.Clear();
             float top = 0;
             float bottom = 0;
-            float tempF = 0;
+            float y = 0;
             // One pass finds the lowest and highest y over all vertices, including those of text
             // glyphs.
             for(int i = 0; i < count; i++)
@@ -46,14 +46,14 @@ namespace UnityEngine.UI
                 }
                 else
                 {
-                    tempF = vert.position.y;
-                    if(tempF > top)
+                    y = vert.position.y;
+                    if(y > top)
                     {
-                        top = tempF;
+                        top = y;
                     }
-                    else if(tempF < bottom)
+                    else if(y < bottom)
                     {
-                        bottom = tempF;
+                        bottom = y;
                     }
                 }
             }
