@@ -74,8 +74,7 @@ namespace GameMain.Runtime
             if (DateTime.Now > spinData.RefreshTime)
                 return 0;
             long span = (spinData.RefreshTime - DateTime.Now).Ticks / 10000;
-            uint s = Convert.ToUInt32(span);
-            return s;
+            return Convert.ToUInt32(span);
         }
 
         public void RefreshCount()

@@ -57,7 +57,7 @@ namespace GameMain.Runtime
                     cellProduceMultipleOnClick += kv.Value.ItemCount;
                 }
             }
-            CellProduceMultipleOnClick = (ulong)Math.Max(1, cellProduceMultipleOnClick);
+            CellProduceMultipleOnClick = Math.Max(1, cellProduceMultipleOnClick);
         }
         /// <summary>
         /// 添加物品
@@ -102,7 +102,7 @@ namespace GameMain.Runtime
                     cellProduceMultipleOnClick += kv.Value.ItemCount;
                 }
             }
-            CellProduceMultipleOnClick = (ulong)Math.Max(1, cellProduceMultipleOnClick);
+            CellProduceMultipleOnClick = Math.Max(1, cellProduceMultipleOnClick);
             // Listeners must be told because the click yield depends on this value.
             GameEntry.Event.Fire(this, EventID.UpdateClickCoinProduce, -1);
         }

@@ -35,7 +35,7 @@ namespace GameMain.Runtime
             {
                 if(kv.Value.RoleId == roleId && kv.Value.QualityLevel == qualityLevel)
                 {
-                    totalLevel += (int)kv.Value.GetMaxLevel();
+                    totalLevel += kv.Value.GetMaxLevel();
                 }
             }
             return totalLevel;

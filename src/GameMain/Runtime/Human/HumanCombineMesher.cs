@@ -95,18 +95,18 @@ namespace GameMain.Runtime.Human
         }
 
         /// <summary>
-        /// Returns the smallest power of two above into, capped at 1024: 300 gives 512, and 2000
+        /// Returns the smallest power of two above value, capped at 1024: 300 gives 512, and 2000
         /// gives 1024.
         /// </summary>
-        public int Get2Pow(int into) {
-            int on = 1;
+        public int Get2Pow(int value) {
+            int power = 1;
             for (int i = 0; i < 10; i++) {
-                on *= 2;
-                if (on > into) {
+                power *= 2;
+                if (power > value) {
                     break;
                 }
             }
-            return on;
+            return power;
         }
     }
 }

@@ -231,8 +231,7 @@ namespace GameMain.Runtime.UI
                     continue;
                 }
 
-                var type = table.Type;
-                AddItem(table, type);
+                AddItem(table, table.Type);
             }
 
             // Restorable purchases go in section 0, which is hidden when there are none; those

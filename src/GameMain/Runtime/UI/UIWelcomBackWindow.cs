@@ -291,8 +291,7 @@ namespace GameMain.Runtime.UI
 
         private string GetFormatNum(ulong value)
         {
-            string format = Utility.Common.FormatNumber(value);
-            return format;
+            return Utility.Common.FormatNumber(value);
         }
 
         /// <summary>

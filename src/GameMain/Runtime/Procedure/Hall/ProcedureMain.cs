@@ -123,8 +123,7 @@ namespace GameMain.Runtime.Procedure.Hall
                     long oldTime = 0;
                     // An unparsable value only logs and is never overwritten, so daily reports
                     // stop until the setting changes.
-                    bool parseRet = long.TryParse(dateStr, out oldTime);
-                    if (parseRet)
+                    if (long.TryParse(dateStr, out oldTime))
                     {
                         System.DateTime oldDate = new System.DateTime(oldTime);
                         System.DateTime oldDateDay = oldDate.Date;
