@@ -9,7 +9,23 @@ namespace Utility
     public static class TextAPI
     {
         [ThreadStatic]
-        private static StringBuilder s_CachedStringBuilder = new StringBuilder(1024);
+        private static StringBuilder s_CachedStringBuilder;
+
+        /// <summary>
+        /// A [ThreadStatic] field starts null on every thread, so each thread makes its own
+        /// builder on first use.
+        /// </summary>
+        private static StringBuilder CachedStringBuilder
+        {
+            get
+            {
+                if (s_CachedStringBuilder == null)
+                {
+                    s_CachedStringBuilder = new StringBuilder(1024);
+                }
+                return s_CachedStringBuilder;
+            }
+        }
 
         /// <summary>
         /// 将指定的对象列表中的每一个格式项替换为相应对象的值的文本表示形式。
@@ -24,10 +40,10 @@ namespace Utility
                 throw new Exception("Format is invalid.");
             }
 
-            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
-            s_CachedStringBuilder.Length = 0;
-            s_CachedStringBuilder.AppendFormat(format, arg0);
-            return s_CachedStringBuilder.ToString();
+            StringBuilder builder = CachedStringBuilder;
+            builder.Length = 0;
+            builder.AppendFormat(format, arg0);
+            return builder.ToString();
         }
 
         /// <summary>
@@ -44,10 +60,10 @@ namespace Utility
                 throw new Exception("Format is invalid.");
             }
 
-            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
-            s_CachedStringBuilder.Length = 0;
-            s_CachedStringBuilder.AppendFormat(format, arg0, arg1);
-            return s_CachedStringBuilder.ToString();
+            StringBuilder builder = CachedStringBuilder;
+            builder.Length = 0;
+            builder.AppendFormat(format, arg0, arg1);
+            return builder.ToString();
         }
 
         /// <summary>
@@ -65,10 +81,10 @@ namespace Utility
                 throw new Exception("Format is invalid.");
             }
 
-            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
-            s_CachedStringBuilder.Length = 0;
-            s_CachedStringBuilder.AppendFormat(format, arg0, arg1, arg2);
-            return s_CachedStringBuilder.ToString();
+            StringBuilder builder = CachedStringBuilder;
+            builder.Length = 0;
+            builder.AppendFormat(format, arg0, arg1, arg2);
+            return builder.ToString();
         }
 
         /// <summary>
@@ -89,10 +105,10 @@ namespace Utility
                 throw new Exception("Args is invalid.");
             }
 
-            if (s_CachedStringBuilder == null) s_CachedStringBuilder = new StringBuilder(1024);
-            s_CachedStringBuilder.Length = 0;
-            s_CachedStringBuilder.AppendFormat(format, args);
-            return s_CachedStringBuilder.ToString();
+            StringBuilder builder = CachedStringBuilder;
+            builder.Length = 0;
+            builder.AppendFormat(format, args);
+            return builder.ToString();
         }
 
         /// <summary>
