@@ -119,19 +119,11 @@ namespace Framework.Runtime.Net.Web {
             try {
                 //  获取Stream
                 requestStream = httpRequest.EndGetRequestStream(asyncResult);
-            }
-            catch (Exception exception) {
-                Message = exception.Message;
-                StackTrace = exception.StackTrace;
-                StatusCode = EErrorCode.EndGetRequestStream;
-                return;
-            }
 
-            //  写入打包数据
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(Packet.SendMsg);
-            // Only UTF-8 bytes are written; the request must end with the stream closed before
-            // BeginGetResponse.
-            try {
+                //  写入打包数据
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(Packet.SendMsg);
+                // Only UTF-8 bytes are written; the request must end with the stream closed
+                // before BeginGetResponse.
                 requestStream.Write(bytes, 0, bytes.Length);
                 requestStream.Close();
             }
