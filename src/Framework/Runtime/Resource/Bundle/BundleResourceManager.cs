@@ -283,26 +283,25 @@ namespace Framework.Runtime.Resource.Bundle
                 return;
             }
 
-            //自身Bundle 管理，增加引用计数
-            BundleInfo bundle = bundleCache.GetBundleInfo(bundlePath);
+            // The bundles are counted once per cached asset, as ReleaseAsset drops them once when
+            // the asset's last reference goes.
             if (assetInfo == null)
             {
+                //自身Bundle 管理，增加引用计数
+                BundleInfo bundle = bundleCache.GetBundleInfo(bundlePath);
                 bundle.AddRef();
-            }
 
-            //增加依赖Bundle引用计数
-            if (refList != null && assetInfo == null)
-            {
-                foreach (string refAsset in refList)
+                //增加依赖Bundle引用计数
+                if (refList != null)
                 {
-                    bundle = bundleCache.GetBundleInfo(refAsset);
-                    bundle.AddRef();
+                    foreach (string refAsset in refList)
+                    {
+                        bundle = bundleCache.GetBundleInfo(refAsset);
+                        bundle.AddRef();
+                    }
                 }
-            }
 
-            //资源缓存
-            if (assetInfo == null)
-            {
+                //资源缓存
                 assetInfo = assetCache.Add(assetPath, bundlePath, refList);
             }
             assetInfo.AddRef();
