@@ -175,14 +175,13 @@ namespace Framework.Runtime.Sound
             // is the record returned to the pool. Pooling it earlier would let it be reused while
             // still in use.
             m_SoundManager.Remove(soundId);
+            m_SoundMap.Remove(soundId);
             // A record whose clip is still loading is unloaded and pooled by LoadAssetFinish.
             if (!loadSoundAsset.IsLoadFinish)
             {
-                m_SoundMap.Remove(soundId);
                 return;
             }
             GameEntry.Resource.UnloadAsset(loadSoundAsset.AssetPath);
-            m_SoundMap.Remove(soundId);
             ReferencePool.Release(loadSoundAsset);
         }
 
