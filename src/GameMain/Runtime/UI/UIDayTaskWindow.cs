@@ -15,7 +15,6 @@ namespace GameMain.Runtime.UI
         private DayTaskModel dayTaskModel;
         private List<UIDayTaskItemBehaviour> list_items;
         private List<DayTaskData> list_data;
-        private bool itemAdded;
         
         protected override void OnInit()
         {
@@ -54,13 +53,11 @@ namespace GameMain.Runtime.UI
 
         void AddItems()
         {
-            // Rows are built on the first open. Later opens reuse the existing rows and add any that
-            // are missing.
-            if (itemAdded && list_items.Count >= list_data.Count)
+            // Later opens reuse the rows already built.
+            if (list_items.Count >= list_data.Count)
             {
                 return;
             }
-            itemAdded = true;
 
             var n = list_items.Count;
             var t = list_data.Count;
