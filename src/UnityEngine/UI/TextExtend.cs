@@ -31,8 +31,6 @@ namespace UnityEngine.UI
 
         int m_DefaultSize = 0;
 
-        bool m_Subscribed = false;
-
         /// <summary>
         /// 用|分割的text文本的第几行
         /// </summary>
@@ -48,14 +46,11 @@ namespace UnityEngine.UI
             ResetText();
 
             GameEntry.Event.Subscribe(BaseEvent.Language, OnLanguage);
-            m_Subscribed = true;
         }
 
         private void OnDestroy()
         {
-            if (!m_Subscribed)
-                return;
-            m_Subscribed = false;
+            // Unsubscribing a handler that Start never subscribed does nothing.
             GameEntry.Event.Unsubscribe(BaseEvent.Language, OnLanguage);
         }
 
