@@ -299,6 +299,7 @@ namespace GameMain.Runtime
             CurrentLevel = 0;
             m_Progress = MaxLevel > 0 ? 0f : 1f;
             GameEntry.Event.Fire(this, UIEvent.RefreshRoleQualityLevel, Id);
+            GameEntry.Event.Fire(this, UIEvent.RefreshRoleLevel, Id);
             GameEntry.Model.GetModel<RoleModel>().SaveData(this);
         }
 

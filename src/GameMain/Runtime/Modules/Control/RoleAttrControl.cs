@@ -249,8 +249,6 @@ namespace GameMain.Runtime.Modules.Control
             {
                 rd.SetSystemList(GameEntry.Model.GetModel<SystemModel>().GetSystemIdsByRoleId(rd.Id, EQualityLevel.Two));
                 rd.UpdateQualityLevel(EQualityLevel.Two, GameEntry.Model.GetModel<PartsModel>().GetTotalLevel(rd.Id, EQualityLevel.Two));
-                // Adding no level works the progress out again for the new max and shows it.
-                rd.AddLevel(0);
             }
             GameEntry.Event.Fire<int>(this, EventID.RoleAdvancedFinsih, rd.Id);
         }
