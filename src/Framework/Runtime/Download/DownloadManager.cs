@@ -83,7 +83,7 @@ namespace Framework.Runtime.Download
         {
             foreach (var item in downloadLinked)
             {
-                ReferencePool.Release(item);
+                RemoveTask(item);
             }
             downloadLinked.Clear();
 
