@@ -156,6 +156,8 @@ namespace Framework.Runtime.Files
             {
                 return true;
             }
+            // Counted afresh on each call; CollectCacheFile adds every file it finds.
+            this.cacheTotalSize = 0;
             if (!CollectCacheFile(FileDir))
             {
                 return false;
