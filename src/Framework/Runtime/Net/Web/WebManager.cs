@@ -68,12 +68,12 @@ namespace Framework.Runtime.Net.Web {
         }
 
         /// <summary>
-        /// Pending packets are dropped at once; in-flight requests are only flagged, and
-        /// ExecuteFinish later closes their loading and releases them.
+        /// Pending packets are dropped at once, their loading closed; in-flight requests are only
+        /// flagged, and ExecuteFinish later closes their loading and releases them.
         /// </summary>
         public void Close() {
             foreach (Packet item in workLinked) {
-                ReferencePool.Release(item);
+                CloseLoading(item);
             }
 
             workLinked.Clear();
