@@ -65,7 +65,8 @@ namespace Framework.Runtime.Net.Tcp
                 m_SendPackets.Enqueue(packet);
             }
 
-            if (!IsSendPacket)
+            // Before the connection is up the packet waits in the queue; OnNetwork sends it.
+            if (!IsSendPacket && m_Status == NetStatus.Network)
             {
                 BeginSend();
             }
@@ -249,7 +250,9 @@ namespace Framework.Runtime.Net.Tcp
 
             if (readLength <= 0)
             {
-                if (m_Socket.Connected)
+                // Connected still reads true after the server closes the connection; a socket that
+                // polls readable with nothing to read is closed.
+                if (m_Socket.Connected && !(m_Socket.Poll(0, SelectMode.SelectRead) && m_Socket.Available == 0))
                 {
                     BeginRecevice();
                 }
@@ -346,13 +349,17 @@ namespace Framework.Runtime.Net.Tcp
             if(m_SendStream.ValidLength > 0)
                 return;
 
-            while (m_SendPackets.Count > 0)
+            // The game thread enqueues while a send callback may be here.
+            lock (m_SendPackets)
             {
-                Packet p = m_SendPackets.Dequeue();
-                m_SendStream.WritePacket(p);
+                while (m_SendPackets.Count > 0)
+                {
+                    Packet p = m_SendPackets.Dequeue();
+                    m_SendStream.WritePacket(p);
 
-                if (m_SendStream.ValidLength >= TcpConfig.PACKET_MAX_LENGTH)
-                    break;
+                    if (m_SendStream.ValidLength >= TcpConfig.PACKET_MAX_LENGTH)
+                        break;
+                }
             }
         }
 
