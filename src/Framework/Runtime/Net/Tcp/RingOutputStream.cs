@@ -23,13 +23,14 @@ namespace Framework.Runtime.Net.Tcp
             AddData(BitConverter.GetBytes(wPacketIndex), 2);
 
             int nBodyLen = 0;
-            int nDataBeginPos = ValidLength + Position;
+            // An offset from Position, since a growth in AddData moves the data to the front.
+            int nDataBeginPos = ValidLength;
 
             AddData(BitConverter.GetBytes(nBodyLen), 4);
 
             packet.Write(this);
 
-            int nDataEndPos = ValidLength + Position;
+            int nDataEndPos = ValidLength;
             nBodyLen = nDataEndPos - nDataBeginPos - 4;
 
             int nBodyPos = 0;
@@ -37,19 +38,26 @@ namespace Framework.Runtime.Net.Tcp
 
             for (int i = 0; i < btLen.Length; i++)
             {
-                int nLenPos = (nDataBeginPos + i) % Length;
+                int nLenPos = (Position + nDataBeginPos + i) % Length;
                 Buffer[nLenPos] = btLen[i];
             }
 
-            nBodyPos = (nDataBeginPos + btLen.Length) % Length;
+            nBodyPos = (Position + nDataBeginPos + btLen.Length) % Length;
             byte[] blockTemp = new byte[nBodyLen];
             byte[] blockOrg = new byte[nBodyLen];
-            System.Buffer.BlockCopy(Buffer, nBodyPos, blockTemp, 0, nBodyLen);
-            System.Buffer.BlockCopy(Buffer, nBodyPos, blockOrg, 0, nBodyLen);
+            // The body, like the length, may wrap past the buffer's end.
+            for (int i = 0; i < nBodyLen; i++)
+            {
+                blockTemp[i] = Buffer[(nBodyPos + i) % Length];
+            }
+            System.Buffer.BlockCopy(blockTemp, 0, blockOrg, 0, nBodyLen);
 
             Crypt.crypt_make(ref blockTemp, blockTemp.Length, wPacketIndex, true);
 
-            System.Buffer.BlockCopy(blockTemp, 0, Buffer, nBodyPos, nBodyLen);
+            for (int i = 0; i < nBodyLen; i++)
+            {
+                Buffer[(nBodyPos + i) % Length] = blockTemp[i];
+            }
         }        
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace Framework.Runtime.Net.Tcp
             }
             
             int readDataLength = count;
-            if ( readDataLength > count )
+            if ( readDataLength > ValidLength )
             {
                 readDataLength = ValidLength;
             }
