@@ -46,8 +46,13 @@ namespace GameMain.Tests
                 // The same URL again, once the first is done, is fetched again.
                 GameEntry.Download.AddDownload(server.Url + "a", path, "second", (ok, ud) => results.Add(ok + " " + ud));
                 RunFrames(() => results.Count == 2);
+                // Dropped by Close while it waits, then asked again, it is fetched.
+                GameEntry.Download.AddDownload(server.Url + "b", path, "closed", (ok, ud) => results.Add(ok + " " + ud));
+                GameEntry.Download.Close();
+                GameEntry.Download.AddDownload(server.Url + "b", path, "third", (ok, ud) => results.Add(ok + " " + ud));
+                RunFrames(() => results.Count == 3);
 
-                Assert.Equal(new[] { "True first", "True second" }, results);
+                Assert.Equal(new[] { "True first", "True second", "True third" }, results);
                 Assert.Equal(body, File.ReadAllBytes(path));
             }
         }
@@ -86,6 +91,17 @@ namespace GameMain.Tests
                 Assert.Equal(3, fetched.width);
                 Assert.Equal(2, fetched.height);
                 Assert.Same(fetched, cached);
+
+                // Below its 50 MB limit the cache keeps an old file, however often it is cleared.
+                using (var big = File.Create(local + "old"))
+                {
+                    big.SetLength(30 * FileCache.MByte);
+                }
+                File.SetLastWriteTime(local + "old", DateTime.Now.AddDays(-6));
+                GameEntry.File.ClearCacheFile();
+                GameEntry.File.ClearCacheFile();
+                Assert.True(File.Exists(local + "old"));
+                File.Delete(local + "old");
 
                 GameEntry.File.ReleaseFile(EFileType.Image, url);
                 GameEntry.File.ReleaseFile(EFileType.Image, url);
@@ -197,6 +213,14 @@ namespace GameMain.Tests
                 RunFrames(() => fired.Count == 4, web);
                 Assert.Equal("POST id=2", posted);
                 Assert.Equal("error 消息包错误", fired[3]);
+
+                // A packet that waits when the manager is closed takes its loading indicator away.
+                var queued = ReferencePool.Acquire<WebPacket>();
+                queued.Init(server.Url + "data", "id=3", true, null);
+                web.Send(queued);
+                Assert.Equal(1, GameEntry.UI.LoadingCount);
+                web.Close();
+                Assert.Equal(0, GameEntry.UI.LoadingCount);
             }
         }
 
@@ -275,6 +299,33 @@ namespace GameMain.Tests
 
             Assert.True(owner.Connected);
             Assert.Equal(0, owner.Failures);
+        }
+
+        [Fact]
+        public void APacketSentWhileConnectingGoesOutAndTheServerClosingIsAFailure()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            byte[] header = null;
+            var server = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                {
+                    header = ReadExactly(client.GetStream(), TcpConfig.PACKET_HEADER_SIZE);
+                }
+            }) { IsBackground = true };
+            server.Start();
+
+            var tcp = new TCPManager();
+            var owner = new TcpOwner();
+            tcp.Initialize(owner);
+            tcp.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            tcp.SendPacket(new EchoPacket { Number = 1, Text = "early", Value = 1f });
+            RunFrames(() => owner.Failures > 0, tcp);
+            listener.Stop();
+
+            Assert.Equal(101, BitConverter.ToUInt16(header, 0));
+            Assert.Equal(1, owner.Failures);
         }
 
         [Fact]
