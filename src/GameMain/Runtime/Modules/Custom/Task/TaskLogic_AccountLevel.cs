@@ -67,7 +67,7 @@ namespace GameMain.Runtime.Modules.Custom.Task
 
             if (Callback != null)
             {
-                Callback.Invoke(0);
+                Callback.Invoke(ItemId);
             }
 
             GameEntry.Model.GetModel<TaskLogicModel>().Release(this);

@@ -95,15 +95,15 @@ namespace GameMain.Runtime.Modules.Custom.Task
                 if (taskLogic != null)
                 {
                     taskLogic.Init(TaskId, itemInfo.ItemId, itemInfo.ItemCount, OnFinishTask);
+                    m_TaskList.Add(taskLogic);
                 }
-
-                m_TaskList.Add(taskLogic);
             }
         }
 
         private void OnFinishTask(int taskId)
         {
-            if (IsFinsih)
+            // The role-unlock child reports 0 while its condition is not met.
+            if (IsFinsih || taskId <= 0)
             {
                 return;
             }

@@ -100,7 +100,8 @@ namespace GameMain.Runtime.Modules.Custom.Task
 
         private void OnFinishTask(int taskId)
         {
-            if (IsFinsih)
+            // The role-unlock child reports 0 while its condition is not met.
+            if (IsFinsih || taskId <= 0)
             {
                 return;
             }

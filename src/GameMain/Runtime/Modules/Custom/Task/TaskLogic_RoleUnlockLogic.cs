@@ -93,15 +93,15 @@ namespace GameMain.Runtime.Modules.Custom.Task
                 if (task != null)
                 {
                     task.Init(TaskId, item.ItemId, item.ItemCount, OnFinishTask);
+                    m_TaskList.Add(task);
                 }
-
-                m_TaskList.Add(task);
             }
         }
 
         private void OnFinishTask(int taskId)
         {
-            if (IsFinsih)
+            // The role-unlock child reports 0 while its condition is not met.
+            if (IsFinsih || taskId <= 0)
             {
                 return;
             }
