@@ -76,10 +76,12 @@ namespace GameMain.Runtime
                 {
                     list.Add(dic_rewardItems[erdata.Days]);
                 }
-                // Every unclaimed record is marked claimed even when its day has no reward entry.
-                // list_unRewardData itself is not cleared here.
+                // Every unclaimed record is marked claimed and saved even when its day has no
+                // reward entry.
                 erdata.Reward();
+                SaveData(erdata);
             }
+            list_unRewardData.Clear();
             return list;
         }
 
