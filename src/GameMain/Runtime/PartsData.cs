@@ -334,18 +334,12 @@ namespace GameMain.Runtime
         /// </summary>
         public double GetTableProduce()
         {
-            if (CurrentLevel < 1)
-            {
-                return 0;
-            }
-
             if (m_CultureData == null)
             {
                 return 0;
             }
 
-            // Uses the game model's GrowLevel instead of this part's level, but still returns 0
-            // when CurrentLevel is below 1.
+            // Uses the game model's GrowLevel instead of this part's level.
             double growLevel = (int) m_GameModel.GrowLevel;
             return m_CultureData.Production * growLevel * m_SkillBuffer;
         }
