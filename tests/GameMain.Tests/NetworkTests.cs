@@ -311,7 +311,9 @@ namespace GameMain.Tests
             {
                 using (var client = listener.AcceptTcpClient())
                 {
-                    header = ReadExactly(client.GetStream(), TcpConfig.PACKET_HEADER_SIZE);
+                    byte[] head = ReadExactly(client.GetStream(), TcpConfig.PACKET_HEADER_SIZE);
+                    ReadExactly(client.GetStream(), BitConverter.ToInt32(head, 4));
+                    header = head;
                 }
             }) { IsBackground = true };
             server.Start();
